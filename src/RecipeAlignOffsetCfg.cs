@@ -1,0 +1,500 @@
+using System ;
+using System.Collections.Generic;
+using System.Text ;
+using System.IO;
+
+using Oblelor.McLibs ;
+using Oblelor.McLibs.Values ;
+
+namespace Oblelor.RecipeFile
+{
+	/// <summary>
+	/// Alignment mode settings, read from and printed as key=value lines whose keys map to numeric
+	/// IDs through Ptbl.
+	/// </summary>
+	public class OblelorAlignCfgMode : OblelorAlignCfgBase
+	{
+		public bool      ManualAlign  = false ;
+		public bool      ReverseCheck = false ;
+		public bool      AlignEnable ;
+		public OblelorAlignType AlignType   = new OblelorAlignType();
+		public bool      AutoScale ;
+		public OblelorScaleType ScaleType  = new OblelorScaleType();
+		public bool      SaveHoleImage = true ;
+		public bool      P3AlignEnable = false ;
+		public bool      UvMarkingActive = false ;
+		/// <summary>
+		/// ScanMeasureMode and AfMeasureCheckMode are not in Ptbl, so they are never parsed,
+		/// printed or copied here.
+		/// </summary>
+		public int       AlignMeasureMode = 0;
+		public int       StrobeMode = 1;
+		public int       PeJeMode = 0;
+		public int       ScanMeasureMode = 0 ;
+		public int       AfMeasureCheckMode = 0 ;
+
+		public OblelorParameters Ptbl = new OblelorParameters() ;
+
+		public OblelorAlignCfgMode() : base() {}
+
+		/// <summary>
+		/// The IDs tie each key to its case in SetParameter and ParamToString; changing one here
+		/// means changing both switches.
+		/// </summary>
+		public override void InitParamTable()
+		{
+			Ptbl.Add( "ManualAlign",  32 ) ;
+			Ptbl.Add( "ReverseCheck", 33 ) ;
+			Ptbl.Add( "AlignEnable",  34 ) ;
+			Ptbl.Add( "AlignType",    35 ) ;
+			Ptbl.Add( "AutoScale",    36 ) ;
+			Ptbl.Add( "ScaleType",    37 ) ;
+			Ptbl.Add( "KeepRectAlign",38 ) ;
+			Ptbl.Add( "SaveHoleImage",5  ) ;
+			Ptbl.Add( "P3AlignEnable",39 ) ;
+			Ptbl.Add( "LinearAlign",  40 ) ;
+			Ptbl.Add( "UvMarkingActive",41 ) ;
+			Ptbl.Add( "AlignMeasureMode",42 ) ;
+			Ptbl.Add( "StrobeMode",43 ) ;
+			Ptbl.Add( "PeJeMode",44 ) ;
+		}
+
+		public override void Initialize()
+		{
+			ManualAlign  = false;
+			// ReverseCheck resets to true although its field initializer is false, so the state
+			// after construction differs from the state after Initialize.
+			ReverseCheck = true ;
+			AlignEnable  = true ;
+			SaveHoleImage= true ;
+			AlignType.Value   = Oblelor.McLibs.Values.AlignType.GLOBAL ;
+			AutoScale    = true;
+			ScaleType.Value    = Oblelor.McLibs.Values.ScaleType.AUTO ;
+			P3AlignEnable= false ;
+			UvMarkingActive = false ;
+			AlignMeasureMode = 0;
+			StrobeMode = 1;
+			PeJeMode = 0;
+		}
+
+		/// <summary>
+		/// Returns true only when a handled key with a value was applied; unknown keys, derived
+		/// keys and parse failures return false without throwing.
+		/// </summary>
+		public override bool SetParameter( List<string> token )
+		{
+			bool ret = false ;
+			if( token == null ) return ret;
+			int tCount = token.Count ;
+			if( tCount <= 0 ) { return ret;}
+
+			int id = Ptbl.GetParam2ID( token[0] );
+			try
+			{
+				switch( id ){
+				case  32 :
+					if( tCount >= 2 ){
+						bool booleanTmp = false ;
+						OblelorParameterParser.ParseValue( token[0], token[1], ref booleanTmp ) ;
+						ManualAlign = booleanTmp;
+						ret = true ;
+					}
+					break ;
+				case  33 :
+					if( tCount >= 2 ){
+						bool booleanTmp = false ;
+						OblelorParameterParser.ParseValue( token[0], token[1], ref booleanTmp ) ;
+						ReverseCheck = booleanTmp;
+						ret = true ;
+					}
+					break ;
+				case  35 :
+					if( tCount >= 2 ){
+						OblelorAlignType enumTmp = default(OblelorAlignType) ;
+						OblelorParameterParser.ParseValue( token, ref enumTmp ) ;
+						AlignType = enumTmp;
+						// AlignEnable is derived from AlignType rather than read, so an
+						// "AlignEnable" line in a file has no effect.
+						if( AlignType == Oblelor.McLibs.Values.AlignType.NONE ) AlignEnable = false ;
+						else                              AlignEnable = true ;
+						ret = true ;
+					}
+					break ;
+				case  37 :
+					if( tCount >= 2 ){
+						OblelorScaleType enumTmp = default(OblelorScaleType) ;
+						OblelorParameterParser.ParseValue( token, ref enumTmp ) ;
+						ScaleType = enumTmp;
+						// AutoScale likewise follows ScaleType: true only for AUTO.
+						if( ScaleType == Oblelor.McLibs.Values.ScaleType.AUTO ) AutoScale = true ;
+						else                                AutoScale = false ;
+						ret = true ;
+					}
+					break ;
+				case    5 :
+					if( tCount >= 2 ){
+						bool booleanTmp = false ;
+						OblelorParameterParser.ParseValue( token[0], token[1], ref booleanTmp ) ;
+						SaveHoleImage = booleanTmp;
+						ret = true ;
+					}
+					break ;
+				case  39 :
+					if( tCount >= 2 ){
+						bool booleanTmp = false ;
+						OblelorParameterParser.ParseValue( token[0], token[1], ref booleanTmp ) ;
+						P3AlignEnable = booleanTmp;
+						ret = true ;
+					}
+					break ;
+				case  41 :
+					if( tCount >= 2 ){
+						bool booleanTmp = false ;
+						OblelorParameterParser.ParseValue( token[0], token[1], ref booleanTmp ) ;
+						UvMarkingActive = booleanTmp;
+						ret = true ;
+					}
+					break ;
+				case  42 :
+					if( tCount >= 2 ){
+						// int.Parse throws on non-numeric text; the catch turns that into a false
+						// return and leaves the old value.
+						AlignMeasureMode = int.Parse(token[1]) ;
+						ret = true ;
+					}
+					break ;
+				case  43 :
+					if( tCount >= 2 ){
+						StrobeMode = int.Parse(token[1]) ;
+						ret = true ;
+					}
+					break ;
+				case  44 :
+					if( tCount >= 2 ){
+						PeJeMode = int.Parse(token[1]) ;
+						ret = true ;
+					}
+					break ;
+
+				// These keys are recognized but deliberately ignored on input.
+				case  34 :    // depend on AlignType.
+				case  36 :
+				case  38 :
+				case  40 :
+					break;
+				}
+			}
+			catch { return ret; }
+
+			return ret ;
+		}
+
+		public virtual string ParamToString()
+		{
+			StringBuilder st = new StringBuilder(128);
+			for( int i = 0 ; i < Ptbl.Count ; i ++ )
+			{
+				string tmp = string.Format("{0,-16} = ", Ptbl[i].Param) ;
+				switch( Ptbl[i].ID ) {
+				case  32 :
+					st.AppendFormat( "{0} {1}", tmp, ManualAlign.ToString().ToLower());
+					st.AppendLine();
+					break ;
+				case  33 :
+					st.AppendFormat( "{0} {1}", tmp, ReverseCheck.ToString().ToLower() );
+					st.AppendLine();
+					break ;
+				case  34 :
+					st.AppendFormat( "{0} ", tmp ) ;
+					// The printed AlignEnable is recomputed from AlignType, not taken from the
+					// field, so printed output matches what SetParameter would derive.
+					if( AlignType == Oblelor.McLibs.Values.AlignType.NONE ) st.AppendFormat("False".ToLower());
+					else                                 st.AppendFormat("True".ToLower());
+					st.AppendLine();
+					break ;
+				case  35 :
+					st.AppendFormat( "{0} {1}", tmp, AlignType.ToString().ToLower());
+					st.AppendLine();
+					break ;
+				case  36 :
+					st.AppendFormat( "{0} {1}", tmp, AutoScale.ToString().ToLower() );
+					st.AppendLine();
+					break ;
+				case  37 :
+					st.AppendFormat( "{0} {1}", tmp, ScaleType.ToString().ToLower());
+					st.AppendLine();
+					break ;
+				case    5 :
+					st.AppendFormat( "{0} {1}", tmp, SaveHoleImage.ToString().ToLower());
+					st.AppendLine();
+					break ;
+				case  39 :
+					st.AppendFormat( "{0} {1}", tmp, P3AlignEnable.ToString().ToLower());
+					st.AppendLine();
+					break ;
+				case  41 :
+					st.AppendFormat( "{0} {1}", tmp, UvMarkingActive.ToString().ToLower());
+					st.AppendLine();
+					break ;
+				case  42 :
+					st.AppendFormat( "{0} {1}", tmp, AlignMeasureMode.ToString());
+					st.AppendLine();
+					break ;
+				case  43 :
+					st.AppendFormat( "{0} {1}", tmp, StrobeMode.ToString());
+					st.AppendLine();
+					break ;
+				case  44 :
+					// Printed as PE for 0 and JE for anything else, which int.Parse in
+					// SetParameter cannot read back, so a round trip loses this value.
+					string pestr = string.Empty;
+					if( PeJeMode == 0 )
+						pestr = "PE";
+					else
+						pestr = "JE";
+					st.AppendFormat( "{0} {1}", tmp, pestr);
+					st.AppendLine();
+					break ;
+			
+				case  38 :
+				case  40 :
+					break ;
+				}
+			}
+			return st.ToString();
+		}
+
+		public virtual void CopyFrom( OblelorAlignCfgMode src )
+		{
+			if( src == null || Object.ReferenceEquals(this, src) ) return ;
+			AlignEnable  = src.AlignEnable ;
+			AlignType.CopyFrom(src.AlignType);
+			AutoScale    = src.AutoScale ;
+			ManualAlign  = src.ManualAlign ;
+			P3AlignEnable= src.P3AlignEnable;
+			ReverseCheck = src.ReverseCheck ;
+			SaveHoleImage= src.SaveHoleImage ;
+			ScaleType = src.ScaleType ;
+			UvMarkingActive = src.UvMarkingActive ;
+			AlignMeasureMode = src.AlignMeasureMode ;
+			StrobeMode = src.StrobeMode;
+			PeJeMode = src.PeJeMode;
+			// The key table is rebuilt from src instead of sharing its list, so later changes to
+			// either table do not affect the other.
+			Ptbl = new OblelorParameters() ;
+			for( int i = 0 ; i < src.Ptbl.Count ; i ++ )
+			{
+				Ptbl.Add( src.Ptbl[i].Param, src.Ptbl[i].ID ) ;
+			}
+		}
+	}
+
+	/// <summary>
+	/// Alignment correction settings: offset, scale, rotation, shrink and the names of the scale
+	/// and measurement files.
+	/// </summary>
+	public class OblelorAlignCfgCorrect : OblelorAlignCfgBase
+	{
+		public const string MeasIniDefName = "measure.ini";
+		public const string FixScaleDefName = "DefFixScale.fsc";
+
+		public string FixScaleFile = "none";
+		public OblelorXYD AlignOffset = new OblelorXYD() ;
+		/// <summary>
+		/// Scale defaults to 1,1 so an unset scale leaves coordinates unchanged; Initialize
+		/// restores the same value.
+		/// </summary>
+		public OblelorXYD AlignScale  = new OblelorXYD(1.0, 1.0) ;
+		public OblelorXYD AlignRotate = new OblelorXYD() ;
+		/// <summary>
+		/// PosAlignOffset has a key ID but no parse or print case, so it is only reset and copied.
+		/// </summary>
+		public OblelorXYD PosAlignOffset = new OblelorXYD() ;
+		public OblelorXYD AlignShrink = new OblelorXYD() ;
+		public OblelorParameters Ptbl = new OblelorParameters() ;
+		public string MeasIniFile = MeasIniDefName;
+
+		public OblelorAlignCfgCorrect() : base() {}
+
+		public override void InitParamTable()
+		{
+			Ptbl.Add( "FixScaleFile", 45 ) ;
+			Ptbl.Add( "AlignOffset",  46 ) ;
+			Ptbl.Add( "AlignScale",   47 ) ;
+			Ptbl.Add( "AlignRotate",  48 ) ;
+			Ptbl.Add( "PosAlignOffset",49 ) ;
+			Ptbl.Add( "AlignShrink",  50 ) ;
+			Ptbl.Add( "MeasIniFile",  51 ) ;
+		}
+		public override void Initialize()
+		{
+			FixScaleFile = "none" ;
+			AlignOffset.Zero();
+			AlignScale.SetXY(1,1);
+			AlignRotate.Zero();
+			PosAlignOffset.Zero();
+			AlignShrink.Zero();
+			MeasIniFile = MeasIniDefName ;
+		}
+
+		public override bool SetParameter( List<string> token )
+		{
+			bool ret = false ;
+			if( token == null ) return ret;
+			int tCount = token.Count ;
+			if( tCount <= 0 ) { return ret;}
+
+			int id = Ptbl.GetParam2ID( token[0] );
+			try
+			{
+				switch( id ){
+				// File-name keys set the value without setting ret, so they return false even on
+				// success.
+				case  45 :
+					if( tCount >= 2 ){
+						FixScaleFile = OblelorParameterParser.GetString( token, 1 );
+					}
+					break ;
+				case  46 :
+					// Pair values need a key plus two numbers; shorter lines leave the current
+					// value.
+					if( tCount >= 3 ){
+						OblelorXYD offset = new OblelorXYD() ;
+						OblelorParameterParser.ParseValue( token, 1, ref offset ) ;
+						AlignOffset.CopyFrom(offset);
+						ret = true ;
+					}
+					break ;
+				case  47 :
+					if( tCount >= 3 ){
+						OblelorXYD scale = new OblelorXYD() ;
+						OblelorParameterParser.ParseValue( token, 1, ref scale ) ;
+						AlignScale.CopyFrom(scale);
+						ret = true ;
+					}
+					break ;
+				case  48 :
+					if( tCount >= 3 ){
+						OblelorXYD rotate = new OblelorXYD() ;
+						OblelorParameterParser.ParseValue( token, 1, ref rotate ) ;
+						AlignRotate.CopyFrom(rotate);
+						ret = true ;
+					}
+					break ;
+				case  50 :
+					if( tCount >= 3 ){
+						OblelorXYD shrink = new OblelorXYD() ;
+						OblelorParameterParser.ParseValue( token, 1, ref shrink ) ;
+						AlignShrink.CopyFrom(shrink);
+						ret = true ;
+					}
+					break ;
+				case  51 :
+					if( tCount >= 2 ){
+						string tmpstr = OblelorParameterParser.GetString( token, 1 ) ;
+						if( FileUtil.IsNameNone(tmpstr)){
+							MeasIniFile = MeasIniDefName;
+						}
+						else{
+							// Only the file name is kept, dropping any directory, and a "none"
+							// value falls back to "measure.ini".
+							MeasIniFile = Path.GetFileName( tmpstr ) ;
+						}
+					}
+					break ;
+				}
+			}
+			catch { return ret; }
+
+			return ret ;
+		}
+
+		public virtual string ParamToString()
+		{
+			StringBuilder st = new StringBuilder(128);
+			for( int i = 0 ; i < Ptbl.Count ; i ++ )
+			{
+				string tmp = string.Format("{0,-16} = ", Ptbl[i].Param) ;
+				switch( Ptbl[i].ID ) {
+				case  45 :
+					st.AppendFormat( "{0} {1}", tmp, FixScaleFile );
+					st.AppendLine();
+					break ;
+				case  46 :
+					st.AppendFormat( "{0} {1}", tmp, AlignOffset.ToString());
+					st.AppendLine();
+					break ;
+				case  47 :
+					st.AppendFormat( "{0} {1}", tmp, AlignScale.ToString() );
+					st.AppendLine();
+					break ;
+				case  48 :
+					st.AppendFormat( "{0} {1}", tmp, AlignRotate.ToString() );
+					st.AppendLine();
+					break ;
+				case  50 :
+					st.AppendFormat( "{0} {1}", tmp, AlignShrink.ToString() );
+					st.AppendLine();
+					break ;
+				case  51 :
+					st.AppendFormat( "{0} {1}", tmp, Path.GetFileName(MeasIniFile) );
+					st.AppendLine();
+					break ;
+				}
+			}
+			return st.ToString();
+		}
+
+		/// <summary>
+		/// Component-wise sum, e.g. (1,2)+(3,4) gives (4,6).
+		/// </summary>
+		static public OblelorXYD AddOffset( OblelorXYD left, OblelorXYD right )
+		{
+			OblelorXYD ret = new OblelorXYD();
+			ret.X = left.X + right.X ;
+			ret.Y = left.Y + right.Y ;
+			return ret ;
+		}
+		/// <summary>
+		/// Component-wise product, e.g. (2,3)*(0.5,2) gives (1,6).
+		/// </summary>
+		static public OblelorXYD MultiplyScale( OblelorXYD left, OblelorXYD right )
+		{
+			OblelorXYD ret = new OblelorXYD();
+			ret.X = left.X * right.X ;
+			ret.Y = left.Y * right.Y ;
+			return ret ;
+		}
+
+		/// <summary>
+		/// Treats each component as a slope and adds the angles, e.g. X of 1 and 1 gives tan(90°),
+		/// effectively infinite; Y is negated before and after, which gives the same result as X
+		/// for the same inputs.
+		/// </summary>
+		static public OblelorXYD AddRotate( OblelorXYD left, OblelorXYD right )
+		{
+			OblelorXYD ret = new OblelorXYD();
+			ret.X = Math.Tan( Math.Atan(left.X) + Math.Atan(right.X) ) ;
+			ret.Y = -Math.Tan( Math.Atan(-left.Y) + Math.Atan(-right.Y) );
+			return ret ;
+		}
+
+
+		public void CopyFrom( OblelorAlignCfgCorrect src )
+		{
+			if( src == null || Object.ReferenceEquals(this, src) ) return ;
+			FixScaleFile = src.FixScaleFile ;
+			AlignOffset.CopyFrom(src.AlignOffset) ;
+			AlignScale.CopyFrom(src.AlignScale) ;
+			AlignRotate.CopyFrom(src.AlignRotate) ;
+			AlignShrink.CopyFrom(src.AlignShrink) ;
+			PosAlignOffset.CopyFrom(src.PosAlignOffset) ;
+			MeasIniFile = src.MeasIniFile ;
+			Ptbl = new OblelorParameters() ;
+			for( int i = 0 ; i < src.Ptbl.Count ; i ++ )
+			{
+				Ptbl.Add( src.Ptbl[i].Param, src.Ptbl[i].ID ) ;
+			}
+		}
+	}
+}
