@@ -134,7 +134,6 @@ namespace Oblelor.RecipeFile
 
                         if (tokenString[0] == "LocalOffset")
                         {
-                            param.Add(sbuffer);
                             // Five tokens means group, zone, x, y; six tokens adds a leading area
                             // index.
                             if (tokenString.Count == 5)

@@ -5,8 +5,8 @@ using Oblelor.McLibs;
 namespace Oblelor.RecipeFile
 {
     /// <summary>
-    /// Holds the mark shapes of a recipe; CopyFrom appends fresh shapes rather than replacing the
-    /// list.
+    /// Holds the mark shapes of a recipe; CopyFrom appends copies of the shapes rather than
+    /// replacing the list.
     /// </summary>
     public class MarkList
     {
@@ -52,17 +52,16 @@ namespace Oblelor.RecipeFile
             {
                 MarkShape item = src.shapes[i];
 
-                // Only the free and ring types are recreated, as new default shapes with none of
-                // the source values; every other type is dropped, so the copy can hold fewer
-                // shapes than the source.
+                // Only the free and ring types are copied, each through its copy constructor;
+                // every other type is dropped, so the copy can hold fewer shapes than the source.
                 switch (item.getShapeType())
                 {
                     case MarkShapeConstant.FreeMark:
-                        CircleMarkShape cs = new CircleMarkShape();
+                        CircleMarkShape cs = new CircleMarkShape((CircleMarkShape)item);
                         shapes.Add(cs);
                         break;
                     case MarkShapeConstant.RingMark:
-                        RingMarkShape rs = new RingMarkShape();
+                        RingMarkShape rs = new RingMarkShape((RingMarkShape)item);
                         shapes.Add(rs);
                         break;
                     default:

@@ -40,6 +40,8 @@ namespace Oblelor.RecipeFile
                 return MarkShapeConstant.Edge;
             else if (this is MultiShapes)
                 return MarkShapeConstant.MultiShapes;
+            else if (this is LineMarkShape)
+                return MarkShapeConstant.LineMark;
             else
                 return MarkShapeConstant.Unknown;
         }
