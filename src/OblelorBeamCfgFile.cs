@@ -643,6 +643,7 @@ namespace Oblelor.RecipeFile
             {
                 OblelorMaskCorrect cor = (OblelorMaskCorrect)BandCorrect[idx];
                 cor.Value = correct;
+                BandCorrect[idx] = cor;
             }
             else
             {

@@ -4,6 +4,7 @@ using System.IO;
 using System.Text;
 
 using Oblelor.McLibs;
+using Values = Oblelor.McLibs.Values;
 
 namespace Oblelor.RecipeFile{
   /// <summary>
@@ -671,11 +672,12 @@ namespace Oblelor.RecipeFile{
             sb.AppendLine();
             break;
           case ID.FontName:
+            // One line a part; an empty part is left out, since its line would read back as slot 0.
             sb.AppendFormat("{0} none, {1}", head, FontName[0]);
-            sb.AppendFormat("{0} x, {1}", head, FontName[1]);
-            sb.AppendFormat("{0} y, {1}", head, FontName[2]);
-            sb.AppendFormat("{0} xy,{1}", head, FontName[3]);
             sb.AppendLine();
+            if (FontName[1].Length > 0) sb.AppendFormat("{0} x, {1}", head, FontName[1]).AppendLine();
+            if (FontName[2].Length > 0) sb.AppendFormat("{0} y, {1}", head, FontName[2]).AppendLine();
+            if (FontName[3].Length > 0) sb.AppendFormat("{0} xy,{1}", head, FontName[3]).AppendLine();
             break;
           case ID.CAMERAPITCH:
             sb.AppendFormat("{0} = {1}", head, CameraPitch);
@@ -748,7 +750,7 @@ namespace Oblelor.RecipeFile{
     //パラメータ設定
     protected override void setParameter( List<string> token) {
       int count, i, j, k;
-      bool bwork;
+      bool bwork = false;
       double dwork;
       OblelorDevicePort olwork;
       OblelorPointD pwork;
@@ -847,13 +849,13 @@ namespace Oblelor.RecipeFile{
             break;
           case ID.VSCOUNT:
             if( count >= 2 ) {
-              OblelorParameterParser.ParseValue( token[0], token[1], out bwork );
+              OblelorParameterParser.ParseValue( token[0], token[1], ref bwork );
               VsCount = bwork;
             }
             break;
           case ID.DMCOUNT:
             if( count >= 2 ) {
-              OblelorParameterParser.ParseValue( token[0], token[1], out bwork );
+              OblelorParameterParser.ParseValue( token[0], token[1], ref bwork );
               DmCount = bwork;
             }
             break;
@@ -862,7 +864,7 @@ namespace Oblelor.RecipeFile{
             // given keep their previous flags. A line with more tokens is ignored.
             if( (count >= 2 && count <=17)) {
               for( j = 0; j < (count - 1); j++ ) {
-                OblelorParameterParser.ParseValue( token[0], token[j + 1], out bwork );
+                OblelorParameterParser.ParseValue( token[0], token[j + 1], ref bwork );
                 VbCount[j] = bwork;
               }
             }
@@ -870,14 +872,14 @@ namespace Oblelor.RecipeFile{
           case ID.HPCOUNT:
             if( (count >= 2 && count <=17) ) {
               for( j = 0; j < (count - 1); j++ ) {
-                OblelorParameterParser.ParseValue( token[0], token[j + 1], out bwork );
+                OblelorParameterParser.ParseValue( token[0], token[j + 1], ref bwork );
                 HpCount[j] = bwork;
               }
             }
             break;
           case ID.VECOUNT:
             if( count >= 2 ) {
-              OblelorParameterParser.ParseValue( token[0], token[1], out bwork );
+              OblelorParameterParser.ParseValue( token[0], token[1], ref bwork );
               VeCount = bwork;
             }
             break;
@@ -956,7 +958,7 @@ namespace Oblelor.RecipeFile{
           case ID.BANDINFO:
             if( count >= 3 ) {
               i = getInteger( token, 1 );
-              BandInfo[i] = getDouble( token, 3 );
+              BandInfo[i] = getDouble( token, 2 );
             }
             break;
           case ID.TABLE_CENTER:
@@ -1011,7 +1013,7 @@ namespace Oblelor.RecipeFile{
             break;
           case ID.UP_STREAM:
             if( count >= 2 ) {
-              OblelorParameterParser.ParseValue( token[0], token[1], out bwork );
+              OblelorParameterParser.ParseValue( token[0], token[1], ref bwork );
               UpStreamMachine = bwork;
             }
             break;
@@ -1067,7 +1069,7 @@ namespace Oblelor.RecipeFile{
             break;
           case ID.OPPOSITE_START_X:
 			      	if (count >= 2) {
-              OblelorParameterParser.ParseValue(token[0], token[1], out bwork);
+              OblelorParameterParser.ParseValue(token[0], token[1], ref bwork);
               OppositeStartX = bwork;
             }
 			        break;
@@ -1150,7 +1152,7 @@ namespace Oblelor.RecipeFile{
           case ID.MIDLINEMODE:
             if (count >= 2) {
               string wstrw = getString(token, 1);
-              if (CompareString.Lower(wstrw,"192x4"))
+              if (CompareString.Lower(wstrw,"192x4") || CompareString.Lower(wstrw, "MLM192x4"))
                 MidLineMode = Values.MidLineMode.MLM192x4;
             }
             break;
@@ -1196,7 +1198,7 @@ namespace Oblelor.RecipeFile{
               if (CompareString.Lower(wstrw, "extra5") || CompareString.Lower(wstrw, "fdi5")) {
                 MachineType = Values.MachineType.FDi5;
               }
-              else if (CompareString.Lower(wstrw, "extra10")) {               
+              else if (CompareString.Lower(wstrw, "extra10") || CompareString.Lower(wstrw, "fdi10")) {               
                 MachineType = Values.MachineType.FDi10;
               }
               else if (CompareString.Lower(wstrw, "fdi5gm")) {
@@ -1250,7 +1252,7 @@ namespace Oblelor.RecipeFile{
           case ID.TIMESTAMPENABLE:
             if (token.Count == 2)
             {
-              TimeStampEnable = !(OblelorParameterParser.GetBoolean(token, 1));
+              TimeStampEnable = OblelorParameterParser.GetBoolean(token, 1);
             }
             break;
           case ID.UNKNOWN:

@@ -63,11 +63,11 @@ namespace Oblelor.RecipeFile
 
 						// パラメータを処理する
 						if( CompareString.Lower(token[0],paramItem[0])){
-							OblelorParameterParser.ParseValue( token[0], token[1], ref retStr ) ;
+							OblelorParameterParser.ParseValue( token[0], token[1], out retStr ) ;
 							recipeName[0] = retStr ;
 						}
 						else if( CompareString.Lower(token[0],paramItem[1])){
-							OblelorParameterParser.ParseValue( token[0], token[1], ref retStr ) ;
+							OblelorParameterParser.ParseValue( token[0], token[1], out retStr ) ;
 							recipeName[1] = retStr ;
 						}
 						else{

@@ -148,5 +148,99 @@ namespace Oblelor.McLibs
         {
             value = text;
         }
+
+        public static void ParseValue(string name, string text, out OblelorHeadInstration value)
+        {
+            value = new OblelorHeadInstration((short)toInt(name, text));
+        }
+
+        public static void ParseValue(string text, ref OblelorPlotDirection value)
+        {
+            value = new OblelorPlotDirection(toEnum<Values.PlotDirection>("PlotDirection", text));
+        }
+
+        public static void ParseValue(List<string> tokens, out OblelorPointD value)
+        {
+            value = new OblelorPointD(GetDouble(tokens, 1), GetDouble(tokens, 2));
+        }
+
+        public static void ParseValue(List<string> tokens, int start, ref OblelorXYD value)
+        {
+            value = new OblelorXYD(GetDouble(tokens, start), GetDouble(tokens, start + 1));
+        }
+
+        public static void ParseValue(List<string> tokens, ref BoardSizeD value)
+        {
+            value = new BoardSizeD(GetDouble(tokens, 1), GetDouble(tokens, 2), GetDouble(tokens, 3));
+        }
+
+        public static void ParseValue(List<string> tokens, ref OblelorAlignType value)
+        {
+            value = new OblelorAlignType(toEnum<Values.AlignType>(token(tokens, 0), token(tokens, 1)));
+        }
+
+        public static void ParseValue(List<string> tokens, ref OblelorScaleType value)
+        {
+            value = new OblelorScaleType(toEnum<Values.ScaleType>(token(tokens, 0), token(tokens, 1)));
+        }
+
+        /// <summary>A device port: the key and at least two values.</summary>
+        public static void ParseValue(List<string> tokens, out OblelorDevicePort value)
+        {
+            if (tokens == null || tokens.Count < 3) throw new InvalidValueException("device port needs two values");
+            value = new OblelorDevicePort();
+            value.Info = tokens.GetRange(1, tokens.Count - 1);
+        }
+
+        private static int index(List<string> tokens, int maxIndex)
+        {
+            int i = GetInteger(tokens, 1);
+            if (i < 0 || i > maxIndex) throw new InvalidValueException(tokens[0] + " index " + i + " is out of range");
+            return i;
+        }
+
+        public static void ParseValueWithIndex(List<string> tokens, int maxIndex, out int idx, out double value)
+        {
+            idx = index(tokens, maxIndex);
+            value = GetDouble(tokens, 2);
+        }
+
+        public static void ParseValueWithIndex(List<string> tokens, int maxIndex, OblelorRangeD range, out int idx, out double value)
+        {
+            idx = index(tokens, maxIndex);
+            ParseValue(tokens[0], token(tokens, 2), range, out value);
+        }
+
+        public static void ParseValueWithIndex(List<string> tokens, int maxIndex, out int idx, out string value)
+        {
+            idx = index(tokens, maxIndex);
+            value = token(tokens, 2);
+        }
+
+        public static void ParseValueWithIndex(List<string> tokens, int maxIndex, out int idx, out OblelorPointD value)
+        {
+            idx = index(tokens, maxIndex);
+            value = new OblelorPointD(GetDouble(tokens, 2), GetDouble(tokens, 3));
+        }
+
+        public static void ParseValueWithIndex(List<string> tokens, int maxIndex, out int idx, out OblelorMaskCorrect value)
+        {
+            idx = index(tokens, maxIndex);
+            value = new OblelorMaskCorrect(GetDouble(tokens, 2), GetDouble(tokens, 3), GetDouble(tokens, 4));
+        }
+
+        public static void ParseValueWithIndex(List<string> tokens, int maxIndex, ref int idx, ref int value)
+        {
+            idx = index(tokens, maxIndex);
+            value = GetInteger(tokens, 2);
+        }
+
+        private static T toEnum<T>(string name, string text) where T : struct
+        {
+            T v;
+            if (!Enum.TryParse<T>(text.Trim(), true, out v) || !Enum.IsDefined(typeof(T), v))
+                throw new InvalidValueException(name + " = " + text);
+            return v;
+        }
     }
 }

@@ -48,9 +48,68 @@ namespace Oblelor.McLibs
             return string.Equals(Path.GetExtension(path), ext, StringComparison.OrdinalIgnoreCase);
         }
 
+        /// <summary>Copies a file into backupDir (its own folder when null) as NAME.bak, or
+        /// NAME.yyyyMMddHHmmss.bak with stamp; an existing backup is replaced only with overwrite.</summary>
+        public static void Backup(string path, string backupDir, bool overwrite, bool stamp)
+        {
+            string dir = backupDir ?? Path.GetDirectoryName(Path.GetFullPath(path));
+            Directory.CreateDirectory(dir);
+            string name = Path.GetFileName(path) + (stamp ? "." + DateTime.Now.ToString("yyyyMMddHHmmss") : "") + ".bak";
+            File.Copy(path, Path.Combine(dir, name), overwrite);
+        }
+
+        public static string Basename(string path)
+        {
+            return Path.GetFileName(path);
+        }
+
+        /// <summary>True for a name that is empty or the word "none".</summary>
+        public static bool IsNameNone(string name)
+        {
+            return string.IsNullOrEmpty(name) || CompareString.Lower(name.Trim(), "none");
+        }
+
         public static void Exists(string path)
         {
             if (string.IsNullOrEmpty(path) || !File.Exists(path)) throw new FileNotFoundException(path);
+        }
+    }
+
+    public static class OblelorBoolConversion
+    {
+        public static string ToOnOff(this bool v)
+        {
+            return v ? "on" : "off";
+        }
+
+        public static short ToShort(bool v)
+        {
+            return (short)(v ? 1 : 0);
+        }
+
+        public static string ToShortString(bool[] v, string delimiter)
+        {
+            string[] s = new string[v.Length];
+            for (int i = 0; i < v.Length; i++) s[i] = ToShort(v[i]).ToString();
+            return string.Join(delimiter, s);
+        }
+    }
+
+    public static class InitValue
+    {
+        public static void Set(double[] a)
+        {
+            Array.Clear(a, 0, a.Length);
+        }
+
+        public static void Set(int[] a)
+        {
+            Array.Clear(a, 0, a.Length);
+        }
+
+        public static void Set(int[] a, int v)
+        {
+            for (int i = 0; i < a.Length; i++) a[i] = v;
         }
     }
 
