@@ -170,6 +170,10 @@ namespace Oblelor.RecipeFile
             OutputReverse,
             AreaMaskPattern,
             ReportNameFullPath,
+
+            // The names the top/bottom class uses for two of these keys
+            CfgType = CFGTYPE,
+            SequenceNoData = SeqNoData,
         }
 
         private readonly string CFGTYPE_PLOT = "Plot";

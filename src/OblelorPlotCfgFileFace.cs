@@ -8,6 +8,7 @@ using Oblelor.ReVectors;
 
 using Oblelor.McLibs;
 using Oblelor.McLibs.Values;
+using PARAM_ID = Oblelor.RecipeFile.OblelorPlotCfgFile.ID;
 
 
 namespace Oblelor.RecipeFile

@@ -29,43 +29,43 @@ namespace Oblelor.RecipeFile
             OblelorParameters tbl = o_cfg.Ptbl;
 
             /** for PlotConfig file **/
-            sb.AppendFormat("{0} {1} {2}", tbl.GetID2Param((int)OblelorPlotCfgFile.ID.IMAGE_MODE), this.caret, o_cfg.ImageMode);
+            sb.AppendFormat("{0} {1} {2}", tbl.GetID2Param((int)OblelorPlotCfgFile.ID.ImageMode), this.caret, o_cfg.ImageMode);
             sb.AppendLine();
             // Speed, pitch and on-length go through DoubleToString with 8 as the second argument,
             // so they print the same way on every display.
-            sb.AppendFormat("{0} {1} {2}", tbl.GetID2Param((int)OblelorPlotCfgFile.ID.PLOT_SPEED), this.caret, DataToString.DoubleToString(o_cfg.PlotSpeed, 8));
+            sb.AppendFormat("{0} {1} {2}", tbl.GetID2Param((int)OblelorPlotCfgFile.ID.PlotSpeed), this.caret, DataToString.DoubleToString(o_cfg.PlotSpeed, 8));
             sb.AppendLine();
-            sb.AppendFormat("{0} {1} {2}", tbl.GetID2Param((int)OblelorPlotCfgFile.ID.PLOT_PITCH), this.caret, DataToString.DoubleToString(o_cfg.PlotPitch, 8));
+            sb.AppendFormat("{0} {1} {2}", tbl.GetID2Param((int)OblelorPlotCfgFile.ID.PlotPitch), this.caret, DataToString.DoubleToString(o_cfg.PlotPitch, 8));
             sb.AppendLine();
-            sb.AppendFormat("{0} {1} {2}", tbl.GetID2Param((int)OblelorPlotCfgFile.ID.LENGTH_ON), this.caret, DataToString.DoubleToString(o_cfg.OnLength, 8));
+            sb.AppendFormat("{0} {1} {2}", tbl.GetID2Param((int)OblelorPlotCfgFile.ID.OnLength), this.caret, DataToString.DoubleToString(o_cfg.OnLength, 8));
             sb.AppendLine();
-            sb.AppendFormat("{0} {1} {2}", tbl.GetID2Param((int)OblelorPlotCfgFile.ID.PLOT_DIRECTION), this.caret, o_cfg.PlotDirection.ToString());
+            sb.AppendFormat("{0} {1} {2}", tbl.GetID2Param((int)OblelorPlotCfgFile.ID.PlotDirection), this.caret, o_cfg.PlotDirection.ToString());
             sb.AppendLine();
-            sb.AppendFormat("{0} {1} {2}", tbl.GetID2Param((int)OblelorPlotCfgFile.ID.DATA_TRANSFORM), this.caret, o_cfg.DataTransform.ToOnOff());
+            sb.AppendFormat("{0} {1} {2}", tbl.GetID2Param((int)OblelorPlotCfgFile.ID.DataTransform), this.caret, o_cfg.DataTransform.ToOnOff());
             sb.AppendLine();
             // BoardSize is printed with its own ToString(4) overload, not with DoubleToString.
-            sb.AppendFormat("{0} {1} {2}", tbl.GetID2Param((int)OblelorPlotCfgFile.ID.BOARD_SIZE), this.caret, o_cfg.BoardSize.ToString(4));
+            sb.AppendFormat("{0} {1} {2}", tbl.GetID2Param((int)OblelorPlotCfgFile.ID.BoardSize), this.caret, o_cfg.BoardSize.ToString(4));
             sb.AppendLine();
-            sb.AppendFormat("{0} {1} {2}", tbl.GetID2Param((int)OblelorPlotCfgFile.ID.TRANSFORM_MODE), this.caret, o_cfg.TransformMode);
+            sb.AppendFormat("{0} {1} {2}", tbl.GetID2Param((int)OblelorPlotCfgFile.ID.TransformMode), this.caret, o_cfg.TransformMode);
             sb.AppendLine();
-            sb.AppendFormat("{0} {1} {2}", tbl.GetID2Param((int)OblelorPlotCfgFile.ID.HIGH_PLOT), this.caret, o_cfg.HighPlot);
+            sb.AppendFormat("{0} {1} {2}", tbl.GetID2Param((int)OblelorPlotCfgFile.ID.HighPlot), this.caret, o_cfg.HighPlot);
             sb.AppendLine();
-            sb.AppendFormat("{0} {1} {2}", tbl.GetID2Param((int)OblelorPlotCfgFile.ID.TARGET_POWER), this.caret, o_cfg.TargetPower);
+            sb.AppendFormat("{0} {1} {2}", tbl.GetID2Param((int)OblelorPlotCfgFile.ID.TargetPower), this.caret, o_cfg.TargetPower);
             sb.AppendLine();
             // StockEnable is a plain bool, so the on/off text is picked here rather than through
             // ToOnOff.
-            sb.AppendFormat("{0} {1} {2}", tbl.GetID2Param((int)OblelorPlotCfgFile.ID.STOCK_ENABLE), this.caret, o_cfg.StockEnable ? "on" : "off");
+            sb.AppendFormat("{0} {1} {2}", tbl.GetID2Param((int)OblelorPlotCfgFile.ID.StockEnable), this.caret, o_cfg.StockEnable ? "on" : "off");
             sb.AppendLine();
-            sb.AppendFormat("{0} {1} {2}", tbl.GetID2Param((int)OblelorPlotCfgFile.ID.STOCK_DIVISION), this.caret, o_cfg.StockDivision);
+            sb.AppendFormat("{0} {1} {2}", tbl.GetID2Param((int)OblelorPlotCfgFile.ID.StockDivision), this.caret, o_cfg.StockDivision);
             sb.AppendLine();
-            sb.AppendFormat("{0} {1} {2}", tbl.GetID2Param((int)OblelorPlotCfgFile.ID.STOCK_REPEAT), this.caret, o_cfg.StockRepeatCount);
+            sb.AppendFormat("{0} {1} {2}", tbl.GetID2Param((int)OblelorPlotCfgFile.ID.StockRepeatCount), this.caret, o_cfg.StockRepeatCount);
             sb.AppendLine();
-            sb.AppendFormat("{0} {1} {2}", tbl.GetID2Param((int)OblelorPlotCfgFile.ID.STOCK_LENGTH), this.caret, o_cfg.StockBlockLength);
+            sb.AppendFormat("{0} {1} {2}", tbl.GetID2Param((int)OblelorPlotCfgFile.ID.StockBlockLength), this.caret, o_cfg.StockBlockLength);
             sb.AppendLine();
 
             // VecPlotPitch uses a fixed eight-decimal format string, so trailing zeros are kept,
             // e.g. 0.5 prints as 0.50000000.
-            sb.AppendFormat("{0} {1} {2}", tbl.GetID2Param((int)OblelorPlotCfgFile.ID.VEC_PLOT_PITCH), this.caret, o_cfg.VecPlotPitch.ToString("0.00000000"));
+            sb.AppendFormat("{0} {1} {2}", tbl.GetID2Param((int)OblelorPlotCfgFile.ID.VecPlotPitch), this.caret, o_cfg.VecPlotPitch.ToString("0.00000000"));
             sb.AppendLine();
 
             string ret = sb.ToString();

@@ -128,6 +128,12 @@ namespace Oblelor.McLibs
             return t.ToString("yyyy/MM/dd HH:mm:ss", CultureInfo.InvariantCulture);
         }
 
+        /// <summary>The text of an unset stamp, DateTime.MinValue.</summary>
+        public static string MinTimeToString()
+        {
+            return TimeStamp(DateTime.MinValue);
+        }
+
         public static string TimeNowStamp()
         {
             return TimeStamp(DateTime.Now);
