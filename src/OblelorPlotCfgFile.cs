@@ -632,9 +632,7 @@ namespace Oblelor.RecipeFile
                     case ID.SeqNoData:
                         if (n == 2)
                         {
-                            // A single-value SequenceNoData line writes PlotData[0,0], not
-                            // SequenceNoData.
-                            PlotData[0, 0] = getPathName(token, 1);
+                            SequenceNoData[0, 0] = getPathName(token, 1);
                             numCols = 1;
                             numRows = 1;
                         }
@@ -733,7 +731,7 @@ namespace Oblelor.RecipeFile
                             numCols = 1;
                             numRows = 1;
                         }
-                        else if (n == 4)
+                        else if (n == 5)
                         {
                             nrow = getInteger(token, 1);
                             ncol = getInteger(token, 2);
@@ -823,7 +821,7 @@ namespace Oblelor.RecipeFile
                         break;
 
                     case ID.TransformRegion:
-                        if (n >= 2 + 4)
+                        if (n >= 3 + 4)
                         {
                             nrow = getInteger(token, 1);
                             ncol = getInteger(token, 2);
@@ -900,9 +898,7 @@ namespace Oblelor.RecipeFile
                     case ID.ExpPower:
                         if (n >= 2)
                         {
-                            // ExpPower is parsed as an integer, so a fractional value in the file
-                            // fails or loses its fraction, depending on getInteger.
-                            ExpPower = getInteger(token, 1);
+                            ExpPower = getDouble(token, 1);
                         }
                         break;
 
@@ -1172,7 +1168,12 @@ namespace Oblelor.RecipeFile
                         break;
 
                     case ID.LdPowerFileName:
-                        if (n == 2)
+                        // A key with no value is the empty name that the writers give the default.
+                        if (n == 1)
+                        {
+                            LdPowerFileName = string.Empty;
+                        }
+                        else if (n == 2)
                         {
                             // Here the raw token is kept, without getPathName, so the name is
                             // joined to a folder as given in SetLdFilePath.
@@ -1435,17 +1436,14 @@ namespace Oblelor.RecipeFile
             s.AppendLine();
             s.AppendFormat("{0, -16} = {1:f4}", Ptbl.GetID2Param((int)ID.TargetPower), TargetPower);
             s.AppendLine();
-            // EdacBuffer is emitted a second time, and StockDivision, StockRepeatCount and
-            // StockRepeatCount follow, so StockBlockLength and StockEnable are never written by
-            // ParamToString.
-            s.AppendFormat("{0, -16} = {1}", Ptbl.GetID2Param((int)ID.EdacBuffer), EdacBuffer);
+            s.AppendFormat("{0, -16} = {1}", Ptbl.GetID2Param((int)ID.StockEnable), StockEnable ? "on" : "off");
             s.AppendLine();
 
             s.AppendFormat("{0, -16} = {1}", Ptbl.GetID2Param((int)ID.StockDivision), StockDivision);
             s.AppendLine();
             s.AppendFormat("{0, -16} = {1}", Ptbl.GetID2Param((int)ID.StockRepeatCount), StockRepeatCount);
             s.AppendLine();
-            s.AppendFormat("{0, -16} = {1}", Ptbl.GetID2Param((int)ID.StockRepeatCount), StockRepeatCount);
+            s.AppendFormat("{0, -16} = {1}", Ptbl.GetID2Param((int)ID.StockBlockLength), StockBlockLength);
             s.AppendLine();
             s.AppendFormat("{0, -16} = {1}", Ptbl.GetID2Param((int)ID.VecPlotPitch), VecPlotPitch.ToString("0.00000000"));
             s.AppendLine();
@@ -1463,7 +1461,7 @@ namespace Oblelor.RecipeFile
             s.AppendLine();
 
             //  ML V1.46
-            
+            s.AppendFormat("{0} = ", Ptbl.GetID2Param((int)ID.ChangePlaneSizeHeadCount));
             for (int cnt = 0; cnt < Bcfg.HeadCount; cnt++)
             {
                 if(cnt > 0)

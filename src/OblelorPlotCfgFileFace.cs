@@ -491,10 +491,8 @@ namespace Oblelor.RecipeFile
                         this.TargetPower = wk;
                         break;
                     case (int)PARAM_ID.TransformRegion:
-                        // The region needs seven tokens (name, row, col and four coordinates)
-                        // because token[6] is read below. The guard lets six through, and then
-                        // token[6] throws ArgumentOutOfRangeException.
-                        if (6 > tkn_Max)
+                        // The region needs seven tokens: name, row, col and four coordinates.
+                        if (7 > tkn_Max)
                             break;
                         row = this.getInteger(token, 1);    // 行数
                         col = this.getInteger(token, 2);    // 列数

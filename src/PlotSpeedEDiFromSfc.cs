@@ -49,6 +49,7 @@ namespace Oblelor.RecipeFile
                 Rdl2List.Clear();
                 Rdl2List = rdl2;
             }
+            StockTable = stock;
         }
 
         public void Init()
@@ -147,8 +148,9 @@ namespace Oblelor.RecipeFile
         {
             rdl2 = Rdl2List.GetLastRDL2();
 
-            // Unlike calcCondition3, the pitch here is not divided by 1000.
+            // As in calcCondition3, the pitch is scaled by 1/1000.
             newPP = Rdl2List.RdlDef / rdl2;
+            newPP /= 1000.0;
 
             // On-length scales with the square of the pitch ratio at the SFC speed; scaling by
             // 10000 and truncating floors it to four decimals, e.g. 0.123456 becomes 0.1234.
@@ -166,10 +168,9 @@ namespace Oblelor.RecipeFile
             NewCondition.CalcMySFC();
             if (!checkOffTime(NewCondition))
             {
-                // Shrinks on-length by (20e-6 * speed + on-length) / pitch and derives speed in
+                // Shrinks on-length by pitch / (20e-6 * speed + on-length) and derives speed in
                 // proportion, so that some off-time remains.
-                double rate0 = 0.00002 * newPS + newOnL;
-                rate0 /= newPP;
+                double rate0 = newPP / (0.00002 * newPS + newOnL);
 
                 val = newOnL * 10000.0 * rate0;
                 trunc = (int)val;

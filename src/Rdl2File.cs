@@ -324,8 +324,9 @@ namespace Oblelor.RecipeFile
         {
                 _currrentIdx = -1;
                 // Assumes descending order. The input maps to the next smaller or equal entry:
-                // with 472, 444, 420, an input of 430 gives 420. Inputs above the first entry or
-                // below the last give the last entry, and an empty list throws.
+                // with 472, 444, 420, an input of 430 gives 420. Inputs above the first entry give
+                // the last entry, inputs below the last give 0 (no pattern), and an empty list
+                // throws.
                 for (int i = 0; i < _rdl2List.Count - 1; i++)
                 {
                     if (rdl1 == _rdl2List[i])
@@ -339,6 +340,7 @@ namespace Oblelor.RecipeFile
                         return _rdl2List[i + 1];
                     }
                 }
+                if (rdl1 < _rdl2List[_rdl2List.Count - 1]) return 0;
                 return(_rdl2List[_rdl2List.Count-1]);
         }
         /// <summary>
@@ -360,6 +362,7 @@ namespace Oblelor.RecipeFile
                     return _rdl2List[i + 1];
                 }
             }
+            if (rdl1 < _rdl2List[_rdl2List.Count - 1]) return 0;
             return (_rdl2List[_rdl2List.Count - 1]);
         }
 

@@ -1,0 +1,128 @@
+using System;
+using System.IO;
+using Oblelor.McLibs;
+using Xunit;
+using Values = Oblelor.McLibs.Values;
+
+namespace Oblelor.RecipeFile.Tests
+{
+    public class PlotCfgTests
+    {
+        internal static OblelorPlotCfgFile New()
+        {
+            OblelorPlotCfgFile p = new OblelorPlotCfgFile();
+            p.SetBootcfg(new OblelorBootFile());
+            return p;
+        }
+
+        internal const string Sample =
+            "CfgType = Plot\nImageMode = 1\nPlotSpeed = 200\nPlotPitch = 0.01\nOnLength = 0.005\n" +
+            "DataTransform = on\nBoardSize = 500, 400, 1.2\nExpPower = 12.5\nStockEnable = on\nStockDivision = 2\n" +
+            "StockRepeatCount = 3\nStockBlockLength = 4\nEdacBuffer = 5\nChangePlaneSizeHeadCount = 1,2,3,4,5,6,7,8\n" +
+            "SequenceNoData = seq.txt\nHolePos = 0, 1, 2.5, 3.5\nTransformRegion = 0, 1, 1, 2, 3, 4\n";
+
+        [Fact]
+        public void SaveReadsBackEveryKeyItWrites()
+        {
+            using (TempFolder t = new TempFolder())
+            {
+                OblelorPlotCfgFile p = New();
+                p.Read(t.File("plot.cfg", Sample), false);
+                string f = t.File("plot2.cfg");
+                p.Save(f);
+                OblelorPlotCfgFile back = New();
+                back.Read(f, false);
+                Assert.Equal(p.ToString(), back.ToString());
+                Assert.Equal(12.5, back.ExpPower);
+                Assert.True(back.StockEnable);
+                Assert.Equal(4, back.StockBlockLength);
+                Assert.Equal(7, back.ChangePlaneSizeHeadCount[6]);
+
+                OblelorPlotCfgFile def = New();
+                def.Save(f);
+                New().Read(f, false);
+            }
+        }
+
+        [Fact]
+        public void ReaderTakesEachLineFormIntoItsOwnField()
+        {
+            using (TempFolder t = new TempFolder())
+            {
+                OblelorPlotCfgFile p = New();
+                p.Read(t.File("plot.cfg", Sample), false);
+                Assert.Equal("seq.txt", p.SequenceNoData[0, 0]);
+                Assert.NotEqual("seq.txt", p.PlotData[0, 0]);
+                Assert.Equal(3.5, p.HolePos[0, 1].HolePos[0].Y);
+                Assert.Equal(4, p.TransformRegion[0, 1].Max.Y);
+            }
+        }
+
+        [Fact]
+        public void StrictReadRejectsAnotherCfgTypeAndForcedReadTakesIt()
+        {
+            using (TempFolder t = new TempFolder())
+            {
+                string f = t.File("plot.cfg", "CfgType = Beam\nPlotSpeed = 150\n");
+                Assert.Throws<BadFileFormatException>(() => New().Read(f, false));
+                OblelorPlotCfgFile p = New();
+                p.Read(f);
+                Assert.Equal(150, p.PlotSpeed);
+                Assert.Throws<BadFileNameException>(() => p.Read(""));
+            }
+        }
+
+        [Fact]
+        public void Save4CfgWritesTheConditionsForTheSfcSpeed()
+        {
+            using (TempFolder t = new TempFolder())
+            {
+                OblelorPlotCfgFile p = New();
+                p.Read(t.File("plot.cfg", "CfgType = Plot\nPlotSpeed = 200\nPlotPitch = 0.01\nOnLength = 0.005\n"), false);
+                p.IsEDiSeries = false;
+                p.SetRdl2File(new Rdl2File());
+                p.SetStockTableFile(new StockTableFile());
+                p.SfcSpeed = 5;
+                PlotSpeedConditions c = p.GetPlotConditions(5);
+                string f = t.File("job.cfg");
+                p.Save4Cfg(f);
+                OblelorPlotCfgFile back = New();
+                back.Read(f, false);
+                Assert.Equal(c.PlotSpeed, back.PlotSpeed, 6);
+                Assert.Equal(c.PlotPitch, back.PlotPitch, 6);
+                Assert.True(back.PlotSpeed < 200);
+            }
+        }
+
+        [Fact]
+        public void TextGivesNameValueLines()
+        {
+            using (TempFolder t = new TempFolder())
+            {
+                OblelorPlotCfgFile p = New();
+                p.Read(t.File("plot.cfg", Sample), false);
+                string text = new OblelorPlotCfgToString(p).ParamToString();
+                Assert.Contains("PlotSpeed : 200.00000000", text);
+                Assert.Contains("DataTransform : on", text);
+                Assert.Contains("StockBlockLength : 4", text);
+                Assert.Equal(15, text.Split(Environment.NewLine, StringSplitOptions.RemoveEmptyEntries).Length);
+            }
+        }
+
+        [Fact]
+        public void LdPowerFileFillsPowerAndRange()
+        {
+            using (TempFolder t = new TempFolder())
+            {
+                t.File("DefLdPower.cfg", "LdPower = 1, 0.75\nRange = 3.5\n");
+                OblelorPlotCfgFile p = New();
+                p.SetLdFilePath(t.Path);
+                Assert.Equal(0.75, p.LdPower[1]);
+                Assert.Equal(3.5, p.LdPowerRange);
+                Assert.Equal("DefLdPower.cfg", p.LdPowerFileName);
+                p.LdPowerFileName = "none.cfg";
+                Assert.Throws<Oblelor.McLibs.FileNotFoundException>(() => p.SetLdFilePath(t.Path));
+            }
+        }
+    }
+}
