@@ -1168,12 +1168,7 @@ namespace Oblelor.RecipeFile
                         break;
 
                     case ID.LdPowerFileName:
-                        // A key with no value is the empty name that the writers give the default.
-                        if (n == 1)
-                        {
-                            LdPowerFileName = string.Empty;
-                        }
-                        else if (n == 2)
+                        if (n == 2)
                         {
                             // Here the raw token is kept, without getPathName, so the name is
                             // joined to a folder as given in SetLdFilePath.
@@ -1481,8 +1476,12 @@ namespace Oblelor.RecipeFile
                 s.AppendFormat("{0} = {1}, {2}", Ptbl.GetID2Param((int)ID.PlotMask), cnt, PlotMask[cnt]);
                 s.AppendLine();
             }
-            s.AppendFormat("{0, -16} = {1}", Ptbl.GetID2Param((int)ID.LdPowerFileName), LdPowerFileName);
-            s.AppendLine();
+            // An empty name (the default) is left out: a key with no value does not read back.
+            if (LdPowerFileName.Length > 0)
+            {
+                s.AppendFormat("{0, -16} = {1}", Ptbl.GetID2Param((int)ID.LdPowerFileName), LdPowerFileName);
+                s.AppendLine();
+            }
             // LdPowerRange is written without the LdPower values, which are only written by the
             // SFC paths.
             s.AppendFormat("{0,-16} = {1}", Ptbl.GetID2Param((int)ID.LdPowerRange), LdPowerRange);

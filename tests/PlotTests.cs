@@ -19,7 +19,7 @@ namespace Oblelor.RecipeFile.Tests
             "CfgType = Plot\nImageMode = 1\nPlotSpeed = 200\nPlotPitch = 0.01\nOnLength = 0.005\n" +
             "DataTransform = on\nBoardSize = 500, 400, 1.2\nExpPower = 12.5\nStockEnable = on\nStockDivision = 2\n" +
             "StockRepeatCount = 3\nStockBlockLength = 4\nEdacBuffer = 5\nChangePlaneSizeHeadCount = 1,2,3,4,5,6,7,8\n" +
-            "SequenceNoData = seq.txt\nHolePos = 0, 1, 2.5, 3.5\nTransformRegion = 0, 1, 1, 2, 3, 4\n";
+            "SequenceNoData = seq.txt\nHolePos = 0, 1, 2.5, 3.5\nTransformRegion = 0, 1, 1, 2, 3, 4\nTransformRegion = 0, 2, 1, 2, 3\n";
 
         [Fact]
         public void SaveReadsBackEveryKeyItWrites()
@@ -122,6 +122,47 @@ namespace Oblelor.RecipeFile.Tests
                 Assert.Equal("DefLdPower.cfg", p.LdPowerFileName);
                 p.LdPowerFileName = "none.cfg";
                 Assert.Throws<Oblelor.McLibs.FileNotFoundException>(() => p.SetLdFilePath(t.Path));
+            }
+        }
+    }
+}
+
+namespace Oblelor.RecipeFile.Tests
+{
+    public class PlotCfgFaceTests
+    {
+        static OblelorPlotCfgFileFace New()
+        {
+            OblelorPlotCfgFileFace p = new OblelorPlotCfgFileFace();
+            p.SetBootcfg(new OblelorBootFile());
+            return p;
+        }
+
+        [Fact]
+        public void EachFaceSavesAndReadsBack()
+        {
+            using (TempFolder t = new TempFolder())
+            {
+                OblelorPlotCfgFileFace p = New();
+                p.Read(t.File("plot.cfg", "CfgType = Plot\nPlotSpeed = top, 180\nPlotPitch = 0.01\nOnLength = 0.004\n" +
+                    "PlotData = top, 0, a.ovf\nPlotData = bottom, 1, b.ovf\nBoardSize = 500, 400, 1.2\nTransformRegion = 0, 1, 1, 2, 3, 4\nTransformRegion = 0, 2, 1, 2, 3\n"), false);
+                Assert.Equal(180, p.PlotSpeed);
+                Assert.Equal(4, p.TransformRegion[0, 1].Max.Y);
+                string f = t.File("plot2.cfg");
+                p.Save(f);
+                OblelorPlotCfgFileFace back = New();
+                back.Read(f, false);
+                Assert.Equal(p.ToString(), back.ToString());
+
+                for (int face = 0; face < 2; face++)
+                {
+                    p.IsEDiSeries = false;
+                    p.SetRdl2File(new Rdl2File());
+                    p.Save4Cfg(t.File("job" + face + ".cfg"), face);
+                    OblelorPlotCfgFileFace job = New();
+                    job.Read(t.File("job" + face + ".cfg"), false);
+                    Assert.Equal(face == 0 ? "a.ovf" : "b.ovf", Path.GetFileName(job.PlotDataTable[face]));
+                }
             }
         }
     }
