@@ -298,7 +298,7 @@ namespace Oblelor.RecipeFile
             {
                 for (int c = 0; c < light.Length; c++)
                 {
-                    OblelorParameterParser.ParseValue(token[0], token[c + 1], ref iValue);
+                    OblelorParameterParser.ParseValue(token[0], token[c + 1], out iValue);
                     light[c] = iValue;
                 }
             }
@@ -449,7 +449,7 @@ namespace Oblelor.RecipeFile
             int iValue = 0;
             try
             {
-                OblelorParameterParser.ParseValue(token[0], token[1], ref iValue);
+                OblelorParameterParser.ParseValue(token[0], token[1], out iValue);
                 for (int c = 0; c < light.Length; c++)
                 {
                     light[c] = iValue;

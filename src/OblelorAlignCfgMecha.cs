@@ -143,7 +143,7 @@ namespace Oblelor.RecipeFile
             int count, id;
             double d;
             int i;
-            OblelorXYD v;
+            OblelorXYD v = null;
 
             // Null or empty input returns false without touching any field, so a blank line leaves
             // the current values as they were.
@@ -169,7 +169,7 @@ namespace Oblelor.RecipeFile
                         // returned.
                         if (count >= 3)
                         {
-                            OblelorParameterParser.ParseValue(token, 1, out v);
+                            OblelorParameterParser.ParseValue(token, 1, ref v);
                             StaticOffset.CopyFrom(v);
                             ret = true;
                         }
@@ -177,7 +177,7 @@ namespace Oblelor.RecipeFile
                     case (int)OblelorRecipeParam.OblelorAlign_mStaticScaleID:
                         if (count >= 3)
                         {
-                            OblelorParameterParser.ParseValue(token, 1, out v);
+                            OblelorParameterParser.ParseValue(token, 1, ref v);
                             StaticScale.CopyFrom(v);
                             ret = true;
                         }
@@ -185,7 +185,7 @@ namespace Oblelor.RecipeFile
                     case (int)OblelorRecipeParam.OblelorAlign_mStaticRotateID:
                         if (count >= 3)
                         {
-                            OblelorParameterParser.ParseValue(token, 1, out v);
+                            OblelorParameterParser.ParseValue(token, 1, ref v);
                             StaticRotate.CopyFrom(v);
                             ret = true;
                         }

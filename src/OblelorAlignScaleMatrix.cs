@@ -62,17 +62,17 @@ namespace Oblelor.RecipeFile
                 // three is ignored without any error.
                 if (CompareString.Lower(ParamScale, args[0]))
                 {
-                    OblelorParameterParser.ParseValue(args, 3, out v);
+                    OblelorParameterParser.ParseValue(args, 3, ref v);
                     AdjParams[row, col].SetScale(v);
                 }
                 else if (CompareString.Lower(ParamOffset, args[0]))
                 {
-                    OblelorParameterParser.ParseValue(args, 3, out v);
+                    OblelorParameterParser.ParseValue(args, 3, ref v);
                     AdjParams[row, col].SetOffset(v);
                 }
                 else if (CompareString.Lower(ParamRotate, args[0]))
                 {
-                    OblelorParameterParser.ParseValue(args, 3, out v);
+                    OblelorParameterParser.ParseValue(args, 3, ref v);
                     AdjParams[row, col].SetRotate(v);
                 }
             }
