@@ -181,7 +181,7 @@ namespace Oblelor.RecipeFile
                         return bResult;
 
                     case (int)OblelorAlignParamDef.FlashTimeCameraScale:
-                        if (token.Count >= 2)
+                        if (token.Count >= 3)
                         {
                             // The channel token must be exactly "0", "1" or "2". Any other value
                             // changes nothing but still returns true.
@@ -196,7 +196,7 @@ namespace Oblelor.RecipeFile
                         return bResult;
 
                     case (int)OblelorAlignParamDef.FlashTimeAlignMark:
-                        if (token.Count >= 2)
+                        if (token.Count >= 3)
                         {
                             if (token[1] == "0")
                                 FlashTime[0] = int.Parse(token[2]);
@@ -336,6 +336,9 @@ namespace Oblelor.RecipeFile
                         break;
                     case (int)OblelorAlignParamDef.AlignRingLight2:
                         szCfg.AppendLine(AlignRingLight2.ToStringWithChannel(pm));
+                        break;
+                    case (int)OblelorAlignParamDef.ScaleRingLight2:
+                        szCfg.AppendLine(ScaleRingLight2.ToStringWithChannel(pm));
                         break;
                     case (int)OblelorAlignParamDef.AlignCoaxLight:
                         szCfg.AppendLine(AlignCoaxialLight.ToStringWithChannel(pm));

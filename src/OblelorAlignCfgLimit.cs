@@ -404,7 +404,7 @@ namespace Oblelor.RecipeFile
         /// <summary>
         /// The ranges are copied value by value into existing objects. SameCaptureLength is
         /// assigned rather than copied, so if OblelorXYD is a class, both objects afterwards share one
-        /// instance. ScaleLimit is not copied.
+        /// instance.
         /// </summary>
         public virtual void CopyFrom(OblelorAlignCfgLimit src)
         {
@@ -422,6 +422,7 @@ namespace Oblelor.RecipeFile
                     PitchErrorLimit[i, j].CopyFrom(src.PitchErrorLimit[i, j]);
                 }
             }
+            ScaleLimit.CopyFrom(src.ScaleLimit);
             ScaleXLimit.CopyFrom(src.ScaleXLimit);
             ScaleYLimit.CopyFrom(src.ScaleYLimit);
             ThickMeasLimit = src.ThickMeasLimit;

@@ -171,7 +171,7 @@ namespace Oblelor.RecipeFile
 					break ;
 				case  44 :
 					if( tCount >= 2 ){
-						PeJeMode = int.Parse(token[1]) ;
+						PeJeMode = CompareString.Lower(token[1], "PE") ? 0 : CompareString.Lower(token[1], "JE") ? 1 : int.Parse(token[1]) ;
 						ret = true ;
 					}
 					break ;
@@ -245,8 +245,7 @@ namespace Oblelor.RecipeFile
 					st.AppendLine();
 					break ;
 				case  44 :
-					// Printed as PE for 0 and JE for anything else, which int.Parse in
-					// SetParameter cannot read back, so a round trip loses this value.
+					// Printed as PE for 0 and JE for anything else.
 					string pestr = string.Empty;
 					if( PeJeMode == 0 )
 						pestr = "PE";
