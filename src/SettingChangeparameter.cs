@@ -1,6 +1,7 @@
 namespace Oblelor.RecipeFile
 {
     using Oblelor.McLibs;
+    using Values = Oblelor.McLibs.Values;
     using Oblelor.ReVectors;
     using System;
     using System.Collections.Generic;
