@@ -20,8 +20,8 @@ namespace Oblelor.RecipeFile
 		int[] currentIndex = new int[4];//チャンネル毎のリングライトインデックス
 		public int RetryCount = 1;//チャンネル毎のリトライ回数
 		public string[] ColorLabel = new string[6];//各リングライト名称（赤、緑、青）
-		public bool CoaxialLightEnabled = false;//同軸ライトON
-		public bool TransLightEnabled = false;//透過ライトON
+		public bool CoaxialLightEnabled { get { return envParam.LedLightControllerCoaxialLightEnabled; } set { envParam.LedLightControllerCoaxialLightEnabled = value; } }//同軸ライトON
+		public bool TransLightEnabled { get { return envParam.AlignTransmittedLightEnabled; } set { envParam.AlignTransmittedLightEnabled = value; } }//透過ライトON
 		public bool PercentageMode = false;//％モード（外部LEDライト用）
 		private OblelorEnvParamEDi envParam = new OblelorEnvParamEDi();
 		private int[] startPos = new int[4];//リトライ開始時のインデックス
@@ -92,11 +92,11 @@ namespace Oblelor.RecipeFile
 			// channel has 3 values (ring only), 4 (coaxial or transmitted) or 5 (both), plus the
 			// keyword, plus an optional position. For example, with coaxial only and 3 channels,
 			// 3*4+1 = 13 or 14 fields; 14 is matched, and 13 is not.
-			if ((count == 10) || (count == 11 && !envParam.LedLightControllerCoaxialLightEnabled && !envParam.AlignTransmittedLightEnabled) ||
+			if ((count == 10 && !envParam.LedLightControllerCoaxialLightEnabled && !envParam.AlignTransmittedLightEnabled) || (count == 11 && !envParam.LedLightControllerCoaxialLightEnabled && !envParam.AlignTransmittedLightEnabled) ||
 				(count == 14 && envParam.LedLightControllerCoaxialLightEnabled && !envParam.AlignTransmittedLightEnabled) ||
 				(count == 14 && !envParam.LedLightControllerCoaxialLightEnabled && envParam.AlignTransmittedLightEnabled) ||
 				(count == 17 && envParam.LedLightControllerCoaxialLightEnabled && envParam.AlignTransmittedLightEnabled)) type = 3;
-			else if ((count == 7) || (count == 8 && !envParam.LedLightControllerCoaxialLightEnabled && !envParam.AlignTransmittedLightEnabled) ||
+			else if ((count == 7 && !envParam.LedLightControllerCoaxialLightEnabled && !envParam.AlignTransmittedLightEnabled) || (count == 8 && !envParam.LedLightControllerCoaxialLightEnabled && !envParam.AlignTransmittedLightEnabled) ||
 				(count == 10 && envParam.LedLightControllerCoaxialLightEnabled && !envParam.AlignTransmittedLightEnabled) ||
 				(count == 10 && !envParam.LedLightControllerCoaxialLightEnabled && envParam.AlignTransmittedLightEnabled) ||
 				(count == 12 && envParam.LedLightControllerCoaxialLightEnabled && envParam.AlignTransmittedLightEnabled)) type = 2;
@@ -104,7 +104,7 @@ namespace Oblelor.RecipeFile
 				(count == 18 && envParam.LedLightControllerCoaxialLightEnabled && !envParam.AlignTransmittedLightEnabled) ||
 				(count == 18 && !envParam.LedLightControllerCoaxialLightEnabled && envParam.AlignTransmittedLightEnabled) ||
 				(count == 22 && envParam.LedLightControllerCoaxialLightEnabled && envParam.AlignTransmittedLightEnabled)) type = 4;
-			else if (count == 2)
+			else if (count == 2 && CompareString.Lower(args[0], "RetryCount"))
 			{
 				int cnt;
 				if (int.TryParse(args[1], out cnt) && cnt >= 1) RetryCount = cnt;

@@ -178,9 +178,9 @@ namespace Oblelor.RecipeFile
             dr[this._plotNumEnable] = param.PlotNumEnable;
             dr[this._numbering] = param.Numbering;
             dr[this._boardSize] = param.BoardSize.ToString();
-            dr[this._measIniFile] = param.MeasIniFile.ToString();
+            dr[this._measIniFile] = string.Join(",", param.MeasIniFile);
             dr[this._uvMarkingActive] = param.UvMarkingActive;
-            dr[this._boardSizeMargin] = param.BoardSizeMargin;
+            dr[this._boardSizeMargin] = string.Join(",", param.BoardSizeMargin);
             dr[this._markScale] = param.MarkScale;
             dr[this._throghMode] = param.ThroughMode;
             dr[this._plotDirection] = param.PlotDirection;
@@ -206,7 +206,7 @@ namespace Oblelor.RecipeFile
                 dr[this._alignRotate + side[coax]] = param.AlignRotate[coax].ToString(8);
                 dr[this._dataShift + side[coax]] = param.DataShift[coax].ToString(8);
                 dr[this._alignShrink + side[coax]] = param.AlignShrink[coax].ToString(8);
-                dr[this._camVert + side[coax]] = param.CamRing[coax].ToString("");
+                dr[this._camVert + side[coax]] = param.CamVert[coax].ToString("");
                 dr[this._camRing + side[coax]] = param.CamRing[coax].ToString("");
                 dr[this._camRing2 + side[coax]] = param.CamRing2[coax].ToString("");
                 // A light position of 0 is stored as "High" and any other value as "Low".

@@ -905,9 +905,8 @@ namespace Oblelor.RecipeFile
             szString.AppendFormat("PlotDirection = {0}", this.PlotDirection.Value.ToString());
             szString.AppendLine();
 
-            // AlignType and ScaleType are arrays, so this line formats the array object itself,
-            // not the per-side values.
-            szString.AppendFormat("AlignType = {0}", AlignType.ToString());
+            // AlignType and ScaleType are arrays, so the per-side values are joined.
+            szString.AppendFormat("AlignType = {0}", string.Join(", ", AlignType));
             szString.AppendLine();
 
             for (int i = 0; i < 2; i++)
@@ -965,7 +964,7 @@ namespace Oblelor.RecipeFile
                 szString.AppendFormat("BoardOffset[{0}] = {1}", i, this.BoardOffset[i].ToString(6));
                 szString.AppendLine();
             }
-            szString.AppendFormat("ScaleType = {0}", ScaleType.ToString());
+            szString.AppendFormat("ScaleType = {0}", string.Join(", ", ScaleType));
             szString.AppendLine();
 
             szString.AppendFormat("BoardSize = {0}", this.BoardSize.ToString(4));
@@ -1053,7 +1052,7 @@ namespace Oblelor.RecipeFile
             szString.AppendLine();
             szString.AppendFormat("P3Alignment = {0}", P3Align == true ? "On":"Off");
             szString.AppendLine();
-            szString.AppendLine("MeasureFile = " + this.MeasIniFile);
+            szString.AppendLine("MeasureFile = " + string.Join(", ", this.MeasIniFile));
             szString.AppendLine("MeasureCondition = " + MeasConditionTypeToString(this.MeasCondType));
             szString.AppendFormat("UvMarkingActive = {0}", this.UvMarkingActive == true? "On" : "Off");
             szString.AppendLine();
@@ -1074,6 +1073,7 @@ namespace Oblelor.RecipeFile
             szString.AppendFormat("MarkScale = {0}", this.MarkScale.ToString());
             szString.AppendLine();
             szString.AppendFormat("ThroughMode = {0}", this.ThroughMode.ToString());
+            szString.AppendLine();
             szString.AppendFormat("NumAreaRows[0] = {0}, NumAreaCols[0] = {1}", this.NumAreaRows[0], this.NumAreaCols[0]);
             szString.AppendLine();
             szString.AppendFormat("NumAreaRows[1] = {0}, NumAreaCols[1] = {1}", this.NumAreaRows[1], this.NumAreaCols[1]);
@@ -1095,6 +1095,7 @@ namespace Oblelor.RecipeFile
             szString.AppendLine();
 
             szString.AppendFormat("2D BCD Date = {0}", this.bcdDateTime.ToString());
+            szString.AppendLine();
 
             szString.AppendFormat("SameCaptureLength[{0}]", this.SameCapture);
             szString.AppendLine();
@@ -1144,6 +1145,7 @@ namespace Oblelor.RecipeFile
             szString.AppendFormat("DataMatrixOutputEnabled = {0}", DataMatrixOutputEnabled);
             szString.AppendLine();
             szString.AppendFormat("NumberingButtonEnable = {0}", NumberingButtonEnable);
+            szString.AppendLine();
             szString.AppendFormat("ThicknessLimitRange ={0}", ThicknessLimitRange);
             szString.AppendLine();
             szString.AppendFormat("ThicknessLimitModeZpos = {0}", ThicknessLimitModeZpos);
@@ -1249,11 +1251,14 @@ namespace Oblelor.RecipeFile
                 for (int i = 0; i < this.UserTextList.Count; i++)
                 {
                     szString.AppendFormat("UserTextVariableList[{0}] = \"{1}\"", i, this.UserTextList[i].ToString());
+                    szString.AppendLine();
                 }
             }
 
             szString.AppendFormat("IOSignal4RearEquip = {0}, {1}", IOSignal4RearEquip[0], IOSignal4RearEquip[1]);
+            szString.AppendLine();
             szString.AppendFormat("ScaleLimitOnOffEnable = {0}", ScaleLimitOnOffEnable);
+            szString.AppendLine();
 
             szString.AppendFormat("WarpageDetectionRange = {0}", WarpageDetectionRange);
             szString.AppendLine();
@@ -1326,6 +1331,7 @@ namespace Oblelor.RecipeFile
             szString.AppendFormat("AlignMarkSearchOffsetMode = {0}", AlignMarkSearchOffsetMode);
             szString.AppendLine();
             szString.AppendFormat("ConvLowSpeedMode = {0}", this.ConvLowSpeedMode);
+            szString.AppendLine();
             szString.AppendFormat("AlignResViewRetryCount = {0}", this.AlignResViewRetryCount);
             szString.AppendLine();
             szString.AppendFormat("AreaJeLimit = {0}", this.AreaJeLimit);

@@ -155,6 +155,7 @@ namespace Oblelor.McLibs
         public BoardSizeD(string w, string h, string t) : this(Num.Parse(w), Num.Parse(h), Num.Parse(t)) { }
 
         public void CopyFrom(BoardSizeD src) { Width = src.Width; Height = src.Height; Thick = src.Thick; }
+        public override string ToString() { return Num.Text(Width) + ", " + Num.Text(Height) + ", " + Num.Text(Thick); }
         public string ToString(int digits)
         {
             return Num.Text(Width, digits) + ", " + Num.Text(Height, digits) + ", " + Num.Text(Thick, digits);
