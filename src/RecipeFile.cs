@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using System.IO;
 using Oblelor.McLibs;
+using Values = Oblelor.McLibs.Values;
 using FileNotFoundException = Oblelor.McLibs.FileNotFoundException;
 
 namespace Oblelor.RecipeFile
