@@ -986,6 +986,15 @@ namespace Oblelor.RecipeFile
 		/// a bad index, is rethrown as "Wrong DataConfig Parameter" with the line rebuilt in the
 		/// message. Names that are not listed are ignored.
 		/// </summary>
+		/// <summary>
+		/// Reads the boot file once, then the lines, whose indices its sizes bound.
+		/// </summary>
+		public override void Load(string path)
+		{
+			UpdateBootCfgInfo();
+			base.Load(path);
+		}
+
 		protected override void setParameter(List<string> arg)
 		{
 			Int32 index, head;
@@ -994,7 +1003,6 @@ namespace Oblelor.RecipeFile
 
 			try
 			{
-				UpdateBootCfgInfo();
 				maxHead = BootCfg.HeadCount;
 				maxPlot = BootCfg.HeadCount * BootCfg.HeadPitch;
 			}
@@ -1140,10 +1148,10 @@ namespace Oblelor.RecipeFile
 				writer.WriteLine("Format = " + Format);
 				writer.WriteLine("Page = {0}", Page);
 				writer.WriteLine("DotPitch = {0:f6}", DotPitch);
-				writer.WriteLine("PlotCount = {0:f6}", PlotCount);
+				writer.WriteLine("PlotCount = {0}", PlotCount);
 				if (BootCfg.EdacType == EdacType.BOTH)
 				{
-					writer.WriteLine("EdacBandWidht = {0}", EdacBandWidth);
+					writer.WriteLine("EdacBandWidth = {0}", EdacBandWidth);
 				}
 				writer.WriteLine("BandWidth = {0}", BandWidth);
 				writer.WriteLine("BandHeight = {0}", BandHeight);
@@ -1166,7 +1174,7 @@ namespace Oblelor.RecipeFile
 						writer.WriteLine("BandNo = {0}, {1}, {2}", i, dot, BandNo[i, dot]);
 					}
 				}
-				writer.WriteLine("BoardFace = {0}", BoardFace);
+				writer.WriteLine("BoardFace = {0}", BoardFaceToString(BoardFace));
 				writer.WriteLine("BoardOrigin = {0}", BoardOrigin.ToString());
 				// Lines starting with "#" record the boot settings the plot order was built from.
 				writer.WriteLine("#HeadCount = {0}", BootCfg.HeadCount.ToString());

@@ -278,7 +278,9 @@ namespace Oblelor.RecipeFile
                     }
                 } else if (id == ID.AlignCfg) {
                     this.alignCfg = new OblelorAlignCfgFile();
-                    if (File.Exists(fname)) this.alignCfg.Read(fname);
+                    if (File.Exists(fname)) {
+                        if (!this.alignCfg.Read(fname)) throw new Exception(fname + " " + this.alignCfg.ErrMsg);
+                    }
                     else throw new FileNotFoundException();
                 } else if (id == ID.PlotCfg) {
                     this.plotCfg = new OblelorPlotCfgFile();
