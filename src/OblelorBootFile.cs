@@ -1258,8 +1258,7 @@ namespace Oblelor.RecipeFile{
           case ID.UNKNOWN:
             if (count == 1) {
               // Only single-token lines whose key starts with '@' are kept as custom lines, stored
-              // without the '@'. The delimiters also split on spaces, '=' and ',', so a custom
-              // line containing any of them arrives as several tokens and is not kept.
+              // without the '@'. Load hands a line starting with '@' over whole, as one token.
               if (token[0][0] == '@') {
                 extParam.Add( token[0].Substring(1) );
               }
