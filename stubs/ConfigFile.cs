@@ -3,7 +3,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Globalization;
 using System.IO;
 
 namespace Oblelor.McLibs
@@ -37,22 +36,10 @@ namespace Oblelor.McLibs
             foreach (string raw in File.ReadAllLines(path))
             {
                 string line = raw.Trim();
-                if (line.Length == 0 || line.StartsWith("#")) continue;
-
-                List<string> tokens = new List<string>();
-                if (line.StartsWith("@"))
-                {
-                    tokens.Add(line);
-                }
-                else
-                {
-                    foreach (string t in line.Split(delimiters))
-                    {
-                        string s = t.Trim();
-                        if (s.Length > 0) tokens.Add(s);
-                    }
-                }
-                if (tokens.Count > 0) setParameter(tokens);
+                List<string> tokens = line.StartsWith("@")
+                    ? new List<string> { line }
+                    : OblelorStringToken.StrToken(line, delimiters);
+                if (tokens != null && tokens.Count > 0) setParameter(tokens);
             }
         }
 
