@@ -284,10 +284,9 @@ namespace Oblelor.RecipeFile
                     // ﾊﾞﾝﾄﾞ+吸込+吐出
                     case (int)ID.BAND_CORRECT:
                         {
-                            // Only heads with an entry are written, in head order. Band keys at or
-                            // above headCount are not written here, even though the reader accepts
-                            // up to 511.
-                            for (int j = 0; j < headCount; j++)
+                            // Band indices 0 to 511 are scanned in order, so only bands with an
+                            // entry are written, sorted. This matches the 511 limit of the reader.
+                            for (int j = 0; j < 512; j++)
                             {
                                 if (BandCorrect.ContainsKey(j))
                                 {

@@ -442,6 +442,22 @@ namespace Oblelor.RecipeFile{
             sb.AppendFormat( "{0} {1}", head, LogBackupDay );
             sb.AppendLine();
             break;
+          case ID.OUTCONTROL:
+            sb.AppendFormat( "{0} {1}", head, OutControl.Info2String() );
+            sb.AppendLine();
+            break;
+          case ID.VECCONTROL:
+            sb.AppendFormat( "{0} {1}", head, VecControl.Info2String() );
+            sb.AppendLine();
+            break;
+          case ID.IMAGER:
+            sb.AppendFormat( "{0} {1}", head, Imager.Info2String() );
+            sb.AppendLine();
+            break;
+          case ID.EDAC:
+            sb.AppendFormat( "{0} {1}", head, Edac.Info2String() );
+            sb.AppendLine();
+            break;
           case ID.PLCUNIT:
             sb.AppendFormat( "{0} {1}", head, PlcUnit.Info2String() );
             sb.AppendLine();

@@ -269,9 +269,9 @@ namespace Oblelor.RecipeFile
                 } else if (id == ID.BeamCfg) {
                     this.beamCfg = new OblelorBeamCfgFile();
                     if (File.Exists(fname)) {
-                        if (this.bootCfg != null) {
-                            this.beamCfg.SetCount(this.bootCfg.HeadCount, this.bootCfg.HeadPitch, this.bootCfg);
-                        }
+                        // Without a boot file the beam config takes a default one's head count and type.
+                        OblelorBootFile boot = (this.bootCfg != null) ? this.bootCfg : new OblelorBootFile();
+                        this.beamCfg.SetCount(boot.HeadCount, boot.HeadPitch, boot);
                         this.beamCfg.Read(fname);
                     } else {
                         throw new FileNotFoundException();

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using Oblelor.McLibs;
 using Xunit;
@@ -29,6 +30,11 @@ namespace Oblelor.RecipeFile.Tests
             b.PrismlessMode = "ON";
             b.OppositeStartX = true;
             b.extParam.Add("Custom = 1, 2");
+            b.OutControl.Info = new List<string> { "COM1", "9600" };
+            b.VecControl.Info = new List<string> { "COM2", "19200" };
+            b.Imager.Info = new List<string> { "CAM1", "5000" };
+            b.Edac.Info = new List<string> { "COM4", "38400" };
+            b.PlcUnit.Info = new List<string> { "COM5", "115200" };
             return b;
         }
 
@@ -50,6 +56,11 @@ namespace Oblelor.RecipeFile.Tests
                 Assert.Equal(Values.MidLineMode.MLM192x4, back.MidLineMode);
                 Assert.Equal("d.fno", back.FontName[3]);
                 Assert.Equal("Custom = 1, 2", Assert.Single(back.extParam));
+                Assert.Equal("COM1, 9600", back.OutControl.Info2String());
+                Assert.Equal("COM2, 19200", back.VecControl.Info2String());
+                Assert.Equal("CAM1, 5000", back.Imager.Info2String());
+                Assert.Equal("COM4, 38400", back.Edac.Info2String());
+                Assert.Equal("COM5, 115200", back.PlcUnit.Info2String());
 
                 b.Save4Cfg(t.File("boot4.cfg"));
                 Assert.Contains(Environment.NewLine + "Custom = 1, 2", File.ReadAllText(t.File("boot4.cfg")));

@@ -91,6 +91,7 @@ namespace Oblelor.RecipeFile.Tests
                 Assert.Equal("m1.dmm", b.MaskName[1]);
                 Assert.Equal(0.25, b.MidSlope[3]);
                 b.AddBandCorrect(2, new OblelorMaskCorrect(1, 2, 3));
+                b.AddBandCorrect(17, new OblelorMaskCorrect(4, 5, 6));
                 string f2 = t.File("beam2.cfg");
                 b.Save(f2);
 
@@ -99,6 +100,7 @@ namespace Oblelor.RecipeFile.Tests
                 back.Read(f2, false);
                 Assert.Equal(b.ToString(), back.ToString());
                 Assert.Equal("1, 2, 3", back.BandCorrect[2].ToString());
+                Assert.Equal("4, 5, 6", back.BandCorrect[17].ToString());
 
                 string text = new OblelorBeamCfgToString(back).ParamToString();
                 foreach (string key in new[] { "Mask", "MaskCorrection", "BandMaskCorrection", "AreaMask", "MidSlope", "MidScale", "Distortion", "VbStoreRatio", "AreaMaskPattern" })

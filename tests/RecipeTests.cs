@@ -34,6 +34,10 @@ namespace Oblelor.RecipeFile.Tests
                 Assert.Equal(150, r.PlotConfig.PlotSpeed);
                 Assert.IsNotType<OblelorPlotCfgFileFace>(r.PlotConfig);
 
+                RecipeFile noBoot = new RecipeFile();
+                Assert.True(noBoot.ReadRecipe(xcf), noBoot.errMsg);
+                Assert.Equal("m1.dmm", noBoot.BeamConfig.MaskName[1]);
+
                 string saved = t.File("Recipe/copy");
                 r.Save(saved);
                 RecipeFile back = new RecipeFile();
