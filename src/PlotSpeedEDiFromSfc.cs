@@ -152,10 +152,10 @@ namespace Oblelor.RecipeFile
             newPP = Rdl2List.RdlDef / rdl2;
             newPP /= 1000.0;
 
-            // On-length scales with the square of the pitch ratio at the SFC speed; scaling by
+            // On-length (mm) = energy / ratio x pitch (mm)² x SFC speed x 1000; scaling by
             // 10000 and truncating floors it to four decimals, e.g. 0.123456 becomes 0.1234.
             double val = RcpCondition.OnLength / RcpCondition.PlotPitch / RcpCondition.PlotSpeed
-                / SpeedRatio * newPP * newPP * SfcSpeed * 10000.0;
+                / SpeedRatio * newPP * newPP * SfcSpeed * 1000.0 * 10000.0;
             int trunc = (int)val;
             newOnL = (double)trunc / 10000.0;
 

@@ -95,6 +95,14 @@ namespace Oblelor.RecipeFile.Tests
             Assert.True(s.CalculateFromMinRDL());
             Assert.Equal(rdl.RdlDef / 588 / 1000, s.NewCondition.PlotPitch, 9);
             Assert.Equal(0.0083, s.NewCondition.OnLength, 9);
+
+            PlotSpeedEDiFromSfc f = new PlotSpeedEDiFromSfc(new Rdl2File(), null);
+            f.SetCondition(100, 0.05, 0.03, EdacType.Light);
+            f.SfcSpeed = 1.9;
+            Assert.True(f.CalculateFromMinRDL());
+            Assert.Equal(0.0446, f.NewCondition.OnLength, 9);
+            Assert.Equal(118.76, f.NewCondition.PlotSpeed, 2);
+            Assert.Equal(1.897, f.NewCondition.CalcSFC(), 3);
         }
 
         [Fact]
