@@ -1030,8 +1030,6 @@ namespace Oblelor.RecipeFile
                         if (n == 2)
                         {
                             ReportNamePath[0, 0] = getPathName(token, 1);
-                            numCols = 1;
-                            numRows = 1;
                         }
                         else if (n == 4)
                         {
@@ -2399,6 +2397,7 @@ namespace Oblelor.RecipeFile
         public void SetBootcfg(OblelorBootFile bootcfg)
         {
             Bcfg = bootcfg;
+            HCnt = Bcfg.HeadCount;
             // These arrays are resized to the head count, which replaces any values already read
             // and also arrays shared through CopyFrom. They should be set before Read so that
             // head-indexed lines fit.

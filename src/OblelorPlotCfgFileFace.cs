@@ -670,14 +670,10 @@ namespace Oblelor.RecipeFile
                         if (tkn_Max == 2)
                         {
                             this.ReportNamePath[0, 0] = this.getPathName(token, 1);
-                            this.numCols = 1;
-                            this.numRows = 1;
                         }
                         else if (tkn_Max == 3)
                         {
                             this.ReportNamePath[0, 0] = this.getPathName(token, 2);
-                            this.numCols = 1;
-                            this.numRows = 1;
                         }
                         else if (tkn_Max == 4)
                         {
@@ -695,14 +691,10 @@ namespace Oblelor.RecipeFile
                         if (tkn_Max == 2)
                         {
                             this.ReportNameFullPath[0, 0] = this.getPathName(token, 1);
-                            this.numCols = 1;
-                            this.numRows = 1;
                         }
                         else if (tkn_Max == 3)
                         {
                             this.ReportNameFullPath[0, 0] = this.getPathName(token, 2);
-                            this.numCols = 1;
-                            this.numRows = 1;
                         }
                         else if (tkn_Max == 4)
                         {
@@ -856,10 +848,10 @@ namespace Oblelor.RecipeFile
             for (int i = 0; i < this.numRows; i++)
                 for (int j = 0; j < this.numCols; j++)
                 {
-                    strB.AppendFormat("{0, -16} = {1}, {2}",
+                    strB.AppendFormat("{0, -16} = {1}, {2}, {3}, {4}",
 
                                             this.Ptbl.GetID2Param((int)PARAM_ID.PlotData),
-                                            this.faceName[face],
+                                            this.faceName[face], i, j,
                                             this.PlotData[i, j]);
                     strB.AppendLine();
                 }
@@ -1055,9 +1047,9 @@ namespace Oblelor.RecipeFile
             for (int i = 0; i < this.numRows; i++)
                 for (int j = 0; j < this.numCols; j++)
                 {
-                    strB.AppendFormat("{0, -16} = {1}, {2}",
+                    strB.AppendFormat("{0, -16} = {1}, {2}, {3}, {4}",
                                             this.Ptbl.GetID2Param((int)PARAM_ID.FileNamePath),
-                                            this.faceName[face],
+                                            this.faceName[face], i, j,
                                             this.FileNamePath[i, j]);
                     strB.AppendLine();
                 }
@@ -1208,9 +1200,9 @@ namespace Oblelor.RecipeFile
             // written, so the saved values reflect sfcSpeed rather than the ones that were read.
             this.GetPlotSpeedBySpeed();
             PlotSpeedConditions ps = this.PlotSpeedResult;
-            double PlcSpeed = this.PlotSpeed;
-            double PlcPitch = this.PlotPitch;
-            double PlcLength = this.OnLength;
+            double PlcSpeed = ps.PlotSpeed;
+            double PlcPitch = ps.PlotPitch;
+            double PlcLength = ps.OnLength;
 
             strB.AppendFormat("{0, -16} = {1}, {2}",
                                 this.Ptbl.GetID2Param((int)PARAM_ID.PlotSpeed),
@@ -1235,8 +1227,7 @@ namespace Oblelor.RecipeFile
                                 this.faceName[face],
                                 ratio, PlcSpeed / (PlcPitch * 1000.0), sfcSpeed);
             strB.AppendLine();
-            // PlcSpeed was copied from PlotSpeed, so this ratio is 1 unless PlotSpeed is 0, in
-            // which case it is NaN.
+            // The recomputed speed over the speed that was read.
             ratio = PlcSpeed / this.PlotSpeed;
             strB.AppendFormat("#{0, -16} = {1}, {2:f8}",
                                 "PlotSpeedRatio",

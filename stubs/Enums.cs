@@ -39,7 +39,7 @@ namespace Oblelor.McLibs.Values
 
     public enum ML4orML8 { ML4, ML8 }
 
-    public enum SpeedChangeMode { SFC }
+    public enum SpeedChangeMode { SFC, Speed }
 }
 
 namespace Oblelor.McLibs.Functions

@@ -45,7 +45,7 @@ namespace Oblelor.McLibs
     {
         public static bool CheckFileExtension(string path, string ext)
         {
-            return string.Equals(Path.GetExtension(path), ext, StringComparison.OrdinalIgnoreCase);
+            return string.Equals(Path.GetExtension(Basename(path)), ext, StringComparison.OrdinalIgnoreCase);
         }
 
         /// <summary>Copies a file into backupDir (its own folder when null) as NAME.bak, or
@@ -58,9 +58,10 @@ namespace Oblelor.McLibs
             File.Copy(path, Path.Combine(dir, name), overwrite);
         }
 
+        /// <summary>The file name after the last '/' or '\', as config files hold Windows paths.</summary>
         public static string Basename(string path)
         {
-            return Path.GetFileName(path);
+            return path == null ? null : path.Substring(path.LastIndexOfAny(new char[] { '/', '\\' }) + 1);
         }
 
         /// <summary>True for a name that is empty or the word "none".</summary>

@@ -78,7 +78,8 @@ namespace Oblelor.RecipeFile.Tests
             using (TempFolder t = new TempFolder())
             {
                 OblelorPlotCfgFile p = New();
-                p.Read(t.File("plot.cfg", "CfgType = Plot\nPlotSpeed = 200\nPlotPitch = 0.01\nOnLength = 0.005\n"), false);
+                p.Read(t.File("plot.cfg", "CfgType = Plot\nPlotSpeed = 200\nPlotPitch = 0.01\nOnLength = 0.005\n" +
+                    "PlotData = 0, 0, E:\\work\\a10.dat\nPlotData = 1, 1, E:\\work\\b10.dat\n"), false);
                 p.IsEDiSeries = false;
                 p.SetRdl2File(new Rdl2File());
                 p.SetStockTableFile(new StockTableFile());
@@ -91,6 +92,9 @@ namespace Oblelor.RecipeFile.Tests
                 Assert.Equal(c.PlotSpeed, back.PlotSpeed, 6);
                 Assert.Equal(c.PlotPitch, back.PlotPitch, 6);
                 Assert.True(back.PlotSpeed < 200);
+                Assert.Equal(2, back.numRows);
+                Assert.Equal(2, back.numCols);
+                Assert.Equal("Data/b10.dat", back.PlotData[1, 1]);
             }
         }
 
@@ -134,7 +138,7 @@ namespace Oblelor.RecipeFile.Tests
         static OblelorPlotCfgFileFace New()
         {
             OblelorPlotCfgFileFace p = new OblelorPlotCfgFileFace();
-            p.SetBootcfg(new OblelorBootFile());
+            p.SetBootcfg(new OblelorBootFile { HeadCount = 2 });
             return p;
         }
 
@@ -158,11 +162,25 @@ namespace Oblelor.RecipeFile.Tests
                 {
                     p.IsEDiSeries = false;
                     p.SetRdl2File(new Rdl2File());
+                    p.SfcSpeed = 5;
                     p.Save4Cfg(t.File("job" + face + ".cfg"), face);
                     OblelorPlotCfgFileFace job = New();
                     job.Read(t.File("job" + face + ".cfg"), false);
                     Assert.Equal(face == 0 ? "a.ovf" : "b.ovf", Path.GetFileName(job.PlotDataTable[face]));
+                    Assert.Equal(p.PlotSpeedResult.PlotSpeed, job.PlotSpeed, 6);
+                    Assert.True(job.PlotSpeed < 180);
                 }
+
+                OblelorPlotCfgFileFace grid = New();
+                grid.Read(t.File("grid.cfg", "CfgType = Plot\nPlotData = top, 0, 0, a.ovf\nPlotData = top, 1, 1, d.ovf\n" +
+                    "FileNamePath = top, 1, 1, d.txt\n"), false);
+                grid.Save(f);
+                OblelorPlotCfgFileFace gridBack = New();
+                gridBack.Read(f, false);
+                Assert.Equal(2, gridBack.numRows);
+                Assert.Equal(2, gridBack.numCols);
+                Assert.Equal("d.ovf", gridBack.PlotData[1, 1]);
+                Assert.Equal("d.txt", gridBack.FileNamePath[1, 1]);
             }
         }
     }

@@ -165,6 +165,11 @@ namespace Oblelor.RecipeFile.Tests
             double bySfc = p.GetPlotSpeedBySfc();
             Assert.True(bySfc < 200);
             Assert.Equal(bySfc, p.GetPlotSpeedBySpeed());
+
+            p.SpeedSelection = SpeedChangeMode.Speed;
+            p.SpeedMag = 0.5;
+            Assert.Equal(100, p.GetPlotSpeedBySpeed(), 9);
+            Assert.Equal(0.02, p.PlotSpeedResult.PlotPitch, 9);
         }
     }
 }
