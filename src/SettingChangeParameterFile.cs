@@ -186,23 +186,15 @@ namespace Oblelor.RecipeFile
             dr[this._plotDirection] = param.PlotDirection;
             dr[this._zoffsName] = param.ZoffsName;
             dr[this._lotNoType] = param.LotNoType;
+            dr[this._usrText] = param.UsrText.ToString();
+            dr[this._thickMeasEnabled] = param.ThickMeasEnabled;
+            dr[this._thickMeasLimit] = param.ThickMeasLimit.ToString();
 
             for (int coax = 0; coax < 2; coax++)
             {
                 dr[this._alignOffset + side[coax]] = param.AlignOffset[coax].ToString(8);
                 dr[this._alignScale + side[coax]] = param.AlignScale[coax].ToString(8);
-				// This loop rewrites the same AlignScale cell 150 x 150 times, so the value left
-				// in the row is "149,149," followed by the last area value, and the plain
-				// AlignScale written just above is replaced.
-				for (int i = 0; i < 150; i++)
-                {
-                    for (int j = 0; j < 150; j++)
-                    {
-                        dr[this._alignScale + side[coax]] = (i) + ","
-                                        + (j) + ","
-                                        + param.AreaAlignScale[coax, i, j].ToString(8);
-                    }
-                }
+                dr[this._boardOffset + side[coax]] = param.BoardOffset[coax].ToString(8);
                 dr[this._alignRotate + side[coax]] = param.AlignRotate[coax].ToString(8);
                 dr[this._dataShift + side[coax]] = param.DataShift[coax].ToString(8);
                 dr[this._alignShrink + side[coax]] = param.AlignShrink[coax].ToString(8);

@@ -911,18 +911,17 @@ namespace Oblelor.RecipeFile
 
             for (int i = 0; i < 2; i++)
             {
-                // The AreaAlignScale entries that follow this line are written without line
-                // breaks. A single AppendLine ends the whole side.
+                // The side's AlignScale is followed by its AreaAlignScale entries, one a line.
                 szString.AppendFormat("AlignScale[{0}] = {1}", i, this.AlignScale[i].ToString(8));
+                szString.AppendLine();
                 for (int j = 0; j < 150; j++)
                 {
                     for (int k = 0; k < 150; k++)
                     {
                         szString.AppendFormat("AlignScale[{0},{1},{2}] = {3}", i, j, k, this.AreaAlignScale[i, j, k].ToString(8));
+                        szString.AppendLine();
                     }
                 }
-
-                szString.AppendLine();
             }
             for (int i = 0; i < 2; i++)
             {
@@ -1082,11 +1081,10 @@ namespace Oblelor.RecipeFile
             szString.AppendFormat("ZoffsName = {0}", this.ZoffsName);
             szString.AppendLine();
 
-            // The user text block is written only when it holds at least one entry. Its text is
-            // passed in as a format string.
+            // The user text block is written only when it holds at least one entry.
             if (UsrText.Count > 0)
             {
-                szString.AppendFormat(this.UsrText.ToString());
+                szString.Append(this.UsrText.ToString());
             }
 
             szString.AppendFormat("Lot No Type = {0}", this.LotNoType);
@@ -2042,10 +2040,7 @@ namespace Oblelor.RecipeFile
                     this.FixScaleCenterList[di_no].Add(src.FixScaleCenterList[di_no][i]);
                 }
 
-                for(int i = 0; i < this.RingDimmerFile.Length; i++)
-                {
-                    this.RingDimmerFile[i] = src.RingDimmerFile[i];
-                }
+                this.RingDimmerFile[di_no] = src.RingDimmerFile[di_no];
 
                 this.MeasureIniList[di_no].Clear();
                 for(int i = 0; i < src.MeasureIniList[di_no].Count; i++)
@@ -2070,10 +2065,7 @@ namespace Oblelor.RecipeFile
 
                     this.TowDBOffset[di_no].CopyFrom(src.TowDBOffset[di_no]);
 
-                for (int i = 0; i < this.PreDimmerFile.Length; i++)
-                {
-                    this.PreDimmerFile[i] = src.PreDimmerFile[i];
-                }
+                this.PreDimmerFile[di_no] = src.PreDimmerFile[di_no];
 
                 this.PlotOperation = src.PlotOperation;
                 this.FixScaleLimitRange = src.FixScaleLimitRange;

@@ -19,6 +19,8 @@ namespace Oblelor.RecipeFile.Tests
             s.MeasIniFile = new[] { "a.ini", "b.ini" };
             s.CamVert[0][1] = 30;
             s.CamRing[0][1] = 60;
+            s.RingDimmerFile = new[] { "top.rdm", "bot.rdm" };
+            s.PreDimmerFile = new[] { "top.pdm", "bot.pdm" };
             return s;
         }
 
@@ -45,17 +47,27 @@ namespace Oblelor.RecipeFile.Tests
             Assert.Equal("none", common.FixScaleFile[1]);
 
             SettingChangeParameter side = new SettingChangeParameter();
-            side.CopyFrom(0, src);
-            Assert.Equal("top.fix", side.FixScaleFile[0]);
-            Assert.Equal("none", side.FixScaleFile[1]);
+            side.RingDimmerFile[0] = "keep.rdm";
+            side.PreDimmerFile[0] = "keep.pdm";
+            side.CopyFrom(1, src);
+            Assert.Equal("bot.fix", side.FixScaleFile[1]);
+            Assert.Equal("none", side.FixScaleFile[0]);
             Assert.Equal(1.5, side.MarkScale);
+            Assert.Equal(new[] { "keep.rdm", "bot.rdm" }, side.RingDimmerFile);
+            Assert.Equal(new[] { "keep.pdm", "bot.pdm" }, side.PreDimmerFile);
         }
 
         [Fact]
         public void TextHasOneEntryALine()
         {
-            string text = Source().ToString();
+            SettingChangeParameter s = Source();
+            s.AreaAlignScale[1, 149, 149].SetXY(1.5, 0.5);
+            s.UsrText.Add("lot", "{A}");
+            string text = s.ToString();
             string nl = Environment.NewLine;
+            Assert.Contains(nl + "AlignScale[1,149,149] = 1.50000000, 0.50000000" + nl, text);
+            Assert.Contains(nl + "lot = {A}" + nl, text);
+            Assert.All(text.Split(nl), line => Assert.True(line.Length < 200, line.Substring(0, Math.Min(80, line.Length))));
             Assert.Contains("AlignType = MarkAlign, MarkAlign" + nl, text);
             Assert.Contains("ScaleType = NoConfirm, NoConfirm" + nl, text);
             Assert.Contains("MeasureFile = a.ini, b.ini" + nl, text);
@@ -82,6 +94,12 @@ namespace Oblelor.RecipeFile.Tests
                 p.CamRing[0][1] = 60;
                 p.MeasIniFile = new[] { "a.ini", "b.ini" };
                 p.BoardSizeMargin = new[] { 1.5, 2.5 };
+                p.AlignScale[1].SetXY(1.002, 0.998);
+                p.AreaAlignScale[1, 149, 149].SetXY(1.5, 0.5);
+                p.BoardOffset[1].SetXY(0.25, -0.5);
+                p.UsrText.Add("lot", "A1");
+                p.ThickMeasEnabled = true;
+                p.ThickMeasLimit = 12.5;
                 f.SetTable(1, p);
                 f.SetTable(2, new SettingChangeParameter());
                 DataRow row = f.Table.Rows[0];
@@ -89,6 +107,11 @@ namespace Oblelor.RecipeFile.Tests
                 Assert.Equal("0, 60, 0, 0", row["CamRingTop"]);
                 Assert.Equal("a.ini,b.ini", row["MeasIniFile"]);
                 Assert.Equal("1.5,2.5", row["BoardSizeMargin"]);
+                Assert.Equal("1.00200000, 0.99800000", row["AlignScaleBot"]);
+                Assert.Equal("0.25000000, -0.50000000", row["BoardOffsetBot"]);
+                Assert.Equal("lot = A1" + Environment.NewLine, row["UsrText"]);
+                Assert.Equal(true, row["ThickMeasEnabled"]);
+                Assert.Equal("12.5", row["ThickMeasLimit"]);
 
                 string path = t.File("setting.xml");
                 f.SaveXml(path);
