@@ -156,7 +156,8 @@ namespace Oblelor.RecipeFile
                         else if (tokenString[0] == "AreaRegion")
                         {
                             param.Add(sbuffer);
-                            MaxAreaCount = int.Parse(tokenString[1]);
+                            if (MaxAreaCount < int.Parse(tokenString[1]))
+                                MaxAreaCount = int.Parse(tokenString[1]);
                         }
                     }
                 }

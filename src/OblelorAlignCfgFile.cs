@@ -222,12 +222,12 @@ namespace Oblelor.RecipeFile
             return param.ToString();
         }
 
+        public string ErrMsg { get { return errMsg; } }
+
         /// <summary>
         /// By parameter ID, get the parameter string that matches
         /// </summary>
         /// <returns>Parameter string corresponding to id</returns>
-        public string ErrMsg { get { return errMsg; } }
-
         public string GetID2Param(int id)
         {
             string val = Mecha.Ptbl.GetID2Param(id);

@@ -95,6 +95,8 @@ namespace Oblelor.RecipeFile
             AlignTransmittedLight.Initialize();
 
             RingDimmerFile = string.Empty;
+            LightPosition = LightPosition.High;
+            Array.Clear(FlashTime, 0, FlashTime.Length);
             for (int i = 0; i < 4; i++)
             {
                 CameraScaleExposure[i] = -1d;

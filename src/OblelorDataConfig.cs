@@ -981,20 +981,21 @@ namespace Oblelor.RecipeFile
 			return true;
 		}
 		/// <summary>
+		/// Resets the values, reads the boot file once, then the lines, whose indices its sizes bound.
+		/// </summary>
+		public override void Load(string path)
+		{
+			initialize();
+			UpdateBootCfgInfo();
+			base.Load(path, new char[] { '=', ',', '\t', '\n' });
+		}
+
+		/// <summary>
 		/// Handles one parsed "Name = values" line. Index limits come from the boot file: at most
 		/// HeadCount heads and HeadCount * HeadPitch plots. Any failure, including a parse error or
 		/// a bad index, is rethrown as "Wrong DataConfig Parameter" with the line rebuilt in the
 		/// message. Names that are not listed are ignored.
 		/// </summary>
-		/// <summary>
-		/// Reads the boot file once, then the lines, whose indices its sizes bound.
-		/// </summary>
-		public override void Load(string path)
-		{
-			UpdateBootCfgInfo();
-			base.Load(path);
-		}
-
 		protected override void setParameter(List<string> arg)
 		{
 			Int32 index, head;

@@ -23,8 +23,10 @@ namespace Oblelor.McLibs
         protected abstract void setParameter(List<string> args);
         protected abstract void storeParameters(StreamWriter writer);
 
+        /// <summary>Resets the values with initialize(), then reads the file.</summary>
         public virtual void Load(string path)
         {
+            initialize();
             Load(path, DefaultDelimiters);
         }
 

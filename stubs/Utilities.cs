@@ -16,16 +16,18 @@ namespace Oblelor.McLibs
             return StrToken(line, DefaultDelimiters);
         }
 
-        /// <summary>The tokens of a line, without empty ones; null for a blank or '#' line.</summary>
+        /// <summary>The tokens of a line, without empty ones and without a pair of quotes that
+        /// encloses a whole token; an empty list for a blank or '#' line.</summary>
         public static List<string> StrToken(string line, char[] delimiters)
         {
             if (line == null) return null;
             string s = line.Trim();
-            if (s.Length == 0 || s.StartsWith("#")) return null;
             List<string> tokens = new List<string>();
+            if (s.Length == 0 || s.StartsWith("#")) return tokens;
             foreach (string t in s.Split(delimiters))
             {
                 string v = t.Trim();
+                if (v.Length >= 2 && v[0] == '"' && v[v.Length - 1] == '"') v = v.Substring(1, v.Length - 2);
                 if (v.Length > 0) tokens.Add(v);
             }
             return tokens;

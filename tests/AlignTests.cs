@@ -41,6 +41,11 @@ namespace Oblelor.RecipeFile.Tests
 
                 Assert.True(a.Save4Cfg(t.File("align3.cfg")));
                 Assert.Equal(File.ReadAllText(f), File.ReadAllText(t.File("align3.cfg")));
+
+                Assert.True(a.Read(t.File("other.cfg", "AlignRingLight = 2, 30\n")));
+                Assert.Equal(30, a.Light.AlignRingLight[2]);
+                Assert.Equal(0, a.Light.FlashTime[1]);
+                Assert.Equal(Values.LightPosition.High, a.Light.LightPosition);
             }
         }
 

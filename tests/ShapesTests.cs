@@ -83,6 +83,7 @@ namespace Oblelor.RecipeFile.Tests
             using (TempFolder t = new TempFolder())
             {
                 string f = t.File("area.txt",
+                    "AreaRegion 1 = 0, 0, 20, 20\n   \n# areas\n" +
                     "AreaRegion 0 = 0, 0, 100, 100\n" +
                     "GroupTransform 1 = 0, 0, 50, 50\n" +
                     "LocalZone 1, 2 = 1, 2, 3, 4\n" +
@@ -92,8 +93,9 @@ namespace Oblelor.RecipeFile.Tests
                     "Corner 0, 1, 1 = 9, 8\n");
                 AreaScaleFile a = new AreaScaleFile();
                 a.Read(f);
-                Assert.Equal(new[] { 1, 2, 3 }, new[] { a.MaxAreaCount, a.MaxGroupCount, a.MaxZoneCount });
+                Assert.Equal(new[] { 2, 2, 3 }, new[] { a.MaxAreaCount, a.MaxGroupCount, a.MaxZoneCount });
                 Assert.Equal(100, a.AreaRegion[0].Max.X);
+                Assert.Equal(20, a.AreaRegion[1].Max.X);
                 Assert.Equal(50, a.GroupTransform[1].Max.Y);
                 Assert.Equal(4, a.ZoneAlignRegion[0, 1, 2].Max.Y);
                 Assert.Equal(0.3, a.ZoneAlignOffset[0, 1, 2].Y);

@@ -35,6 +35,7 @@ namespace Oblelor.RecipeFile.Tests
                 File.AppendAllText(f, "StockTable = 1,2,3\nOther = 1,2,3,4\n");
 
                 StockTableFile back = new StockTableFile(f);
+                back.Load(f);
                 Assert.Equal(2, back.Count);
                 back.InitIndex();
                 Assert.Equal(4, back.CurrentStockTable().DV);
@@ -76,6 +77,7 @@ namespace Oblelor.RecipeFile.Tests
                 r.Load(f);
                 Assert.Equal(10.5 * 2 * 128, r.RdlDef, 9);
                 Assert.Equal(100, r.GetLastRDL2());
+                Assert.Equal(100, new Rdl2File(f).GetLastRDL2());
 
                 string f2 = t.File("rdl2b.txt");
                 r.Save(f2);
@@ -110,6 +112,14 @@ namespace Oblelor.RecipeFile.Tests
                 Assert.Equal(2, back.Count);
                 Assert.Contains("Lot = A12", back.ToString());
                 Assert.Contains("Note = \"two words\"", back.ToString());
+
+                string f2 = t.File("usr2.txt");
+                back.Save(f2);
+                UsrTextData again = new UsrTextData();
+                again.Load(f2);
+                Assert.Contains("Note = \"two words\"", again.ToString());
+                again.Load(t.File("usr3.txt", "Lot = B7\n"));
+                Assert.Equal("Lot = B7" + Environment.NewLine, again.ToString());
             }
         }
     }
