@@ -944,9 +944,9 @@ namespace Oblelor.RecipeFile
                             jobsPath = "none";
                         }
                     }
-                    strB.AppendFormat("{0, -16} = {1}, {2}",
+                    strB.AppendFormat("{0, -16} = {1}, {2}, {3}, {4}",
                                             this.Ptbl.GetID2Param((int)PARAM_ID.PlotData),
-                                            this.faceName[face],
+                                            this.faceName[face], i, j,
                                             jobsPath);
                     strB.AppendLine();
                 }

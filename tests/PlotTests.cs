@@ -181,6 +181,18 @@ namespace Oblelor.RecipeFile.Tests
                 Assert.Equal(2, gridBack.numCols);
                 Assert.Equal("d.ovf", gridBack.PlotData[1, 1]);
                 Assert.Equal("d.txt", gridBack.FileNamePath[1, 1]);
+
+                OblelorPlotCfgFileFace wide = New();
+                wide.Read(t.File("wide.cfg", "CfgType = Plot\nPlotData = top, 0, 0, D:\\Jobs\\F1\\Data\\t00.dat\n" +
+                    "PlotData = top, 0, 1, D:\\Jobs\\F1\\Data\\t01.dat\n"), false);
+                wide.SetRdl2File(new Rdl2File());
+                wide.Save4Cfg(f, 1);
+                OblelorPlotCfgFileFace wideBack = New();
+                wideBack.Read(f, false);
+                Assert.Equal(1, wideBack.numRows);
+                Assert.Equal(2, wideBack.numCols);
+                Assert.Equal("Jobs/F1/Data/t00.dat", wideBack.PlotData[0, 0]);
+                Assert.Equal("Jobs/F1/Data/t01.dat", wideBack.PlotData[0, 1]);
             }
         }
     }
