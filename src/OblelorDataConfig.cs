@@ -987,7 +987,7 @@ namespace Oblelor.RecipeFile
 		{
 			initialize();
 			UpdateBootCfgInfo();
-			base.Load(path, new char[] { '=', ',', '\t', '\n' });
+			base.Load(path, DefaultDelimiters);
 		}
 
 		/// <summary>

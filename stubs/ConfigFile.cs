@@ -13,7 +13,7 @@ namespace Oblelor.McLibs
     /// </summary>
     public abstract class ConfigFile
     {
-        private static readonly char[] DefaultDelimiters = new char[] { '=', ',', '\t', '\n' };
+        protected static readonly char[] DefaultDelimiters = new char[] { '=', ',', '\t', '\n' };
 
         protected ConfigFile()
         {
