@@ -229,6 +229,7 @@ namespace Oblelor.RecipeFile
 
             string mask_dir = @"Config/";
             int pCount = 0;
+            OblelorPointD[] mergedSlope = BandSlope;
 
             // These four models keep one entry per band (head count × head pitch). Other models
             // keep one entry per head.
@@ -256,12 +257,12 @@ namespace Oblelor.RecipeFile
                     case (int)ID.MASK_NAME:
                         for (int j = 0; j < pCount; j++)
                         {
-                            // Only an empty name is written as "none". A name that is already
-                            // "none" still gets the "Config/" prefix in the config-folder form.
+                            // An empty name is written as "none". A "none" name never gets the
+                            // "Config/" prefix in the config-folder form.
                             if (MaskName[j].Length > 0)
                             {
                                 r.AppendFormat("{0} {1}, ", p.ToString(), j);
-                                if (forCfgSave)
+                                if (forCfgSave && MaskName[j] != "none")
                                     r.AppendFormat("{0}", mask_dir);
 
                                 r.AppendFormat("{0}", MaskName[j]);
@@ -304,7 +305,7 @@ namespace Oblelor.RecipeFile
                             if (AreaMask[j].Length > 0)
                             {
                                 r.AppendFormat("{0} {1}, ", p.ToString(), j);
-                                if (forCfgSave)
+                                if (forCfgSave && AreaMask[j] != "none")
                                     r.AppendFormat("{0}", mask_dir);
 
                                 r.AppendFormat("{0}", AreaMask[j]);
@@ -338,7 +339,7 @@ namespace Oblelor.RecipeFile
                             if (MidDist[j].Length > 0)
                             {
                                 r.AppendFormat("{0} {1}, ", p.ToString(), j);
-                                // Unlike the mask names, a "none" distortion entry never gets the
+                                // Like the mask names, a "none" distortion entry never gets the
                                 // folder prefix.
                                 if (forCfgSave && MidDist[j].Length > 0 && MidDist[j] != "none")
                                     r.AppendFormat("{0}", mask_dir);
@@ -369,18 +370,22 @@ namespace Oblelor.RecipeFile
                             r.AppendFormat("{0} {1}, {2:f8}, {3:f8}", p.ToString(), j, MidSlopeLivera[j].X, MidSlopeLivera[j].Y);
                             r.AppendLine();
                         }
-                        // This changes BandSlope as a side effect of making the text. On the
-                        // band-indexed models it adds the head slope on top of the stored value,
-                        // so each ToString call adds it once more. On the others it overwrites
-                        // every band with its head's slope.
+                        // The merge works on a copy of BandSlope, so the stored values stay and
+                        // each ToString call writes the same text. On the band-indexed models it
+                        // adds the head slope to the stored value. On the others it takes every
+                        // band's head slope.
+                        OblelorPointD[] stored = BandSlope;
+                        BandSlope = Array.ConvertAll(stored, s => new OblelorPointD(s.X, s.Y));
                         slopeParamMarge();
+                        mergedSlope = BandSlope;
+                        BandSlope = stored;
                         break;
                     case (int)ID.BAND_SLOPE:
                         // This is written after the merge above, so the file holds the merged band
                         // slopes.
                         for (int j = 0; j < this.bandCount; j++)
                         {
-                            r.AppendFormat("{0} {1}, {2:f8}, {3:f8}", p.ToString(), j, BandSlope[j].X, BandSlope[j].Y);
+                            r.AppendFormat("{0} {1}, {2:f8}, {3:f8}", p.ToString(), j, mergedSlope[j].X, mergedSlope[j].Y);
                             r.AppendLine();
                         }
                         break;
@@ -581,9 +586,8 @@ namespace Oblelor.RecipeFile
                         if (count >= 2)
                         {
                             int callbackno = base.getInteger(token, 1);
-                            // A negative value raises an error, even though the key's comment
-                            // lists -1 as a value.
-                            if (callbackno < 0)
+                            // A value below -1 (unused) raises an error.
+                            if (callbackno < -1)
                             {
                                 throw new Exception(token[0] + " = " + token[1]);
                             }
@@ -739,8 +743,10 @@ namespace Oblelor.RecipeFile
             {
                 this.BandSlope[i] = new OblelorPointD();
             }
-            // Laser power is sized by the head count given here.
-            this.LdPower = new double[hCount];
+            // Laser power is sized by the band count, which bounds its index when read.
+            this.LdPower = new double[this.bandCount];
+            // Fills the new arrays with their defaults, so a save without a read meets no null.
+            this.initialize();
         }
         /// <summary>
         /// Expands the per-head slope to the bands. Band index = head × headPitch + pitch, so with
@@ -901,7 +907,7 @@ namespace Oblelor.RecipeFile
                         if (count >= 2)
                         {
                             int callbackno = base.getInteger(token, 1);
-                            if (callbackno < 0)
+                            if (callbackno < -1)
                             {
                                 throw new Exception(token[0] + " = " + token[1]);
                             }

@@ -326,9 +326,9 @@ namespace Oblelor.RecipeFile
                 case (int)ID.HEAD_OFFSET:           ///< Head offset from reference head
                     if (size >= 4) {
                         OblelorParameterParser.ParseValueWithIndex(token, 15, out idx, out xy);
-                        // The parsed point replaces the array slot instead of being copied into
-                        // the existing object.
-                        HeadOffs[idx] = xy;
+                        // The parsed point is copied into the existing object, so callers that
+                        // hold it see the value read.
+                        HeadOffs[idx].CopyFrom(xy);
                     }
                     break;
                 case (int)ID.BAND_OFFSET:           ///< Band offset position

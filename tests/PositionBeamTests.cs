@@ -25,9 +25,10 @@ namespace Oblelor.RecipeFile.Tests
                 OblelorPositionCfgFile back = new OblelorPositionCfgFile();
                 back.SetNumHead(4);
                 back.SetHeadPitch(3);
+                OblelorPointD held = back.HeadOffs[2];
                 back.Read(f, false);
                 Assert.Equal(p.ToString(), back.ToString());
-                Assert.Equal(-0.5, back.HeadOffs[2].Y);
+                Assert.Equal(-0.5, held.Y);
                 Assert.Equal(0.2, ((OblelorPointD)back.BandOffs[7]).Y);
 
                 p.Save4Cfg(f, true);
@@ -105,6 +106,33 @@ namespace Oblelor.RecipeFile.Tests
                 string text = new OblelorBeamCfgToString(back).ParamToString();
                 foreach (string key in new[] { "Mask", "MaskCorrection", "BandMaskCorrection", "AreaMask", "MidSlope", "MidScale", "Distortion", "VbStoreRatio", "AreaMaskPattern" })
                     Assert.Contains(key, text);
+            }
+        }
+
+        [Fact]
+        public void SaveWithoutAReadRepeatsItsTextAndKeepsNoneMasks()
+        {
+            using (TempFolder t = new TempFolder())
+            {
+                OblelorBootFile boot = new OblelorBootFile();
+                OblelorBeamCfgFile b = new OblelorBeamCfgFile();
+                b.SetCount(4, 3, boot);
+                string f = t.File("beam.cfg");
+                b.Save4Cfg(f);
+                File.AppendAllText(f, "LdPower = 5, 0.7\n");
+                OblelorBeamCfgFile back = new OblelorBeamCfgFile();
+                back.SetCount(4, 3, boot);
+                back.Read(f, false);
+                Assert.Equal("none", back.MaskName[0]);
+                Assert.Equal("none", back.AreaMask[0]);
+                Assert.Equal(0.7, back.LdPower[5]);
+
+                boot.MachineType = Oblelor.McLibs.Values.MachineType.DL750;
+                OblelorBeamCfgFile dl = new OblelorBeamCfgFile();
+                dl.SetCount(2, 2, boot);
+                dl.MidSlopeLivera[1].SetXY(0.5, 0);
+                Assert.Equal(dl.ToString(), dl.ToString());
+                Assert.Contains("BandSlope        = 2, 0.50000000", dl.ToString());
             }
         }
 
