@@ -1135,6 +1135,11 @@ namespace Oblelor.RecipeFile{
               A3Stroke = getDouble( token, 1 );
             }
             break;
+          case ID.MEASURETIMEOUT:
+            if( count >= 2 ) {
+              MeasureTimeOut = getInteger( token, 1 );
+            }
+            break;
           case ID.MasterGlassOffsetFile:
             if( count >= 2 ) {
               MasterGlassOffsetFile = getString( token, 1 );

@@ -225,9 +225,6 @@ namespace Oblelor.RecipeFile
 				if (!String.IsNullOrEmpty(dir) && !Directory.Exists(dir))
 					Directory.CreateDirectory(dir);
 
-				// The directory is created first so that the writer can open a path whose folders
-				// do not exist yet.
-				writer = new StreamWriter(fname);
 				try
 				{
 					BootCfg = new OblelorBootFile();
@@ -236,7 +233,12 @@ namespace Oblelor.RecipeFile
 				}
 				catch { }
 
-				writer.Write(ToString());
+				// The text is made before the file is opened, so a failure leaves the old file
+				// whole. The directory is created first so that the writer can open a path whose
+				// folders do not exist yet.
+				String text = ToString();
+				writer = new StreamWriter(fname);
+				writer.Write(text);
 			}
 			catch (Exception err)
 			{
@@ -265,7 +267,6 @@ namespace Oblelor.RecipeFile
 				if (!String.IsNullOrEmpty(dir) && !Directory.Exists(dir))
 				    Directory.CreateDirectory(dir);
 
-				writer = new StreamWriter(fname);
 				try
 				{
 					BootCfg = new OblelorBootFile();
@@ -275,6 +276,7 @@ namespace Oblelor.RecipeFile
 				catch { }
 				StringBuilder sb = new StringBuilder();
 				sb.Append(ToString(face));
+				writer = new StreamWriter(fname);
 				writer.Write(sb.ToString());
 			}
 			catch (Exception err)
@@ -824,20 +826,23 @@ namespace Oblelor.RecipeFile
 			OblelorBootFile bcfg = BootCfg;
 			Int32 headPitch = bcfg.HeadPitch;
 			Boolean[] dummy = new Boolean[headPitch];
+			// On OBLELOR6O, PlotCount becomes the boot file's plot count, so the arrays hold at
+			// least that many entries.
+			Int32 size = (bcfg.MachineType == MachineType.OBLELOR6O) ? Math.Max(headPitch, bcfg.PlotCount) : headPitch;
 			// The head count must be from 1 to 32, and the head pitch must be nonzero.
 			if (bcfg.HeadCount < 1 || 32 < bcfg.HeadCount)
 				throw new Exception("Bad_Number_of_Head=" + bcfg.HeadCount.ToString());
 			if (bcfg.HeadPitch == 0)
 				throw new Exception("Bad_Head_Pitch(%d)_with_Multi_Head" + bcfg.HeadPitch.ToString());
 
-			StartX = new Int32[headPitch];
+			StartX = new Int32[size];
 			InitValue.Set(StartX);
-			EndX = new Int32[headPitch];
+			EndX = new Int32[size];
 			InitValue.Set(EndX);
-			StartY = new Int32[headPitch];
+			StartY = new Int32[size];
 			InitValue.Set(StartY);
 
-			BandNo = new Int32[bcfg.HeadCount, headPitch];
+			BandNo = new Int32[bcfg.HeadCount, size];
 
 			BandMin = 0;
 			// Example: Ymax 9500 with BandPitch 1000 gives 10 bands. This is capped at HeadCount *
@@ -868,7 +873,7 @@ namespace Oblelor.RecipeFile
 				Int32 k;
 				for (k = 0; k < bcfg.HeadCount; k++)
 				{
-					for (Int32 j = 0; j < headPitch; j++)
+					for (Int32 j = 0; j < size; j++)
 					{
 						// -1 marks a plot column with no band.
 						BandNo[k, j] = -1;
@@ -887,10 +892,10 @@ namespace Oblelor.RecipeFile
 				// forward/backward/spiral
 				if (str == "spiral")
 				{
-					// Spiral order alternates from both ends. With head pitch 4 and orgPos 1, the
-					// positions come out as 0, 3, 1, 2.
+					// Spiral order alternates from both ends. With head pitch 4 the positions come
+					// out as 0, 3, 1, 2 for orgPos 1 and 3, 0, 2, 1 for orgPos 0.
 					if (n % 2 == orgPos)
-						yPos = bcfg.HeadPitch - (n + 1) / 2;
+						yPos = bcfg.HeadPitch - 1 - n / 2;
 					else
 						yPos = n / 2;
 				}
@@ -1132,12 +1137,12 @@ namespace Oblelor.RecipeFile
 		}
 
 		/// <summary>
-		/// Defaults to 16 heads when no boot file is held.
+		/// Takes NumHead, as ToString does, and leaves out the boot lines, when no boot file is held.
 		/// </summary>
 		protected override void storeParameters(StreamWriter writer)
 		{
 			Int32 i, dot;
-			Int32 numHead = 16;
+			Int32 numHead = NumHead;
 			
 			if (BootCfg != null)
 			{
@@ -1150,7 +1155,7 @@ namespace Oblelor.RecipeFile
 				writer.WriteLine("Page = {0}", Page);
 				writer.WriteLine("DotPitch = {0:f6}", DotPitch);
 				writer.WriteLine("PlotCount = {0}", PlotCount);
-				if (BootCfg.EdacType == EdacType.BOTH)
+				if (BootCfg != null && BootCfg.EdacType == EdacType.BOTH)
 				{
 					writer.WriteLine("EdacBandWidth = {0}", EdacBandWidth);
 				}
@@ -1177,11 +1182,15 @@ namespace Oblelor.RecipeFile
 				}
 				writer.WriteLine("BoardFace = {0}", BoardFaceToString(BoardFace));
 				writer.WriteLine("BoardOrigin = {0}", BoardOrigin.ToString());
-				// Lines starting with "#" record the boot settings the plot order was built from.
-				writer.WriteLine("#HeadCount = {0}", BootCfg.HeadCount.ToString());
-				writer.WriteLine("#HeadPitch = {0}", BootCfg.HeadPitch.ToString());
-				writer.WriteLine("#OppositeStartX = {0}", BootCfg.OppositeStartX);
-				writer.WriteLine("#PlotPosOffset = {0}", BootCfg.PlotPosOffset.ToString());
+				// Lines starting with "#" record the boot settings the plot order was built from,
+				// when a boot file is held.
+				if (BootCfg != null)
+				{
+					writer.WriteLine("#HeadCount = {0}", BootCfg.HeadCount.ToString());
+					writer.WriteLine("#HeadPitch = {0}", BootCfg.HeadPitch.ToString());
+					writer.WriteLine("#OppositeStartX = {0}", BootCfg.OppositeStartX);
+					writer.WriteLine("#PlotPosOffset = {0}", BootCfg.PlotPosOffset.ToString());
+				}
 			}
 			catch(Exception err)
 			{

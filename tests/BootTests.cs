@@ -27,6 +27,7 @@ namespace Oblelor.RecipeFile.Tests
             b.MachineType = Values.MachineType.FDi10;
             b.FontName = new[] { "a.fno", "b.fno", "c.fno", "d.fno" };
             b.TimeStampEnable = true;
+            b.MeasureTimeOut = 30;
             b.PrismlessMode = "ON";
             b.OppositeStartX = true;
             b.extParam.Add("Custom = 1, 2");

@@ -76,6 +76,7 @@ namespace Oblelor.RecipeFile.Tests
             {
                 OblelorDataConfig d = New(t);
                 d.LoadFromData(new[] { VectorFile.Write(t.File("a.ovf"), 20, false, VectorFile.Page) }, 1, 0);
+                d.Save(t.File("noboot.cfg"), ".cfg");
                 d.BootCfg = new OblelorBootFile { EdacType = Oblelor.McLibs.Values.EdacType.BOTH };
                 d.EdacBandWidth = 77;
                 d.BoardFace = 2;
@@ -88,6 +89,19 @@ namespace Oblelor.RecipeFile.Tests
                 Assert.Equal(2, back.BoardFace);
                 Assert.Equal(d.StartX[2], back.StartX[2]);
                 Assert.Equal(d.BandNo[7, 2], back.BandNo[7, 2]);
+            }
+        }
+
+        [Fact]
+        public void SpiralOrderWithOppositeStartXBeginsAtTheFarEnd()
+        {
+            using (TempFolder t = new TempFolder())
+            {
+                new OblelorBootFile { OppositeStartX = true }.Save(t.File("boot.cfg"));
+                OblelorDataConfig d = New(t);
+                File.WriteAllText(d.PlotCfgName, "CfgType = Plot\nBoardSize = 500, 400, 1.2\nPlotDirection = spiral\n");
+                d.LoadFromData(new[] { VectorFile.Write(t.File("a.ovf"), 20, false, VectorFile.Page) }, 1, 0);
+                Assert.Equal(new[] { 2000, 0, 1000 }, d.StartY);
             }
         }
 
