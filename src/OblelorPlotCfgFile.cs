@@ -1080,8 +1080,8 @@ namespace Oblelor.RecipeFile
 
                     case ID.ChangePlaneSizeHeadCount:
                         // The single form needs exactly HeadCount values, and the multi-plot form
-                        // needs at least HeadCount + 2 tokens. A count of exactly HeadCount + 2 is
-                        // treated as multi-plot.
+                        // needs at least HeadCount + 2 tokens: the key, the index and a value per
+                        // head.
                         if (n == Bcfg.HeadCount + 1)
                         {
                             for (len = 0; len < Bcfg.HeadCount; len++)
@@ -1089,7 +1089,7 @@ namespace Oblelor.RecipeFile
                                 ChangePlaneSizeHeadCount[len] = getInteger(token, len + 1);
                             }
                         }
-                        if (n > Bcfg.HeadCount + 2)
+                        if (n >= Bcfg.HeadCount + 2)
                         {
                             lCnt = getInteger(token, 1);
                             for (len = 0; len < Bcfg.HeadCount; len++)
@@ -1438,7 +1438,7 @@ namespace Oblelor.RecipeFile
             s.AppendLine();
             s.AppendFormat("{0, -16} = {1}", Ptbl.GetID2Param((int)ID.StockBlockLength), StockBlockLength);
             s.AppendLine();
-            s.AppendFormat("{0, -16} = {1}", Ptbl.GetID2Param((int)ID.VecPlotPitch), VecPlotPitch.ToString("0.00000000"));
+            s.AppendFormat("{0, -16} = {1}", Ptbl.GetID2Param((int)ID.VecPlotPitch), DataToString.DoubleToString(VecPlotPitch, 8));
             s.AppendLine();
             s.AppendFormat("{0, -16} = {1}", Ptbl.GetID2Param((int)ID.ExpPower), ExpPower);
             s.AppendLine();
@@ -1791,21 +1791,20 @@ namespace Oblelor.RecipeFile
             ExposeCount = src.ExposeCount;
 
             Filter = src.Filter;
-            // These arrays are shared by reference with the source, not copied, so later edits
-            // through either instance show in both. The MultiPlot arrays apart from direction are
-            // not copied at all.
-            ChangePlaneSizeHeadCount = src.ChangePlaneSizeHeadCount;
-            MaskScroll = src.MaskScroll;
-            PlotMask = src.PlotMask;
+            // These arrays are copied, so later edits through either instance stay in it. The
+            // MultiPlot arrays apart from direction are not copied at all.
+            ChangePlaneSizeHeadCount = (int[])src.ChangePlaneSizeHeadCount.Clone();
+            MaskScroll = (int[])src.MaskScroll.Clone();
+            PlotMask = (string[])src.PlotMask.Clone();
             NumberingEnable = src.NumberingEnable;
             BarcodeEnable = src.BarcodeEnable;
 
             FontName = src.FontName;
             LdPowerFileName = src.LdPowerFileName;
-            LdPower = src.LdPower;
+            LdPower = (double[])src.LdPower.Clone();
             LdPowerRange = src.LdPowerRange;
 
-            MultiPlotDirection = src.MultiPlotDirection;
+            MultiPlotDirection = (OblelorPlotDirection[])src.MultiPlotDirection.Clone();
 
             if (src.PlotDataTable != null)
             {
@@ -1902,7 +1901,7 @@ namespace Oblelor.RecipeFile
             s.AppendLine();
             s.AppendFormat("{0, -16} = {1}", Ptbl.GetID2Param((int)ID.StockBlockLength), StockBlockLength);
             s.AppendLine();
-            s.AppendFormat("{0, -16} = {1}", Ptbl.GetID2Param((int)ID.VecPlotPitch), VecPlotPitch.ToString("0.00000000"));
+            s.AppendFormat("{0, -16} = {1}", Ptbl.GetID2Param((int)ID.VecPlotPitch), DataToString.DoubleToString(VecPlotPitch, 8));
             s.AppendLine();
 
             s.AppendFormat("{0, -16} = {1}", Ptbl.GetID2Param((int)ID.ExpPower), ExpPower);
@@ -2179,9 +2178,8 @@ namespace Oblelor.RecipeFile
                 s.AppendFormat("{0, -16} = {1}", Ptbl.GetID2Param((int)ID.OnLength), DataToString.DoubleToString(lOnLength, 8));
                 s.AppendLine();
 
-                // lPlot is used here without a null check, although the branch above allows for it
-                // being null.
-                double ratio = lPlot.SFCRatio(sfcSpeed);
+                // Without computed conditions the ratio is NaN in this comment line.
+                double ratio = (lPlot != null) ? lPlot.SFCRatio(sfcSpeed) : double.NaN;
                 s.AppendFormat("#{0, -16} = {1:f8}, Sfc = {2:f8}/{3:f8}", "SfcRatio", ratio, lPlotSpeed / (lPlotPitch * 1000.0), sfcSpeed);
                 s.AppendLine();
                 // PlotSpeed is the recipe speed, so a zero recipe speed gives Infinity or NaN in
@@ -2242,7 +2240,7 @@ namespace Oblelor.RecipeFile
                 s.AppendLine();
                 s.AppendFormat("{0, -16} = {1}", Ptbl.GetID2Param((int)ID.StockBlockLength), StockBlockLength);
                 s.AppendLine();
-                s.AppendFormat("{0, -16} = {1}", Ptbl.GetID2Param((int)ID.VecPlotPitch), VecPlotPitch.ToString("0.00000000"));
+                s.AppendFormat("{0, -16} = {1}", Ptbl.GetID2Param((int)ID.VecPlotPitch), DataToString.DoubleToString(VecPlotPitch, 8));
                 s.AppendLine();
 
                 s.AppendFormat("{0, -16} = {1}", Ptbl.GetID2Param((int)ID.ExpPower), ExpPower);
@@ -2251,7 +2249,7 @@ namespace Oblelor.RecipeFile
                 // VecPlotPitch is written twice, first from this instance and then from the
                 // computed conditions. Which value wins depends on how the reader handles repeated
                 // keys; in setParameter the last one read is kept.
-                s.AppendFormat("{0, -16} = {1}", Ptbl.GetID2Param((int)ID.VecPlotPitch), lPlot.VecPlotPitch.ToString("0.00000000"));
+                s.AppendFormat("{0, -16} = {1}", Ptbl.GetID2Param((int)ID.VecPlotPitch), DataToString.DoubleToString((lPlot != null) ? lPlot.VecPlotPitch : VecPlotPitch, 8));
                 s.AppendLine();
 
                 s.AppendFormat("{0, -16} = {1}", Ptbl.GetID2Param((int)ID.EdacType), EdacType.ToString());
@@ -2330,10 +2328,11 @@ namespace Oblelor.RecipeFile
         public double GetPlotSpeedBySfc()
         {
             PlotSpeedConditions plot = GetPlotConditions(SfcSpeed);
-            // PlotSpeedResult must already exist. A null result from GetPlotConditions also ends
-            // in a NullReferenceException here.
-            PlotSpeedResult.CopyFrom(plot);
-            return plot.PlotSpeed;
+            // A failed calculation gives null, which clears PlotSpeedResult, so a save writes its
+            // error line with the recipe's values; the recipe speed is returned.
+            if (plot == null || PlotSpeedResult == null) PlotSpeedResult = plot;
+            else PlotSpeedResult.CopyFrom(plot);
+            return (plot != null) ? plot.PlotSpeed : PlotSpeed;
         }
 
         #region パブリック
@@ -2528,10 +2527,9 @@ namespace Oblelor.RecipeFile
             }
             ExposeCount = MultiPlotExposeCount[no];
             ML4orML8 = MultiPlotML4orML8[no];
-            // This assigns the slot's object by reference, and the slot is null unless a
-            // PlotDirection entry with that index was read. PlotDirection.ToString below then
-            // needs a non-null slot.
-            PlotDirection = MultiPlotDirection[no];
+            // The slot is null unless a PlotDirection entry with that index was read; then the
+            // single-plot direction stays. The value is copied, so the slot is not shared.
+            if (MultiPlotDirection[no] != null) PlotDirection.CopyFrom(MultiPlotDirection[no]);
 
             SfcSpeed = sfcSpeed;
             GetPlotSpeedBySpeed();
@@ -2564,9 +2562,8 @@ namespace Oblelor.RecipeFile
             s.AppendFormat("{0, -16} = {1}", Ptbl.GetID2Param((int)ID.OnLength), DataToString.DoubleToString(lOnLength, 8));
             s.AppendLine();
 
-            // lPlot is dereferenced here and below without the null check used above, so a null
-            // PlotSpeedResult still throws even after the error comment line.
-            double ratio = lPlot.SFCRatio(sfcSpeed);
+            // Without computed conditions the ratio is NaN in this comment line.
+            double ratio = (lPlot != null) ? lPlot.SFCRatio(sfcSpeed) : double.NaN;
             // The second figure is speed / (pitch * 1000). For example, 100 / (0.01 * 1000) = 10,
             // which is compared against sfcSpeed in the comment line.
             s.AppendFormat("#{0, -16} = {1:f8}, Sfc = {2:f8}/{3:f8}", "SfcRatio", ratio, lPlotSpeed / (lPlotPitch * 1000.0), sfcSpeed);
@@ -2625,13 +2622,13 @@ namespace Oblelor.RecipeFile
             s.AppendLine();
             s.AppendFormat("{0, -16} = {1}", Ptbl.GetID2Param((int)ID.StockBlockLength), StockBlockLength);
             s.AppendLine();
-            s.AppendFormat("{0, -16} = {1}", Ptbl.GetID2Param((int)ID.VecPlotPitch), VecPlotPitch.ToString("0.00000000"));
+            s.AppendFormat("{0, -16} = {1}", Ptbl.GetID2Param((int)ID.VecPlotPitch), DataToString.DoubleToString(VecPlotPitch, 8));
             s.AppendLine();
 
             s.AppendFormat("{0, -16} = {1}", Ptbl.GetID2Param((int)ID.ExpPower), ExpPower);
             s.AppendLine();
 
-            s.AppendFormat("{0, -16} = {1}", Ptbl.GetID2Param((int)ID.VecPlotPitch), lPlot.VecPlotPitch.ToString("0.00000000"));
+            s.AppendFormat("{0, -16} = {1}", Ptbl.GetID2Param((int)ID.VecPlotPitch), DataToString.DoubleToString((lPlot != null) ? lPlot.VecPlotPitch : VecPlotPitch, 8));
             s.AppendLine();
 
             s.AppendFormat("{0, -16} = {1}", Ptbl.GetID2Param((int)ID.EdacType), EdacType.ToString());
@@ -2653,10 +2650,15 @@ namespace Oblelor.RecipeFile
             }
             else
             {
-                s.AppendFormat("{0} = {1}, {2}, {3}, {4}, {5}, {6}, {7}, {8}", Ptbl.GetID2Param((int)ID.ChangePlaneSizeHeadCount),
-                    ChangePlaneSizeHeadCount[0], ChangePlaneSizeHeadCount[1], ChangePlaneSizeHeadCount[2],
-                    ChangePlaneSizeHeadCount[3], ChangePlaneSizeHeadCount[4], ChangePlaneSizeHeadCount[5],
-                    ChangePlaneSizeHeadCount[6], ChangePlaneSizeHeadCount[7]);
+                s.AppendFormat("{0} = ", Ptbl.GetID2Param((int)ID.ChangePlaneSizeHeadCount));
+                for (int cnt = 0; cnt < Bcfg.HeadCount; cnt++)
+                {
+                    if (cnt > 0)
+                    {
+                        s.AppendFormat(",");
+                    }
+                    s.AppendFormat("{0}", ChangePlaneSizeHeadCount[cnt]);
+                }
             }
             s.AppendLine();
             for (int cnt = 0; cnt < Bcfg.HeadCount; cnt++)

@@ -820,7 +820,7 @@ namespace Oblelor.RecipeFile
                     // 16kb非対応
                     strB.Append(this.PlotDataToString(faceInt));
                 }
-                strB.Append(this.ReportNameToString4Config(faceInt));
+                strB.Append(this.ReportNameToString(faceInt));
             }
 
             // File name lines come from PlotDataTable whenever it exists, matching how
@@ -1146,9 +1146,8 @@ namespace Oblelor.RecipeFile
             this.AreaMaskPattern = src.AreaMaskPattern;
 
             this.LdPowerFileName = src.LdPowerFileName;
-            // LdPower and MaskScroll are assigned by reference, so both objects share the same
-            // arrays after the copy.
-            this.LdPower = src.LdPower;
+            // LdPower and MaskScroll are copied, so the two objects do not share the arrays.
+            this.LdPower = (double[])src.LdPower.Clone();
             this.LdPowerRange = src.LdPowerRange;
 
             // 16kb対応でPlotDataTableが有る場合
@@ -1176,7 +1175,7 @@ namespace Oblelor.RecipeFile
             this.ML4orML8 = src.ML4orML8;
             this.ExposeCount = src.ExposeCount;
 
-            this.MaskScroll = src.MaskScroll;
+            this.MaskScroll = (int[])src.MaskScroll.Clone();
         }
         //====================================================================================================
         /// <summary>cfg保存用のパラメータをstringに変換</summary>
@@ -1199,10 +1198,11 @@ namespace Oblelor.RecipeFile
             // Recomputes PlotSpeed, PlotPitch and OnLength from the SFC speed before they are
             // written, so the saved values reflect sfcSpeed rather than the ones that were read.
             this.GetPlotSpeedBySpeed();
+            // A failed calculation leaves no result, and the values as read are written.
             PlotSpeedConditions ps = this.PlotSpeedResult;
-            double PlcSpeed = ps.PlotSpeed;
-            double PlcPitch = ps.PlotPitch;
-            double PlcLength = ps.OnLength;
+            double PlcSpeed = (ps != null) ? ps.PlotSpeed : this.PlotSpeed;
+            double PlcPitch = (ps != null) ? ps.PlotPitch : this.PlotPitch;
+            double PlcLength = (ps != null) ? ps.OnLength : this.OnLength;
 
             strB.AppendFormat("{0, -16} = {1}, {2}",
                                 this.Ptbl.GetID2Param((int)PARAM_ID.PlotSpeed),
@@ -1292,7 +1292,7 @@ namespace Oblelor.RecipeFile
             strB.AppendFormat("{0, -16} = {1}, {2}",
                                 this.Ptbl.GetID2Param((int)PARAM_ID.VecPlotPitch),
                                 this.faceName[face],
-                                this.VecPlotPitch.ToString("f16"));
+                                DataToString.DoubleToString(this.VecPlotPitch, 16));
             strB.AppendLine();
             strB.AppendFormat("{0, -16} = {1}, {2}",
                                 this.Ptbl.GetID2Param((int)PARAM_ID.AreaMaskPattern),

@@ -63,9 +63,9 @@ namespace Oblelor.RecipeFile
             sb.AppendFormat("{0} {1} {2}", tbl.GetID2Param((int)OblelorPlotCfgFile.ID.StockBlockLength), this.caret, o_cfg.StockBlockLength);
             sb.AppendLine();
 
-            // VecPlotPitch uses a fixed eight-decimal format string, so trailing zeros are kept,
-            // e.g. 0.5 prints as 0.50000000.
-            sb.AppendFormat("{0} {1} {2}", tbl.GetID2Param((int)OblelorPlotCfgFile.ID.VecPlotPitch), this.caret, o_cfg.VecPlotPitch.ToString("0.00000000"));
+            // VecPlotPitch goes through DoubleToString with 8 like the pitch above, so trailing
+            // zeros are kept and the decimal mark is a point, e.g. 0.5 prints as 0.50000000.
+            sb.AppendFormat("{0} {1} {2}", tbl.GetID2Param((int)OblelorPlotCfgFile.ID.VecPlotPitch), this.caret, DataToString.DoubleToString(o_cfg.VecPlotPitch, 8));
             sb.AppendLine();
 
             string ret = sb.ToString();

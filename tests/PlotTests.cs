@@ -99,6 +99,63 @@ namespace Oblelor.RecipeFile.Tests
         }
 
         [Fact]
+        public void CfgSaveWritesTheErrorLineWhenTheSfcCalculationFailsAndEachHeadOfAMultiPlot()
+        {
+            using (TempFolder t = new TempFolder())
+            {
+                OblelorPlotCfgFile p = New();
+                p.Read(t.File("plot.cfg", "CfgType = Plot\nPlotSpeed = 200\nPlotPitch = 0.01\n"), false);
+                p.IsEDiSeries = false;
+                p.SetRdl2File(new Rdl2File());
+                p.SfcSpeed = 0.001;
+                Assert.Null(p.GetPlotConditions(0.001));
+                string f = t.File("job.cfg");
+                p.Save4Cfg(f);
+                Assert.Contains("# Error New PlotCalculation", File.ReadAllText(f));
+                OblelorPlotCfgFile back = New();
+                back.Read(f, false);
+                Assert.Equal(200, back.PlotSpeed);
+
+                OblelorPlotCfgFile multi = new OblelorPlotCfgFile();
+                multi.SetBootcfg(new OblelorBootFile { HeadCount = 4 });
+                multi.Read(t.File("multi.cfg", "CfgType = Plot\nPlotDirection = backward\nChangePlaneSizeHeadCount = 0, 1, 2, 3, 4\n"), false);
+                Assert.True(multi.MultiPlotEnable);
+                multi.SetRdl2File(new Rdl2File());
+                multi.Save4Cfg(f);
+                back = new OblelorPlotCfgFile();
+                back.SetBootcfg(new OblelorBootFile { HeadCount = 4 });
+                back.Read(f, false);
+                Assert.Equal(new[] { 1, 2, 3, 4 }, back.ChangePlaneSizeHeadCount);
+                Assert.Equal("Backward", back.PlotDirection.ToString());
+
+                OblelorPlotCfgFile copy = New();
+                copy.CopyFrom(back);
+                copy.ChangePlaneSizeHeadCount[0] = 9;
+                copy.LdPower[0] = 9;
+                Assert.Equal(1, back.ChangePlaneSizeHeadCount[0]);
+                Assert.NotEqual(9, back.LdPower[0]);
+            }
+        }
+
+        [Fact]
+        public void VecPlotPitchKeepsItsPointUnderACommaCulture()
+        {
+            System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+            try
+            {
+                System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+                OblelorPlotCfgFile p = New();
+                p.VecPlotPitch = 0.5;
+                Assert.Contains("VecPlotPitch : 0.50000000", new OblelorPlotCfgToString(p).ParamToString());
+                Assert.Contains("VecPlotPitch     = 0.50000000", p.ParamToString());
+            }
+            finally
+            {
+                System.Globalization.CultureInfo.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
         public void TextGivesNameValueLines()
         {
             using (TempFolder t = new TempFolder())
@@ -193,6 +250,13 @@ namespace Oblelor.RecipeFile.Tests
                 Assert.Equal(2, wideBack.numCols);
                 Assert.Equal("Jobs/F1/Data/t00.dat", wideBack.PlotData[0, 0]);
                 Assert.Equal("Jobs/F1/Data/t01.dat", wideBack.PlotData[0, 1]);
+
+                OblelorPlotCfgFileFace copy = New();
+                copy.CopyFrom(wideBack);
+                copy.MaskScroll[0] = 9;
+                copy.LdPower[0] = 9;
+                Assert.NotEqual(9, wideBack.MaskScroll[0]);
+                Assert.NotEqual(9, wideBack.LdPower[0]);
             }
         }
     }
