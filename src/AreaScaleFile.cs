@@ -132,11 +132,15 @@ namespace Oblelor.RecipeFile
                         if (tokenString.Count == 0)
                             continue;
 
-                        if (tokenString[0] == "LocalOffset")
+                        // Every line that names a group or zone sizes the arrays. The short form of
+                        // LocalOffset, LocalScale and LocalCenter has five tokens (group, zone, x,
+                        // y), of LocalZone seven and of LocalRotate four; the long form adds a
+                        // leading area index.
+                        int shortCount = (tokenString[0] == "LocalZone") ? 7 : (tokenString[0] == "LocalRotate") ? 4 : 5;
+                        if (tokenString[0] == "LocalOffset" || tokenString[0] == "LocalScale" || tokenString[0] == "LocalCenter" ||
+                            tokenString[0] == "LocalZone" || tokenString[0] == "LocalRotate")
                         {
-                            // Five tokens means group, zone, x, y; six tokens adds a leading area
-                            // index.
-                            if (tokenString.Count == 5)
+                            if (tokenString.Count == shortCount)
                             {
                                 if (MaxGroupCount < int.Parse(tokenString[1]))
                                     MaxGroupCount = int.Parse(tokenString[1]);
@@ -144,8 +148,11 @@ namespace Oblelor.RecipeFile
                                 if (MaxZoneCount < int.Parse(tokenString[2]))
                                     MaxZoneCount = int.Parse(tokenString[2]);
                             }
-                            else if (tokenString.Count == 6)
+                            else if (tokenString.Count == shortCount + 1)
                             {
+                                if (MaxAreaCount < int.Parse(tokenString[1]))
+                                    MaxAreaCount = int.Parse(tokenString[1]);
+
                                 if (MaxGroupCount < int.Parse(tokenString[2]))
                                     MaxGroupCount = int.Parse(tokenString[2]);
 
@@ -153,9 +160,15 @@ namespace Oblelor.RecipeFile
                                     MaxZoneCount = int.Parse(tokenString[3]);
                             }
                         }
-                        else if (tokenString[0] == "AreaRegion")
+                        else if (tokenString[0] == "GroupTransform")
                         {
-                            param.Add(sbuffer);
+                            if (MaxGroupCount < int.Parse(tokenString[1]))
+                                MaxGroupCount = int.Parse(tokenString[1]);
+                        }
+                        else if (tokenString[0] == "Corner" || tokenString[0] == "AreaRegion")
+                        {
+                            if (tokenString[0] == "AreaRegion")
+                                param.Add(sbuffer);
                             if (MaxAreaCount < int.Parse(tokenString[1]))
                                 MaxAreaCount = int.Parse(tokenString[1]);
                         }

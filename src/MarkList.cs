@@ -52,8 +52,8 @@ namespace Oblelor.RecipeFile
             {
                 MarkShape item = src.shapes[i];
 
-                // Only the free and ring types are copied, each through its copy constructor;
-                // every other type is dropped, so the copy can hold fewer shapes than the source.
+                // Each known type is copied through its copy constructor, the arc through
+                // CopyFrom; only a shape of unknown type is dropped.
                 switch (item.getShapeType())
                 {
                     case MarkShapeConstant.FreeMark:
@@ -63,6 +63,29 @@ namespace Oblelor.RecipeFile
                     case MarkShapeConstant.RingMark:
                         RingMarkShape rs = new RingMarkShape((RingMarkShape)item);
                         shapes.Add(rs);
+                        break;
+                    case MarkShapeConstant.BoxMark:
+                        shapes.Add(new BoxMarkShape((BoxMarkShape)item));
+                        break;
+                    case MarkShapeConstant.LineMark:
+                        shapes.Add(new LineMarkShape((LineMarkShape)item));
+                        break;
+                    case MarkShapeConstant.ArcMark:
+                        ArcMarkShape arc = new ArcMarkShape();
+                        arc.CopyFrom(item);
+                        shapes.Add(arc);
+                        break;
+                    case MarkShapeConstant.CrossMark:
+                        shapes.Add(new CrossMarkShape((CrossMarkShape)item));
+                        break;
+                    case MarkShapeConstant.Corner:
+                        shapes.Add(new CornerShape((CornerShape)item));
+                        break;
+                    case MarkShapeConstant.Edge:
+                        shapes.Add(new EdgeShape((EdgeShape)item));
+                        break;
+                    case MarkShapeConstant.MultiShapes:
+                        shapes.Add(new MultiShapes((MultiShapes)item));
                         break;
                     default:
                         break;

@@ -215,6 +215,7 @@ namespace Oblelor.RecipeFile
                         {
                             int index = OblelorParameterParser.GetInteger(token, 1);
                             CameraScaleExposure[index] = OblelorParameterParser.GetDouble(token, 2);
+                            bResult = true;
                         }
                         return bResult;
 
@@ -223,6 +224,7 @@ namespace Oblelor.RecipeFile
                         {
                             int index = OblelorParameterParser.GetInteger(token, 1);
                             CameraScaleBrightness[index] = OblelorParameterParser.GetDouble(token, 2);
+                            bResult = true;
                         }
                         return bResult;
 
@@ -231,6 +233,7 @@ namespace Oblelor.RecipeFile
                         {
                             int index = OblelorParameterParser.GetInteger(token, 1);
                             CameraScaleContrast[index] = OblelorParameterParser.GetDouble(token, 2);
+                            bResult = true;
                         }
                         return bResult;
 
@@ -428,11 +431,12 @@ namespace Oblelor.RecipeFile
             LightPosition = src.LightPosition;
 
             RingDimmerFile = src.RingDimmerFile;
-            FlashTime = src.FlashTime;
+            // The arrays are copied, so the two objects do not share them.
+            FlashTime = (int[])src.FlashTime.Clone();
 
-            CameraScaleExposure = src.CameraScaleExposure;
-            CameraScaleBrightness = src.CameraScaleBrightness;
-            CameraScaleContrast = src.CameraScaleContrast;
+            CameraScaleExposure = (double[])src.CameraScaleExposure.Clone();
+            CameraScaleBrightness = (double[])src.CameraScaleBrightness.Clone();
+            CameraScaleContrast = (double[])src.CameraScaleContrast.Clone();
 
             // PTBL
             Ptbl = new OblelorParameters();

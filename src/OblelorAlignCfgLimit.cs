@@ -269,8 +269,7 @@ namespace Oblelor.RecipeFile
                             bSet = true;
                         }
                         break;
-                    // A negative value falls back to 50. This branch never sets bSet, so the
-                    // method returns false even when the value is stored.
+                    // A negative value falls back to 50.
                     case ParamIDs.ThickMeasLimit:
                         if (count >= 2)
                         {
@@ -279,6 +278,7 @@ namespace Oblelor.RecipeFile
                             {
                                 ThickMeasLimit = 50;   // default
                             }
+                            bSet = true;
                         }
                         break;
                     // The Width setting is stored in Y and the Height setting in X. ParamToString
@@ -366,6 +366,14 @@ namespace Oblelor.RecipeFile
                     case ParamIDs.PitchErrorLimit:
                         sb.AppendFormat("{0} {1}, {2}", bufProject, PitchErrorLimit[0, 0].Min.ToString(), PitchErrorLimit[0, 0].Max.ToString());
                         sb.AppendLine();
+                        // Cells that differ from [0, 0] follow, one a line, so they survive a reload.
+                        for (j = 0; j < PitchErrorLimit.Length; j++)
+                        {
+                            OblelorRangeD cell = PitchErrorLimit[j / 150, j % 150];
+                            if (cell.Min == PitchErrorLimit[0, 0].Min && cell.Max == PitchErrorLimit[0, 0].Max) continue;
+                            sb.AppendFormat("{0} {1}, {2}, {3}, {4}", bufProject, j / 150, j % 150, cell.Min.ToString(), cell.Max.ToString());
+                            sb.AppendLine();
+                        }
                         break;
                     case ParamIDs.ScaleXLimit:
                         sb.AppendFormat("{0} {1}, {2}", bufProject, ScaleXLimit.Min.ToString(), ScaleXLimit.Max.ToString());
@@ -402,9 +410,7 @@ namespace Oblelor.RecipeFile
         }
 
         /// <summary>
-        /// The ranges are copied value by value into existing objects. SameCaptureLength is
-        /// assigned rather than copied, so if OblelorXYD is a class, both objects afterwards share one
-        /// instance.
+        /// The ranges and SameCaptureLength are copied value by value into existing objects.
         /// </summary>
         public virtual void CopyFrom(OblelorAlignCfgLimit src)
         {
@@ -426,7 +432,7 @@ namespace Oblelor.RecipeFile
             ScaleXLimit.CopyFrom(src.ScaleXLimit);
             ScaleYLimit.CopyFrom(src.ScaleYLimit);
             ThickMeasLimit = src.ThickMeasLimit;
-            SameCaptureLength = src.SameCaptureLength;
+            SameCaptureLength.CopyFrom(src.SameCaptureLength);
             JeLimit = src.JeLimit;
             AreaJeLimit = src.AreaJeLimit;
             // Rebuilds the name table from src, so the result does not depend on whether

@@ -16,7 +16,7 @@ namespace Oblelor.RecipeFile
         public double AlignSleepTime = 0;             // 合わせ処理のスリープ タイム        
         public string CamScaleFile = "none";         // 合わせ用カメラスケールファイル
         public string LedMarkFile = "none";          // LED合わせ用アラインメントマークパターンファイル
-        public int PosLedOnTime = 10;                  // 位置合わせLED ON TIME
+        public int PosLedOnTime = 5;                   // 位置合わせLED ON TIME
         public int PosLedPower = 20;                 // 位置合わせLED POWER
         public int AlignRetryCount = 0;              // 合わせ リトライ回数
         public int AlignResViewRetryCount = 1;          // アライン結果観察 リトライ回数

@@ -35,8 +35,8 @@ namespace Oblelor.RecipeFile {
         /// <param name="rect"></param>
         public void Clip(OblelorRegionD rect) {
             // Clipping is done in two passes: first X against Min.X and Max.X, then Y against
-            // Min.Y and Max.Y. Only edges from each vertex to the next are tested; no edge from
-            // the last vertex back to the first is tested.
+            // Min.Y and Max.Y. Edges from each vertex to the next are tested, and the closing
+            // edge from the last vertex back to the first.
             if (Vertices.Count == 0) {
                 return;
             }
@@ -49,11 +49,8 @@ namespace Oblelor.RecipeFile {
                 if (rect.Min.X <= x1 && x1 <= rect.Max.X) {
                     plst.Add(new OblelorPointD(x1, y1));
                 }
-                if (i == Vertices.Count - 1) {
-                    break;
-                }
-                x2 = Vertices[i + 1].X;
-                y2 = Vertices[i + 1].Y;
+                x2 = Vertices[(i + 1) % Vertices.Count].X;
+                y2 = Vertices[(i + 1) % Vertices.Count].Y;
                 // Vertical edges cannot satisfy the strict crossing tests below, so this
                 // coefficient of 0 is never used to place a point.
                 if (x1 == x2) {
@@ -74,7 +71,9 @@ namespace Oblelor.RecipeFile {
                 } else if (x2 < rect.Min.X && rect.Min.X < x1) {
                     plst.Add(new OblelorPointD(rect.Min.X, y1 + coef * (rect.Min.X - x1)));
                 }
-                ++i;
+                if (++i == Vertices.Count) {
+                    break;
+                }
             }
             // If no vertex or crossing lies inside the X range, the polygon becomes empty and the
             // Y pass is skipped.
@@ -90,11 +89,8 @@ namespace Oblelor.RecipeFile {
                 if (rect.Min.Y <= y1 && y1 <= rect.Max.Y) {
                     plst2.Add(new OblelorPointD(x1, y1));
                 }
-                if (i == plst.Count - 1) {
-                    break;
-                }
-                x2 = plst[i + 1].X;
-                y2 = plst[i + 1].Y;
+                x2 = plst[(i + 1) % plst.Count].X;
+                y2 = plst[(i + 1) % plst.Count].Y;
                 if (y1 == y2) {
                     coef = 0;
                 } else {
@@ -110,7 +106,9 @@ namespace Oblelor.RecipeFile {
                 } else if (y2 < rect.Min.Y && rect.Min.Y < y1) {
                     plst2.Add(new OblelorPointD(x1 + coef * (rect.Min.Y - y1), rect.Min.Y));
                 }
-                ++i;
+                if (++i == plst.Count) {
+                    break;
+                }
             }
             if (plst2.Count == 0) {
                 Vertices.Clear();

@@ -273,7 +273,7 @@ namespace Oblelor.RecipeFile
 			P3AlignEnable= src.P3AlignEnable;
 			ReverseCheck = src.ReverseCheck ;
 			SaveHoleImage= src.SaveHoleImage ;
-			ScaleType = src.ScaleType ;
+			ScaleType.CopyFrom(src.ScaleType);
 			UvMarkingActive = src.UvMarkingActive ;
 			AlignMeasureMode = src.AlignMeasureMode ;
 			StrobeMode = src.StrobeMode;
@@ -347,11 +347,10 @@ namespace Oblelor.RecipeFile
 			try
 			{
 				switch( id ){
-				// File-name keys set the value without setting ret, so they return false even on
-				// success.
 				case  45 :
 					if( tCount >= 2 ){
 						FixScaleFile = OblelorParameterParser.GetString( token, 1 );
+						ret = true ;
 					}
 					break ;
 				case  46 :
@@ -399,6 +398,7 @@ namespace Oblelor.RecipeFile
 							// value falls back to "measure.ini".
 							MeasIniFile = Path.GetFileName( tmpstr ) ;
 						}
+						ret = true ;
 					}
 					break ;
 				}

@@ -43,9 +43,8 @@ namespace Oblelor.RecipeFile
         }
 
         /// <summary>
-        /// Rows are added to itemsTbl, which is never cleared here, so loading a second file
-        /// appends to the rows from earlier loads. loadStr records a trace of the elements that
-        /// were read.
+        /// The rows of an earlier load are cleared first, so only this file's rows stay. loadStr
+        /// records a trace of the elements that were read.
         /// </summary>
         public void Load(string fname)
         {
@@ -53,6 +52,7 @@ namespace Oblelor.RecipeFile
             try
             {
                 items.Clear();
+                itemsTbl.Clear();
                 loadStr = new StringBuilder(fname);
                 using (XmlTextReader reader = new XmlTextReader(fname))
                 {
@@ -130,8 +130,8 @@ namespace Oblelor.RecipeFile
             int defIndex = -1;
             for (int i = 0; i < itemsTbl.Rows.Count; i++)
             {
-                // A row that never got a BoardSize holds DBNull, and this cast then throws.
-                caseString = (string)itemsTbl.Rows[i]["BoardSize"];
+                // A row that never got a BoardSize holds DBNull, which gives null and is skipped.
+                caseString = itemsTbl.Rows[i]["BoardSize"] as string;
                 if (caseString == null || caseString.Length <= 0) continue;
                 if (CompareString.Lower(caseString, "default"))
                 {
@@ -185,10 +185,11 @@ namespace Oblelor.RecipeFile
             for (i = 0; i < itemsTbl.Columns.Count; i++)
             {
                 // Each value column holds an "x y" pair. Top columns go to index 0 and Bottom
-                // columns to index 1. The BoardSize column matches no branch and is skipped.
-                s = (string)itemsTbl.Rows[rowIdx][i];
+                // columns to index 1. The BoardSize column matches no branch and is skipped, and
+                // so is a missing (DBNull) cell or one without a pair.
+                s = itemsTbl.Rows[rowIdx][i] as string ?? string.Empty;
                 List<string> token = OblelorStringToken.StrToken(s);
-                if (token.Count <= 0) continue;
+                if (token.Count < 2) continue;
                 string colName = itemsTbl.Columns[i].ColumnName;
                 int j = 0;
                 if (colName.StartsWith("Bottom")) j = 1;

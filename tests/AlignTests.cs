@@ -13,7 +13,7 @@ namespace Oblelor.RecipeFile.Tests
             "AlignRingLight = 1, 40\nScaleRingLight2 = 2, 35\nFlashTimeAlignMark = 1, 7\nLightPosition = low\n" +
             "AlignType = rectcmm\nScaleType = noconfirm\nPeJeMode = JE\nAutoScale = false\n" +
             "AlignOffset = 0.1, 0.2\nAlignScale = 1.001, 0.999\n" +
-            "ScaleLimit = 0.25\nMarkScoreLimit = 2, 0.45\nScaleXLimit = 0.99, 1.01\n";
+            "ScaleLimit = 0.25\nMarkScoreLimit = 2, 0.45\nScaleXLimit = 0.99, 1.01\nPitchErrorLimit = 3, 4, -0.2, 0.3\n";
 
         [Fact]
         public void SaveReadsBackEverySection()
@@ -30,6 +30,7 @@ namespace Oblelor.RecipeFile.Tests
                 Assert.Equal(1, a.Mode.PeJeMode);
                 Assert.Equal(0.999, a.Correct.AlignScale.Y);
                 Assert.Equal(0.25, a.Limit.ScaleLimit.Max);
+                Assert.Equal(new OblelorAlignCfgMecha().PosLedOnTime, a.Mecha.PosLedOnTime);
 
                 string f = t.File("align2.cfg");
                 Assert.True(a.Save(f));
@@ -38,6 +39,7 @@ namespace Oblelor.RecipeFile.Tests
                 Assert.Equal(a.ToString(), back.ToString());
                 Assert.Equal(35, back.Light.ScaleRingLight2[2]);
                 Assert.Equal(1, back.Mode.PeJeMode);
+                Assert.Equal(0.3, back.Limit.PitchErrorLimit[3, 4].Max);
 
                 Assert.True(a.Save4Cfg(t.File("align3.cfg")));
                 Assert.Equal(File.ReadAllText(f), File.ReadAllText(t.File("align3.cfg")));
@@ -60,6 +62,10 @@ namespace Oblelor.RecipeFile.Tests
                 copy.CopyFrom(a);
                 Assert.Equal(a.ToString(), copy.ToString());
                 Assert.Equal(0.25, copy.Limit.ScaleLimit.Max);
+                copy.Light.FlashTime[1] = 9;
+                copy.Mode.Initialize();
+                Assert.Equal(7, a.Light.FlashTime[1]);
+                Assert.Equal(Values.ScaleType.NoConfirm, a.Mode.ScaleType.Value);
 
                 Assert.Equal("StaticOffset", a.GetID2Param((int)OblelorAlignParamDef.MechaMarkOffset));
                 Assert.Equal("AlignCoaxialLight", a.GetID2Param((int)OblelorAlignParamDef.AlignCoaxLight));
@@ -182,6 +188,10 @@ namespace Oblelor.RecipeFile.Tests
                 Assert.Equal(0.4, m.Offset[1].Y);
                 Assert.Equal(1.002, table.Get(new BoardSizeD(500, 200, 1)).Scale[0].X);
                 Assert.Null(table.Get(new BoardSizeD(500, 300, 1)));
+
+                table.Load(t.File("uv2.xml", "<UvMark>\n <BoardSize size=\"default\"><TopScale>1.003 1</TopScale></BoardSize>\n" +
+                    " <BoardSize><TopScale>2 2</TopScale></BoardSize>\n</UvMark>\n"));
+                Assert.Equal(1.003, table.Get(new BoardSizeD(500, 150, 1)).Scale[0].X);
             }
         }
     }

@@ -35,11 +35,12 @@ namespace Oblelor.RecipeFile.Tests
             MarkList src = new MarkList();
             src.Shapes.Add(new CircleMarkShape(1.5, 2, 3, 1));
             src.Shapes.Add(new RingMarkShape(0.5, 2, 10, 6, 1));
+            src.Shapes.Add(new BoxMarkShape(0.5, 2, 3, 4, 5, 1));
+            src.Shapes.Add(new ArcMarkShape(1, 2, 3, 10, 90));
             MarkList copy = new MarkList();
             copy.CopyFrom(src);
-            Assert.Equal(2, copy.Shapes.Count);
-            Assert.True(copy.Shapes[0].Equals(src.Shapes[0]));
-            Assert.True(copy.Shapes[1].Equals(src.Shapes[1]));
+            Assert.Equal(4, copy.Shapes.Count);
+            for (int i = 0; i < 4; i++) Assert.True(copy.Shapes[i].Equals(src.Shapes[i]));
             Assert.NotSame(src.Shapes[0], copy.Shapes[0]);
         }
 
@@ -72,6 +73,15 @@ namespace Oblelor.RecipeFile.Tests
                 Assert.InRange(v.Y, 0, 1);
             }
             Assert.False(copy.Equals(p));
+
+            PolygonShape triangle = new PolygonShape();
+            triangle.Vertices.Add(new OblelorPointD(2, 0));
+            triangle.Vertices.Add(new OblelorPointD(8, 0));
+            triangle.Vertices.Add(new OblelorPointD(15, 5));
+            triangle.Clip(new OblelorRegionD(0, -100, 10, 100));
+            Assert.Equal(4, triangle.Vertices.Count);
+            Assert.Equal(10, triangle.Vertices[3].X);
+            Assert.Equal(5 - 25.0 / 13, triangle.Vertices[3].Y, 9);
         }
     }
 
@@ -90,10 +100,12 @@ namespace Oblelor.RecipeFile.Tests
                     "LocalOffset 1,2 = 0.5 0.3\n" +
                     "LocalScale 1,2 = 1.01 0.99\n" +
                     "LocalRotate 1,2 = 0.2\n" +
+                    "LocalScale 0, 3, 1 = 1.5 1.5\n" +
                     "Corner 0, 1, 1 = 9, 8\n");
                 AreaScaleFile a = new AreaScaleFile();
                 a.Read(f);
-                Assert.Equal(new[] { 2, 2, 3 }, new[] { a.MaxAreaCount, a.MaxGroupCount, a.MaxZoneCount });
+                Assert.Equal(new[] { 2, 4, 3 }, new[] { a.MaxAreaCount, a.MaxGroupCount, a.MaxZoneCount });
+                Assert.Equal(1.5, a.ZoneAlignScale[0, 3, 1].X);
                 Assert.Equal(100, a.AreaRegion[0].Max.X);
                 Assert.Equal(20, a.AreaRegion[1].Max.X);
                 Assert.Equal(50, a.GroupTransform[1].Max.Y);
