@@ -297,10 +297,9 @@ namespace Oblelor.RecipeFile
         public OblelorTransformCfgLocal()
             : base()
         {
-            // The parameterless Init called here is the base grid reset. Zone arrays keep length 1
-            // with null elements until Init(int) is called, and initialize() and ParamToString
-            // dereference those elements.
-            Init();
+            // Init(int) resets the base grid and fills the one default zone, so initialize() and
+            // ParamToString find no null element.
+            Init(TotalZoneCount);
             InitParamTable();
         }
         public override void InitParamTable()
@@ -643,6 +642,8 @@ namespace Oblelor.RecipeFile
 			StockGG				=	src.StockGG;
 			StockGM				=	src.StockGM;
 			Energy				=	src.Energy;
+			StockEff			=	src.StockEff;
+			ExpIllum			=	src.ExpIllum;
 			CellSize = src.CellSize;
 			EdacType = src.EdacType;
 		}
@@ -912,6 +913,8 @@ namespace Oblelor.RecipeFile
 		public void SetCondition(PlotSpeedConditions cond)
 		{
 			SetCondition(cond.PlotSpeed, cond.PlotPitch, cond.OnLength, cond.EdacType);			
+			// CalcSFC cannot derive an HSEngineering SFC, so the stored one is carried over.
+			if (cond.EdacType == EdacType.HSEngineering) RcpCondition.SFC = NewCondition.SFC = cond.SFC;
 		}
 
 		/// <summary>
@@ -995,8 +998,9 @@ namespace Oblelor.RecipeFile
 				newOnL = RcpCondition.OnLength;
 			}
 			else {
-				// When the recipe on-length is zero, the pitch is used as the on-length. This
-				// makes the off time 0.
+				// When the recipe on-length is zero, the recipe pitch is used as the on-length,
+				// which stays as a nonzero on-length does above; the off time is then the growth
+				// of the pitch.
 				newOnL =	RcpCondition.PlotPitch;
 			}
 			msg	=	msg + "newOnL=" + newOnL + Environment.NewLine;

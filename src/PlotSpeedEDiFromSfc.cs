@@ -78,6 +78,8 @@ namespace Oblelor.RecipeFile
         public void SetCondition(PlotSpeedConditions cond)
         {
             this.SetCondition(cond.PlotSpeed, cond.PlotPitch, cond.OnLength, cond.EdacType);
+            // CalcSFC cannot derive an HSEngineering SFC, so the stored one is carried over.
+            if (cond.EdacType == EdacType.HSEngineering) RcpCondition.SFC = NewCondition.SFC = cond.SFC;
         }
 
         public double RcpSFC()
@@ -175,7 +177,8 @@ namespace Oblelor.RecipeFile
                 val = newOnL * 10000.0 * rate0;
                 trunc = (int)val;
                 newOnL = (double)trunc / 10000.0;
-                newPS = newOnL / RcpCondition.OnLength * RcpCondition.PlotSpeed;
+                newPS = SpeedRatio * newOnL / RcpCondition.OnLength
+                    * RcpCondition.PlotPitch / newPP * RcpCondition.PlotSpeed;
                 NewCondition.PlotPitch = newPP;
                 NewCondition.PlotSpeed = newPS;
                 NewCondition.OnLength = newOnL;

@@ -1608,10 +1608,17 @@ namespace Oblelor.RecipeFile
 
             this.SetParamFromReport = src.SetParamFromReport;
 
-            this.MarkScoreLimit = src.MarkScoreLimit;
-            this.MarkScaleLimit = src.MarkScaleLimit;
-            this.ScaleXLimit = src.ScaleXLimit;
-            this.ScaleYLimit = src.ScaleYLimit;
+            // The limits are copied value by value, so the two instances share no range.
+            for (int i = 0; i < 2; i++)
+            {
+                for (int j = 0; j < 4; j++)
+                {
+                    this.MarkScoreLimit[i, j].CopyFrom(src.MarkScoreLimit[i, j]);
+                    this.MarkScaleLimit[i, j].CopyFrom(src.MarkScaleLimit[i, j]);
+                }
+                this.ScaleXLimit[i].CopyFrom(src.ScaleXLimit[i]);
+                this.ScaleYLimit[i].CopyFrom(src.ScaleYLimit[i]);
+            }
 
             this.PeJeMode = src.PeJeMode;
             this.JeLimit = src.JeLimit;
@@ -2051,14 +2058,14 @@ namespace Oblelor.RecipeFile
                 // Copies all four score and scale slots of this side.
                 for(int i =0; i < 4; i++)
                 {
-                    this.MarkScoreLimit[di_no, i] = src.MarkScoreLimit[di_no, i];
-                    this.MarkScaleLimit[di_no, i] = src.MarkScaleLimit[di_no, i];
+                    this.MarkScoreLimit[di_no, i].CopyFrom(src.MarkScoreLimit[di_no, i]);
+                    this.MarkScaleLimit[di_no, i].CopyFrom(src.MarkScaleLimit[di_no, i]);
                 }
 
                 for(int i = 0; i < 2; i++)
                 {
-                    this.ScaleXLimit[di_no] = src.ScaleXLimit[di_no];
-                    this.ScaleYLimit[di_no] = src.ScaleYLimit[di_no];
+                    this.ScaleXLimit[di_no].CopyFrom(src.ScaleXLimit[di_no]);
+                    this.ScaleYLimit[di_no].CopyFrom(src.ScaleYLimit[di_no]);
                 }
 
                 this.CreatedDateTime[di_no] = src.CreatedDateTime[di_no];

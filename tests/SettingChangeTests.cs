@@ -32,6 +32,8 @@ namespace Oblelor.RecipeFile.Tests
             all.CopyFrom(src);
             Assert.Equal("bot.fix", all.FixScaleFile[1]);
             Assert.Equal(1.5, all.MarkScale);
+            all.ScaleXLimit[0].Max = 2;
+            Assert.Equal(1.1, src.ScaleXLimit[0].Max);
 
             SettingChangeParameter one = new SettingChangeParameter();
             one.CopyEachFrom(1, src);

@@ -55,6 +55,12 @@ namespace Oblelor.RecipeFile.Tests
             Assert.Contains("NewCond=", s.Message);
 
             Assert.False(Search(0.1).Calculate());
+
+            PlotSpeedFromSfc hs = new PlotSpeedFromSfc(new Rdl2File());
+            hs.SetCondition(new PlotSpeedConditions(200, 0.01, 0.005, EdacType.HSEngineering) { SFC = 20 });
+            Assert.Equal(20, hs.RcpSFC());
+            hs.SfcSpeed = 5;
+            Assert.True(hs.Calculate());
         }
     }
 
@@ -95,6 +101,7 @@ namespace Oblelor.RecipeFile.Tests
             Assert.True(s.CalculateFromMinRDL());
             Assert.Equal(rdl.RdlDef / 588 / 1000, s.NewCondition.PlotPitch, 9);
             Assert.Equal(0.0083, s.NewCondition.OnLength, 9);
+            Assert.Equal(0.0083 / 0.01 * 0.01 / s.NewCondition.PlotPitch * 100, s.NewCondition.PlotSpeed, 9);
 
             PlotSpeedEDiFromSfc f = new PlotSpeedEDiFromSfc(new Rdl2File(), null);
             f.SetCondition(100, 0.05, 0.03, EdacType.Light);

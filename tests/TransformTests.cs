@@ -42,6 +42,8 @@ namespace Oblelor.RecipeFile.Tests
                 Assert.Contains("RevsScale        =  1, 1.00100000, 0.99900000", text);
                 Assert.Contains("DimStamp = 2026/01/02 03:04:05", text);
                 Assert.Contains("DimBinaryStamp = " + c.Stamp.ToBinary(), text);
+                new OblelorTransformCfgLocal().Save(f);
+                Assert.Contains("RevsScale        =  0, 1.00000000, 1.00000000", File.ReadAllText(f));
             }
         }
 
