@@ -323,8 +323,9 @@ namespace Oblelor.RecipeFile
 
         /// <summary>
         /// Writes the settings in Ptbl order, one line each, with the name left-aligned in 16
-        /// characters. The pitch grid is written only as its [0,0] cell, so per-cell values do not
-        /// survive a save and reload. The mark score is written with 2 decimals.
+        /// characters. The pitch grid is written as its [0,0] cell, then each cell that differs
+        /// from it, so per-cell values survive a save and reload. The mark score is written with
+        /// 2 decimals.
         /// </summary>
         public virtual string ParamToString()
         {

@@ -1765,7 +1765,7 @@ namespace Oblelor.RecipeFile
 
             if (PlotSpeedResult == null)
             {
-                // The source must have a PlotSpeedResult, or this throws.
+                // A source without a PlotSpeedResult gives default conditions.
                 PlotSpeedResult = new PlotSpeedConditions(src.PlotSpeedResult);
             }
             else
@@ -1850,9 +1850,14 @@ namespace Oblelor.RecipeFile
             SpeedMag = speedMag;
             GetPlotSpeedBySpeed();
 
-            lPlotSpeed = PlotSpeedResult.PlotSpeed;
-            lPlotPitch = PlotSpeedResult.PlotPitch;
-            lOnLength = PlotSpeedResult.OnLength;
+            // Under SFC selection a failed calculation leaves no result, and the values as read
+            // are written.
+            if (PlotSpeedResult != null)
+            {
+                lPlotSpeed = PlotSpeedResult.PlotSpeed;
+                lPlotPitch = PlotSpeedResult.PlotPitch;
+                lOnLength = PlotSpeedResult.OnLength;
+            }
 
             s.AppendFormat("{0, -16} = {1}", Ptbl.GetID2Param((int)ID.PlotSpeed), DataToString.DoubleToString(lPlotSpeed, 8));
             s.AppendLine();
@@ -1982,8 +1987,17 @@ namespace Oblelor.RecipeFile
                     }
                 }
 
-                // PlotSpeedResult is created only in Read or CopyFrom, so calling this on an
-                // object that was never read throws a NullReferenceException.
+                // An object that was never read, or whose SFC calculation failed, has no result;
+                // one is made from the recipe, as Read makes it.
+                if (PlotSpeedResult == null)
+                {
+                    PlotSpeedResult = new PlotSpeedConditions(lPlotSpeed, lPlotPitch, lOnLength, EdacType);
+                    PlotSpeedResult.StockEnable = StockEnable;
+                    PlotSpeedResult.StockDivision = StockDivision;
+                    PlotSpeedResult.StockRepeatCount = StockRepeatCount;
+                    PlotSpeedResult.StockBlockLength = StockBlockLength;
+                    PlotSpeedResult.VecPlotPitch = VecPlotPitch;
+                }
                 PlotSpeedResult.PlotSpeed = lPlotSpeed;
                 PlotSpeedResult.PlotPitch = lPlotPitch;
                 PlotSpeedResult.OnLength = lOnLength;
@@ -2111,7 +2125,7 @@ namespace Oblelor.RecipeFile
                 if (!plc6SSpeed.Calculate())
                 {
                     // For the non-EDi path a failed Calculate returns null. GetPlotSpeedBySfc then
-                    // passes that null into PlotSpeedResult.CopyFrom.
+                    // clears PlotSpeedResult.
                     return null;
                 }
                 plcSpeedMsg = plc6SSpeed.Message;

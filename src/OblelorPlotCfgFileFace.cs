@@ -1203,6 +1203,7 @@ namespace Oblelor.RecipeFile
             double PlcSpeed = (ps != null) ? ps.PlotSpeed : this.PlotSpeed;
             double PlcPitch = (ps != null) ? ps.PlotPitch : this.PlotPitch;
             double PlcLength = (ps != null) ? ps.OnLength : this.OnLength;
+            if (ps == null) strB.AppendLine("# Error New PlotCalculation");
 
             strB.AppendFormat("{0, -16} = {1}, {2}",
                                 this.Ptbl.GetID2Param((int)PARAM_ID.PlotSpeed),
@@ -1219,8 +1220,8 @@ namespace Oblelor.RecipeFile
                                 this.faceName[face],
                                 DataToString.DoubleToString(PlcLength, 8));
             strB.AppendLine();
-            ratio = ps.SFCRatio(sfcSpeed);
-            // This is a comment line in the output. The middle value is speed divided by pitch in
+            ratio = (ps != null) ? ps.SFCRatio(sfcSpeed) : double.NaN;
+            // This is a comment line in the output. Without computed conditions the ratio is NaN. The middle value is speed divided by pitch in
             // micrometres; for example, 100 / (0.001 × 1000) = 100.
             strB.AppendFormat("#{0, -16} = {1}, {2:f8}, Sfc = {3:f8}/{4:f8}",
                                 "SfcRatio",

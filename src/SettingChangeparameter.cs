@@ -1406,9 +1406,8 @@ namespace Oblelor.RecipeFile
             // From this line on, some arrays are assigned by reference. Afterwards both instances
             // use the same array object, so a change to an element through one shows through the
             // other. This applies to ScaleType, AlignType, MeasIniFile, OnTheFlyMode, AlignArea*,
-            // MarkScoreLimit, MarkScaleLimit, ScaleXLimit, ScaleYLimit, DelayCheckEnable,
-            // PreAlign*, AreaScaleFileName, LocalTranformSelectNo, FixScaleLimitRange and
-            // PreAlignIniFile.
+            // DelayCheckEnable, PreAlign*, AreaScaleFileName, LocalTranformSelectNo,
+            // FixScaleLimitRange and PreAlignIniFile.
             this.ScaleType = src.ScaleType;
 
             this.AlignType = src.AlignType;

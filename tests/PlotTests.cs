@@ -115,6 +115,9 @@ namespace Oblelor.RecipeFile.Tests
                 OblelorPlotCfgFile back = New();
                 back.Read(f, false);
                 Assert.Equal(200, back.PlotSpeed);
+                Assert.Contains("PlotSpeed        = 200", p.ParamToStringBySpeed(0.5));
+                p.SpeedSelection = Values.SpeedChangeMode.Speed;
+                Assert.Contains("PlotSpeed        = 100", p.ParamToStringBySpeed(0.5));
 
                 OblelorPlotCfgFile multi = new OblelorPlotCfgFile();
                 multi.SetBootcfg(new OblelorBootFile { HeadCount = 4 });
@@ -227,6 +230,9 @@ namespace Oblelor.RecipeFile.Tests
                     Assert.Equal(p.PlotSpeedResult.PlotSpeed, job.PlotSpeed, 6);
                     Assert.True(job.PlotSpeed < 180);
                 }
+                p.SfcSpeed = 0.001;
+                p.Save4Cfg(f, 0);
+                Assert.Contains("# Error New PlotCalculation", File.ReadAllText(f));
 
                 OblelorPlotCfgFileFace grid = New();
                 grid.Read(t.File("grid.cfg", "CfgType = Plot\nPlotData = top, 0, 0, a.ovf\nPlotData = top, 1, 1, d.ovf\n" +
