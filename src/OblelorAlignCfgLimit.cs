@@ -20,10 +20,10 @@ namespace Oblelor.RecipeFile
         public OblelorRangeD[] MarkScaleLimit = new OblelorRangeD[4];
         public OblelorRangeD[] MarkPositionLimit = new OblelorRangeD[4];
         /// <summary>
-        /// A 150 x 150 grid with one pitch-error range per row and column cell, matching the size
-        /// of the OblelorAlignScaleMatrix grid.
+        /// A grid with one pitch-error range per row and column cell, the size of the
+        /// OblelorAlignScaleMatrix grid.
         /// </summary>
-        public OblelorRangeD[,] PitchErrorLimit = new OblelorRangeD[150, 150];
+        public OblelorRangeD[,] PitchErrorLimit = new OblelorRangeD[OblelorAlignScaleMatrix.MaxRow, OblelorAlignScaleMatrix.MaxCol];
         public OblelorRangeD ScaleXLimit = new OblelorRangeD(0.995, 1.005);
         public OblelorRangeD ScaleYLimit = new OblelorRangeD(0.995, 1.005);
         public double ThickMeasLimit = 50;
@@ -59,9 +59,9 @@ namespace Oblelor.RecipeFile
                 MarkScaleLimit[i] = new OblelorRangeD(0.9, 1.1);
                 MarkPositionLimit[i] = new OblelorRangeD(-2.5, 2.5);
             }
-            for (int r = 0; r < 150; r++)
+            for (int r = 0; r < OblelorAlignScaleMatrix.MaxRow; r++)
             {
-                for (int c = 0; c < 150; c++)
+                for (int c = 0; c < OblelorAlignScaleMatrix.MaxCol; c++)
                 {
                     PitchErrorLimit[r, c] = new OblelorRangeD(-0.1, 0.1);
                 }
@@ -107,9 +107,9 @@ namespace Oblelor.RecipeFile
                 MarkScaleLimit[i] = new OblelorRangeD(0.9, 1.1);
                 MarkPositionLimit[i] = new OblelorRangeD(-2.5, 2.5);
             }
-            for (int r = 0; r < 150; r++)
+            for (int r = 0; r < OblelorAlignScaleMatrix.MaxRow; r++)
             {
-                for (int c = 0; c < 150; c++)
+                for (int c = 0; c < OblelorAlignScaleMatrix.MaxCol; c++)
                 {
                     PitchErrorLimit[r, c] = new OblelorRangeD(-0.1, 0.1);
                 }
@@ -223,10 +223,10 @@ namespace Oblelor.RecipeFile
                         {
                             r = OblelorParameterParser.GetInteger(token, 1);
                             c = OblelorParameterParser.GetInteger(token, 2);
-                            // Row or column 150 passes this check but lies outside the array. The
-                            // array access then throws and the catch swallows it.
-                            if (r < 0 || r > 150) throw new InvalidValueException("row=" + r);
-                            if (c < 0 || c > 150) throw new InvalidValueException("col=" + c);
+                            // Row MaxRow or column MaxCol passes this check but lies outside the
+                            // array. The array access then throws and the catch swallows it.
+                            if (r < 0 || r > OblelorAlignScaleMatrix.MaxRow) throw new InvalidValueException("row=" + r);
+                            if (c < 0 || c > OblelorAlignScaleMatrix.MaxCol) throw new InvalidValueException("col=" + c);
                             if (count == 4)
                             {
                                 v = System.Math.Abs(OblelorParameterParser.GetDouble(token, 3));
@@ -243,9 +243,9 @@ namespace Oblelor.RecipeFile
                         {
                             minV = OblelorParameterParser.GetDouble(token, 1);
                             maxV = OblelorParameterParser.GetDouble(token, 2);
-                            for (r = 0; r < 150; r++)
+                            for (r = 0; r < OblelorAlignScaleMatrix.MaxRow; r++)
                             {
-                                for (c = 0; c < 150; c++)
+                                for (c = 0; c < OblelorAlignScaleMatrix.MaxCol; c++)
                                 {
                                     PitchErrorLimit[r, c] = new OblelorRangeD(minV, maxV);
                                 }
@@ -370,9 +370,9 @@ namespace Oblelor.RecipeFile
                         // Cells that differ from [0, 0] follow, one a line, so they survive a reload.
                         for (j = 0; j < PitchErrorLimit.Length; j++)
                         {
-                            OblelorRangeD cell = PitchErrorLimit[j / 150, j % 150];
+                            OblelorRangeD cell = PitchErrorLimit[j / OblelorAlignScaleMatrix.MaxCol, j % OblelorAlignScaleMatrix.MaxCol];
                             if (cell.Min == PitchErrorLimit[0, 0].Min && cell.Max == PitchErrorLimit[0, 0].Max) continue;
-                            sb.AppendFormat("{0} {1}, {2}, {3}, {4}", bufProject, j / 150, j % 150, cell.Min.ToString(), cell.Max.ToString());
+                            sb.AppendFormat("{0} {1}, {2}, {3}, {4}", bufProject, j / OblelorAlignScaleMatrix.MaxCol, j % OblelorAlignScaleMatrix.MaxCol, cell.Min.ToString(), cell.Max.ToString());
                             sb.AppendLine();
                         }
                         break;

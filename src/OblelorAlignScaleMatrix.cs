@@ -19,7 +19,7 @@ namespace Oblelor.RecipeFile
         public const int MaxRow = 150;
         public const int MaxCol = 150;
 
-        public AlignAdjParams[,] AdjParams = new AlignAdjParams[150, 150];
+        public AlignAdjParams[,] AdjParams = new AlignAdjParams[MaxRow, MaxCol];
 
         public OblelorAlignScaleMatrix()
         {

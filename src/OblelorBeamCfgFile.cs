@@ -48,13 +48,13 @@ namespace Oblelor.RecipeFile
 
 
         /* ｱﾗｲﾒﾝﾄ */
-        public string[] MaskName = new string[16];                  //ｽｷｬﾝﾍｯﾄﾞﾏｽｸ画像格納ﾌｧｲﾙ名 [HeadCount]
-        public OblelorMaskCorrect[] HeadCorrect = new OblelorMaskCorrect[16];   //ｽｷｬﾝﾍｯﾄﾞ補正量
+        public string[] MaskName = new string[OblelorBootFile.MAX_NUM_HEAD];                  //ｽｷｬﾝﾍｯﾄﾞﾏｽｸ画像格納ﾌｧｲﾙ名 [HeadCount]
+        public OblelorMaskCorrect[] HeadCorrect = new OblelorMaskCorrect[OblelorBootFile.MAX_NUM_HEAD];   //ｽｷｬﾝﾍｯﾄﾞ補正量
         public Hashtable BandCorrect = new Hashtable();                 //ﾊﾞﾝﾄﾞ補正量 [Head][Band]
-        public string[] AreaMask = new string[16];                      //外付け領域参照マスク画像格納ﾌｧｲﾙ名 [HeadCount]
-        public double[] MidSlope = new double[16];                      //中継ﾚﾝｽﾞ傾き [HeadCount]
-        public OblelorPointD[] MidScale = new OblelorPointD[16];                //中継ﾚﾝｽﾞ倍率 [HeadCount]
-        public string[] MidDist = new string[16];                       //中継ﾚﾝｽﾞ歪補正ﾃｰﾌﾞﾙﾌｧｲﾙ名 [HeadCount]
+        public string[] AreaMask = new string[OblelorBootFile.MAX_NUM_HEAD];                      //外付け領域参照マスク画像格納ﾌｧｲﾙ名 [HeadCount]
+        public double[] MidSlope = new double[OblelorBootFile.MAX_NUM_HEAD];                      //中継ﾚﾝｽﾞ傾き [HeadCount]
+        public OblelorPointD[] MidScale = new OblelorPointD[OblelorBootFile.MAX_NUM_HEAD];                //中継ﾚﾝｽﾞ倍率 [HeadCount]
+        public string[] MidDist = new string[OblelorBootFile.MAX_NUM_HEAD];                       //中継ﾚﾝｽﾞ歪補正ﾃｰﾌﾞﾙﾌｧｲﾙ名 [HeadCount]
 
         // 内部保存比率
         public int VbStoreRatio = 70;
@@ -62,15 +62,15 @@ namespace Oblelor.RecipeFile
         /// <summary>
         /// Defaults for 16 heads of 32 bands, giving 512 bands. SetCount replaces all three values.
         /// </summary>
-        private int headCount = 16;
-        private int headPitch = 32;               //ﾍｯﾄﾞ解像度
-        private int bandCount = 512;              //全ﾊﾞﾝﾄﾞ数
+        private int headCount = OblelorBootFile.MAX_NUM_HEAD;
+        private int headPitch = OblelorBootFile.MAX_NUM_HEAD_PITCH;               //ﾍｯﾄﾞ解像度
+        private int bandCount = OblelorBootFile.MAX_NUM_BAND;              //全ﾊﾞﾝﾄﾞ数
         public int AreaMaskPattern = 0;
 
         /// <summary>
         /// 中継ﾚﾝｽﾞ傾き [BandCount]
         /// </summary>
-        public OblelorPointD[] MidSlopeLivera = new OblelorPointD[16];   // ｶﾞﾙﾍﾞﾉ-fθﾚﾝｽﾞ用
+        public OblelorPointD[] MidSlopeLivera = new OblelorPointD[OblelorBootFile.MAX_NUM_HEAD];   // ｶﾞﾙﾍﾞﾉ-fθﾚﾝｽﾞ用
 
         /// <summary>
         /// バンド傾き [BandCount]
@@ -287,7 +287,7 @@ namespace Oblelor.RecipeFile
                         {
                             // Band indices 0 to 511 are scanned in order, so only bands with an
                             // entry are written, sorted. This matches the 511 limit of the reader.
-                            for (int j = 0; j < 512; j++)
+                            for (int j = 0; j < OblelorBootFile.MAX_NUM_BAND; j++)
                             {
                                 if (BandCorrect.ContainsKey(j))
                                 {
@@ -499,7 +499,7 @@ namespace Oblelor.RecipeFile
                         {
                             // Indices are bounded by headCount - 1, for example 0..15 with 16
                             // heads.
-                            OblelorParameterParser.ParseValueWithIndex(token, ((int)this.headCount - 1), out index, out strValue);
+                            OblelorParameterParser.ParseValueWithIndex(token, this.headCount - 1, out index, out strValue);
                             MaskName[index] = strValue;
                         }
                         break;
@@ -509,7 +509,7 @@ namespace Oblelor.RecipeFile
                     case (int)ID.MASK_CORRECT:
                         if (count >= 5)
                         {
-                            OblelorParameterParser.ParseValueWithIndex(token, ((int)this.headCount - 1), out index, out correct);
+                            OblelorParameterParser.ParseValueWithIndex(token, this.headCount - 1, out index, out correct);
                             HeadCorrect[index].Value = correct;
                         }
                         break;
@@ -521,7 +521,7 @@ namespace Oblelor.RecipeFile
                         {
                             // Band keys are bounded by 511 whatever the head count is. The first
                             // line for a band wins, and later duplicates are ignored.
-                            OblelorParameterParser.ParseValueWithIndex(token, ((int)(2 * 256) - 1), out index, out correct);
+                            OblelorParameterParser.ParseValueWithIndex(token, OblelorBootFile.MAX_NUM_BAND - 1, out index, out correct);
 
                             if (!BandCorrect.ContainsKey(index))
                             {
@@ -535,7 +535,7 @@ namespace Oblelor.RecipeFile
                     case (int)ID.AREA_MASK:
                         if (count >= 3)
                         {
-                            OblelorParameterParser.ParseValueWithIndex(token, ((int)this.headCount - 1), out index, out strValue);
+                            OblelorParameterParser.ParseValueWithIndex(token, this.headCount - 1, out index, out strValue);
                             AreaMask[index] = strValue;
                         }
                         break;
@@ -545,7 +545,7 @@ namespace Oblelor.RecipeFile
                     case (int)ID.MID_SLOPE:
                         if (count >= 3)
                         {
-                            OblelorParameterParser.ParseValueWithIndex(token, ((int)this.headCount - 1), out index, out value);
+                            OblelorParameterParser.ParseValueWithIndex(token, this.headCount - 1, out index, out value);
                             MidSlope[index] = value;
                         }
                         break;
@@ -555,7 +555,7 @@ namespace Oblelor.RecipeFile
                     case (int)ID.MID_SCALE:
                         if (count >= 3)
                         {
-                            OblelorParameterParser.ParseValueWithIndex(token, ((int)this.headCount - 1), out index, out point);
+                            OblelorParameterParser.ParseValueWithIndex(token, this.headCount - 1, out index, out point);
                             MidScale[index] = point;
                         }
                         break;
@@ -565,7 +565,7 @@ namespace Oblelor.RecipeFile
                     case (int)ID.MID_DIST_NAME:
                         if (count >= 3)
                         {
-                            OblelorParameterParser.ParseValueWithIndex(token, ((int)this.headCount - 1), out index, out strValue);
+                            OblelorParameterParser.ParseValueWithIndex(token, this.headCount - 1, out index, out strValue);
                             MidDist[index] = strValue;
                         }
                         break;
@@ -591,7 +591,7 @@ namespace Oblelor.RecipeFile
                             {
                                 throw new Exception(token[0] + " = " + token[1]);
                             }
-                            AreaMaskPattern = (int)callbackno;
+                            AreaMaskPattern = callbackno;
                         }
                         break;
                     //--------------------
@@ -824,7 +824,7 @@ namespace Oblelor.RecipeFile
                     case (int)ID.MASK_NAME:
                         if (count >= 3)
                         {
-                            OblelorParameterParser.ParseValueWithIndex(token, ((int)bandCount - 1), out index, out strValue);
+                            OblelorParameterParser.ParseValueWithIndex(token, bandCount - 1, out index, out strValue);
                             MaskName[index] = strValue;
                         }
                         break;
@@ -834,7 +834,7 @@ namespace Oblelor.RecipeFile
                     case (int)ID.MASK_CORRECT:
                         if (count >= 5)
                         {
-                            OblelorParameterParser.ParseValueWithIndex(token, ((int)this.bandCount - 1), out index, out correct);
+                            OblelorParameterParser.ParseValueWithIndex(token, this.bandCount - 1, out index, out correct);
                             HeadCorrect[index].Value = correct;
                         }
                         break;
@@ -844,7 +844,7 @@ namespace Oblelor.RecipeFile
                     case (int)ID.BAND_CORRECT:
                         if (count >= 5)
                         {
-                            OblelorParameterParser.ParseValueWithIndex(token, ((int)(2 * 256) - 1), out index, out correct);
+                            OblelorParameterParser.ParseValueWithIndex(token, OblelorBootFile.MAX_NUM_BAND - 1, out index, out correct);
 
                             if (!BandCorrect.ContainsKey(index))
                             {
@@ -858,7 +858,7 @@ namespace Oblelor.RecipeFile
                     case (int)ID.AREA_MASK:
                         if (count >= 3)
                         {
-                            OblelorParameterParser.ParseValueWithIndex(token, ((int)this.bandCount - 1), out index, out strValue);
+                            OblelorParameterParser.ParseValueWithIndex(token, this.bandCount - 1, out index, out strValue);
                             AreaMask[index] = strValue;
                         }
                         break;
@@ -868,7 +868,7 @@ namespace Oblelor.RecipeFile
                     case (int)ID.MID_SLOPE:
                         if (count >= 3)
                         {
-                            OblelorParameterParser.ParseValueWithIndex(token, ((int)this.bandCount - 1), out index, out value);
+                            OblelorParameterParser.ParseValueWithIndex(token, this.bandCount - 1, out index, out value);
                             MidSlope[index] = value;
                         }
                         break;
@@ -878,7 +878,7 @@ namespace Oblelor.RecipeFile
                     case (int)ID.MID_SCALE:
                         if (count >= 3)
                         {
-                            OblelorParameterParser.ParseValueWithIndex(token, ((int)this.bandCount - 1), out index, out point);
+                            OblelorParameterParser.ParseValueWithIndex(token, this.bandCount - 1, out index, out point);
                             MidScale[index] = point;
                         }
                         break;
@@ -888,7 +888,7 @@ namespace Oblelor.RecipeFile
                     case (int)ID.MID_DIST_NAME:
                         if (count >= 3)
                         {
-                            OblelorParameterParser.ParseValueWithIndex(token, ((int)this.headCount - 1), out index, out strValue);
+                            OblelorParameterParser.ParseValueWithIndex(token, this.headCount - 1, out index, out strValue);
                             MidDist[index] = strValue;
                         }
                         break;
@@ -911,7 +911,7 @@ namespace Oblelor.RecipeFile
                             {
                                 throw new Exception(token[0] + " = " + token[1]);
                             }
-                            AreaMaskPattern = (int)callbackno;
+                            AreaMaskPattern = callbackno;
                         }
                         break;
                     //--------------------

@@ -87,7 +87,7 @@ namespace Oblelor.RecipeFile
                         // Band numbers are scanned only from 0 to 511, so bands outside that range
                         // are never written. Bands that are absent produce no line, unlike head
                         // entries, which always produce one line per head.
-                        for (int i = 0; i < 512; i++)
+                        for (int i = 0; i < OblelorBootFile.MAX_NUM_BAND; i++)
                         {
                             if (bc.BandCorrect.ContainsKey(i) == true)
                             {

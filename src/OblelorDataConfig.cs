@@ -89,8 +89,9 @@ namespace Oblelor.RecipeFile
 			StartY = new Int32[OblelorBootFile.DEFAULT_HEAD_PITCH];
 			InitValue.Set(StartY);
 
-			// Fixed 16 by 32 until makePlotOrder sizes it as head count by head pitch.
-			BandNo = new Int32[16,32];
+			// Fixed at the most heads by the largest head pitch until makePlotOrder sizes it as head
+			// count by head pitch.
+			BandNo = new Int32[OblelorBootFile.MAX_NUM_HEAD, OblelorBootFile.MAX_NUM_HEAD_PITCH];
 
 			BoardFace = 1;  // top
 			BoardOrigin = new OblelorPointD();
@@ -1004,8 +1005,8 @@ namespace Oblelor.RecipeFile
 		protected override void setParameter(List<string> arg)
 		{
 			Int32 index, head;
-			Int32 maxHead = 16;
-			Int32 maxPlot = 512;
+			Int32 maxHead = OblelorBootFile.MAX_NUM_HEAD;
+			Int32 maxPlot = OblelorBootFile.MAX_NUM_BAND;
 
 			try
 			{

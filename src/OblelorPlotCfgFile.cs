@@ -42,7 +42,7 @@ namespace Oblelor.RecipeFile
         public double SfcSpeed4EDi = 11.0;
         public List<string> extParam = new List<string>();
         public AlignHoleInfo[,] HolePos;
-        public OblelorRegionD[,] TransformRegion = new OblelorRegionD[150, 150];
+        public OblelorRegionD[,] TransformRegion = new OblelorRegionD[MaxDataRow, MaxDataCol];
         public string IncludeUnitAreaFile = string.Empty;
 
         //  CALCULATION4
@@ -71,9 +71,9 @@ namespace Oblelor.RecipeFile
         public string FontName = string.Empty;
         public string Filter = "OFF";
 
-        public int[] ChangePlaneSizeHeadCount = new int[16];
-        public int[] MaskScroll = new int[16];
-        public string[] PlotMask = new string[16];
+        public int[] ChangePlaneSizeHeadCount = new int[OblelorBootFile.MAX_NUM_HEAD];
+        public int[] MaskScroll = new int[OblelorBootFile.MAX_NUM_HEAD];
+        public string[] PlotMask = new string[OblelorBootFile.MAX_NUM_HEAD];
         public bool NumberingEnable = false;
         public bool BarcodeEnable = false;
         public string LdPowerFileName = string.Empty;
@@ -87,11 +87,11 @@ namespace Oblelor.RecipeFile
         public string[] MultiPlotFilter = new string[10];
         public double[] MultiPlotSpeed = new double[10];
         public double[] MultiPlotOnLength = new double[10];
-        public int[,] MultiPlotChangePlaneSizeHeadCount = new int[10, 16];
+        public int[,] MultiPlotChangePlaneSizeHeadCount = new int[10, OblelorBootFile.MAX_NUM_HEAD];
         public int[] MultiPlotExposeCount = new int[10];
         public ML4orML8[] MultiPlotML4orML8 = new ML4orML8[10];
-        public int[,] MultiPlotMaskScroll = new int[10, 16];
-        public string[,] MultiPlotMask = new string[10, 16];
+        public int[,] MultiPlotMaskScroll = new int[10, OblelorBootFile.MAX_NUM_HEAD];
+        public string[,] MultiPlotMask = new string[10, OblelorBootFile.MAX_NUM_HEAD];
         public OblelorPlotDirection[] MultiPlotDirection = new OblelorPlotDirection[10];
 
         public int FaceForCfgSave = 0;

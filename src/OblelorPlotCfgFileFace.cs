@@ -121,16 +121,16 @@ namespace Oblelor.RecipeFile
             this.PlotPitch = 0.0;
             this.OnLength = 0.0;
             this.PlotDirection = new OblelorPlotDirection(Oblelor.McLibs.Values.PlotDirection.NormalXy);
-            // Every grid holds 150x150 cells, which matches the 0 to 149 range checks in
+            // Every grid holds MaxDataRow x MaxDataCol cells, which matches the range checks in
             // setParameter.
-            this.PlotData = new string[150, 150];
-            this.SequenceNoData = new string[150, 150];
-            this.FileNamePath = new string[150, 150];
-            this.HolePos = new AlignHoleInfo[150, 150];
-            this.ReportNamePath = new string[150, 150];
-            this.ReportNameFullPath = new string[150, 150];
-            for (int r = 0; r < 150; r++)
-                for (int c = 0; c < 150; c++)
+            this.PlotData = new string[MaxDataRow, MaxDataCol];
+            this.SequenceNoData = new string[MaxDataRow, MaxDataCol];
+            this.FileNamePath = new string[MaxDataRow, MaxDataCol];
+            this.HolePos = new AlignHoleInfo[MaxDataRow, MaxDataCol];
+            this.ReportNamePath = new string[MaxDataRow, MaxDataCol];
+            this.ReportNameFullPath = new string[MaxDataRow, MaxDataCol];
+            for (int r = 0; r < MaxDataRow; r++)
+                for (int c = 0; c < MaxDataCol; c++)
                 {
                     // Unused cells hold "none", not null, so the writers and the Clone calls in
                     // CopyFrom never see null in the initialised grid.
@@ -298,8 +298,8 @@ namespace Oblelor.RecipeFile
                             {
                                 row = this.getInteger(token, 1);    // 行数
                                 col = this.getInteger(token, 2);    // 列数
-                                if (row < 0 || row >= 150) throw new Exception("PlotData Row=" + row.ToString());
-                                if (col < 0 || col >= 150) throw new Exception("PlotData Column=" + col.ToString());
+                                if (row < 0 || row >= MaxDataRow) throw new Exception("PlotData Row=" + row.ToString());
+                                if (col < 0 || col >= MaxDataCol) throw new Exception("PlotData Column=" + col.ToString());
                                 this.PlotData[row, col] = this.getPathName(token, 3);
                             }
                             // numCols and numRows only ever grow to one past the highest index
@@ -314,8 +314,8 @@ namespace Oblelor.RecipeFile
                         {
                             row = this.getInteger(token, 2);    // 行数
                             col = this.getInteger(token, 3);    // 列数
-                            if (row < 0 || row >= 150) throw new Exception("PlotData Row=" + row.ToString());
-                            if (col < 0 || col >= 150) throw new Exception("PlotData Column=" + col.ToString());
+                            if (row < 0 || row >= MaxDataRow) throw new Exception("PlotData Row=" + row.ToString());
+                            if (col < 0 || col >= MaxDataCol) throw new Exception("PlotData Column=" + col.ToString());
                             this.PlotData[row, col] = this.getPathName(token, 4);
                             this.numCols = this.numCols <= col ? col + 1 : this.numCols;
                             this.numRows = this.numRows <= row ? row + 1 : this.numRows;
@@ -338,16 +338,16 @@ namespace Oblelor.RecipeFile
                         {
                             row = this.getInteger(token, 1);    // 行数
                             col = this.getInteger(token, 2);    // 列数
-                            if (row < 0 || row >= 150) throw new Exception("SequenceNoData Row=" + row.ToString());
-                            if (col < 0 || col >= 150) throw new Exception("SequenceNoData Column=" + col.ToString());
+                            if (row < 0 || row >= MaxDataRow) throw new Exception("SequenceNoData Row=" + row.ToString());
+                            if (col < 0 || col >= MaxDataCol) throw new Exception("SequenceNoData Column=" + col.ToString());
                             this.SequenceNoData[row, col] = this.getPathName(token, 3);
                         }
                         else if (tkn_Max == 5)
                         {
                             row = this.getInteger(token, 2);    // 行数
                             col = this.getInteger(token, 3);    // 列数
-                            if (row < 0 || row >= 150) throw new Exception("SequenceNoData Row=" + row.ToString());
-                            if (col < 0 || col >= 150) throw new Exception("SequenceNoData Column=" + col.ToString());
+                            if (row < 0 || row >= MaxDataRow) throw new Exception("SequenceNoData Row=" + row.ToString());
+                            if (col < 0 || col >= MaxDataCol) throw new Exception("SequenceNoData Column=" + col.ToString());
                             this.SequenceNoData[row, col] = this.getPathName(token, 4);
                         }
                         break;
@@ -376,8 +376,8 @@ namespace Oblelor.RecipeFile
                             {
                                 row = this.getInteger(token, 1);    // 行数
                                 col = this.getInteger(token, 2);    // 列数
-                                if (row < 0 || row >= 150) throw new Exception("FileNamePath Row=" + row.ToString());
-                                if (col < 0 || col >= 150) throw new Exception("FileNamePath Column=" + col.ToString());
+                                if (row < 0 || row >= MaxDataRow) throw new Exception("FileNamePath Row=" + row.ToString());
+                                if (col < 0 || col >= MaxDataCol) throw new Exception("FileNamePath Column=" + col.ToString());
                                 this.FileNamePath[row, col] = this.getPathName(token, 3);
                             }
                         }
@@ -388,8 +388,8 @@ namespace Oblelor.RecipeFile
                             //---------------------------------------
                             row = this.getInteger(token, 2);    // 行数
                             col = this.getInteger(token, 3);    // 列数
-                            if (row < 0 || row >= 150) throw new Exception("FileNamePath Row=" + row.ToString());
-                            if (col < 0 || col >= 150) throw new Exception("FileNamePath Column=" + col.ToString());
+                            if (row < 0 || row >= MaxDataRow) throw new Exception("FileNamePath Row=" + row.ToString());
+                            if (col < 0 || col >= MaxDataCol) throw new Exception("FileNamePath Column=" + col.ToString());
                             this.FileNamePath[row, col] = this.getPathName(token, 4);
                         }
                         break;
@@ -433,8 +433,8 @@ namespace Oblelor.RecipeFile
                         {
                             row = this.getInteger(token, 1);    // 行数
                             col = this.getInteger(token, 2);    // 列数
-                            if (row < 0 || row >= 150) throw new Exception("HolePos Row=" + row.ToString());
-                            if (col < 0 || col >= 150) throw new Exception("HolePos Column=" + col.ToString());
+                            if (row < 0 || row >= MaxDataRow) throw new Exception("HolePos Row=" + row.ToString());
+                            if (col < 0 || col >= MaxDataCol) throw new Exception("HolePos Column=" + col.ToString());
                             this.HolePos[row, col].AddPosition(new OblelorPointD(this.getDouble(token, 3), this.getDouble(token, 4)), x_AreaType);
                         }
                         break;
@@ -498,11 +498,11 @@ namespace Oblelor.RecipeFile
                         col = this.getInteger(token, 2);    // 列数
                         // TransformRegion accepts -1 for row and column, which the other grid keys
                         // reject, because (-1,-1) selects the outside region.
-                        if (row < -1 || row >= 150)
+                        if (row < -1 || row >= MaxDataRow)
                         {
                             throw new Exception("TransformRegion Row=" + row.ToString());
                         }
-                        if (col < -1 || col >= 150)
+                        if (col < -1 || col >= MaxDataCol)
                         {
                             throw new Exception("TransformRegion Column=" + col.ToString());
                         }
@@ -679,8 +679,8 @@ namespace Oblelor.RecipeFile
                         {
                             row = this.getInteger(token, 1);    // 行数
                             col = this.getInteger(token, 2);    // 列数
-                            if (row < 0 || row >= 150) throw new Exception("ReportNamePath Row=" + row.ToString());
-                            if (col < 0 || col >= 150) throw new Exception("ReportNamePath Column=" + col.ToString());
+                            if (row < 0 || row >= MaxDataRow) throw new Exception("ReportNamePath Row=" + row.ToString());
+                            if (col < 0 || col >= MaxDataCol) throw new Exception("ReportNamePath Column=" + col.ToString());
                             this.ReportNamePath[row, col] = this.getPathName(token, 3);
                             this.numCols = this.numCols <= col ? col + 1 : this.numCols;
                             this.numRows = this.numRows <= row ? row + 1 : this.numRows;
@@ -700,8 +700,8 @@ namespace Oblelor.RecipeFile
                         {
                             row = this.getInteger(token, 1);    // 行数
                             col = this.getInteger(token, 2);    // 列数
-                            if (row < 0 || row >= 150) throw new Exception("ReportNameFullPath Row=" + row.ToString());
-                            if (col < 0 || col >= 150) throw new Exception("ReportNameFullPath Column=" + col.ToString());
+                            if (row < 0 || row >= MaxDataRow) throw new Exception("ReportNameFullPath Row=" + row.ToString());
+                            if (col < 0 || col >= MaxDataCol) throw new Exception("ReportNameFullPath Column=" + col.ToString());
                             this.ReportNameFullPath[row, col] = this.getPathName(token, 3);
                             this.numCols = this.numCols <= col ? col + 1 : this.numCols;
                             this.numRows = this.numRows <= row ? row + 1 : this.numRows;

@@ -18,12 +18,12 @@ namespace Oblelor.RecipeFile
         /// <summary>
         /// 背面オフセット
         /// </summary>
-        public double[] BwOffs = new double[16];
+        public double[] BwOffs = new double[OblelorBootFile.MAX_NUM_HEAD];
 
         /// <summary>
         /// X軸オフセット
         /// </summary>
-        public OblelorPointD[] HeadOffs = new OblelorPointD[16];
+        public OblelorPointD[] HeadOffs = new OblelorPointD[OblelorBootFile.MAX_NUM_HEAD];
 
         /// <summary>
         /// バンドオフセットとポイント
@@ -33,7 +33,7 @@ namespace Oblelor.RecipeFile
         /// <summary>
         /// プロットオフセットからイメージへのオフセットY
         /// </summary>
-        public double[] PlotOffsY = new double[32];
+        public double[] PlotOffsY = new double[OblelorBootFile.MAX_NUM_HEAD_PITCH];
 
         /// <summary>
         /// ファイル読み込み時のエラー発生
@@ -47,12 +47,12 @@ namespace Oblelor.RecipeFile
         /// Number of heads written by ToString. It must not go above 16 (the BwOffs and HeadOffs
         /// length), or ToString will index past the arrays.
         /// </summary>
-        private int MaxNumHead = 16;
+        private int MaxNumHead = OblelorBootFile.MAX_NUM_HEAD;
         /// <summary>
         /// Number of PlotOffsetY entries written by ToString. It must not go above 32, the
         /// PlotOffsY length.
         /// </summary>
-        private int MaxHeadPitch = 32;
+        private int MaxHeadPitch = OblelorBootFile.MAX_NUM_HEAD_PITCH;
 
         /// <summary>
         /// パラメータテーブル
@@ -233,7 +233,7 @@ namespace Oblelor.RecipeFile
                 case (int)ID.BAND_OFFSET:
                     // Band indices 0 to 511 are scanned in order, so the output is sorted and
                     // holds only registered bands. This matches the 511 limit used when parsing.
-                    for (int j = 0; j < 512; j++) {
+                    for (int j = 0; j < OblelorBootFile.MAX_NUM_BAND; j++) {
                         if (this.BandOffs.ContainsKey(j)) {
                             OblelorPointD o = (OblelorPointD)this.BandOffs[j];
                             sb.AppendFormat("{0} {1}, {2:f6}, {3:f6}", text.ToString(), j, o.X, o.Y);
@@ -319,13 +319,13 @@ namespace Oblelor.RecipeFile
                 case (int)ID.BW_OFFSET:             ///< Backward offset per head
                     if (size >= 3) {
                         // 15 is the highest head index accepted, matching the 16-entry arrays.
-                        OblelorParameterParser.ParseValueWithIndex(token, 15, out idx, out x);
+                        OblelorParameterParser.ParseValueWithIndex(token, OblelorBootFile.MAX_NUM_HEAD - 1, out idx, out x);
                         BwOffs[idx] = x;
                     }
                     break;
                 case (int)ID.HEAD_OFFSET:           ///< Head offset from reference head
                     if (size >= 4) {
-                        OblelorParameterParser.ParseValueWithIndex(token, 15, out idx, out xy);
+                        OblelorParameterParser.ParseValueWithIndex(token, OblelorBootFile.MAX_NUM_HEAD - 1, out idx, out xy);
                         // The parsed point is copied into the existing object, so callers that
                         // hold it see the value read.
                         HeadOffs[idx].CopyFrom(xy);
@@ -335,13 +335,13 @@ namespace Oblelor.RecipeFile
                     if (size >= 4) {
                         // Band indices go up to 511. A repeated index overwrites the earlier
                         // value.
-                        OblelorParameterParser.ParseValueWithIndex(token, 511, out idx, out xy);
+                        OblelorParameterParser.ParseValueWithIndex(token, OblelorBootFile.MAX_NUM_BAND - 1, out idx, out xy);
                         this.AddBandOffs(idx, xy);
                     }
                     break;
                 case (int)ID.PLOT_OFFSETY:          ///< Plot offset from image position
                     if (size >= 3) {
-                        OblelorParameterParser.ParseValueWithIndex(token, 31, out idx, out x);
+                        OblelorParameterParser.ParseValueWithIndex(token, OblelorBootFile.MAX_NUM_HEAD_PITCH - 1, out idx, out x);
                         PlotOffsY[idx] = x;
                     }
                     break;
@@ -415,7 +415,7 @@ namespace Oblelor.RecipeFile
                 this.HeadOffs[i].CopyFrom(src.HeadOffs[i]);
             }
             // Bands are merged: entries in this object that src lacks are kept, not removed.
-            for (i = 0; i < 512; i++) {
+            for (i = 0; i < OblelorBootFile.MAX_NUM_BAND; i++) {
                 if (src.BandOffs.ContainsKey(i)) {
                     OblelorPointD o = (OblelorPointD)src.BandOffs[i];
                     this.AddBandOffs(i, o);

@@ -61,7 +61,7 @@ namespace Oblelor.RecipeFile
 					}
 					break;
 				case (int) OblelorPositionCfgFile.ID.BAND_OFFSET:
-					for (int j = 0; j < 512; j++) {
+					for (int j = 0; j < OblelorBootFile.MAX_NUM_BAND; j++) {
 						if (o_cfg.BandOffs.ContainsKey(j)) {
 							OblelorPointD p = (OblelorPointD) o_cfg.BandOffs [ j ];
 							// Band labels are shifted by headStartNo as well, so B numbers follow

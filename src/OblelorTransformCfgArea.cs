@@ -31,15 +31,15 @@ namespace Oblelor.RecipeFile
 
         private const int MaxMarkRow = 7;
         private const int MaxMarkCol = 7;
-        public int[,] NumMarkRow = new int[150, 150];
-        public int[,] NumMarkCol = new int[150, 150];
-        public OblelorXYD[,] RevsAlignOffset = new OblelorXYD[150, 150];
-        public OblelorXYD[,] RevsAlignScale = new OblelorXYD[150, 150];
-        public OblelorXYD[,] RevsAlignRotate = new OblelorXYD[150, 150];
-        public OblelorRegionD[,] RevsAlignRegion = new OblelorRegionD[150, 150];
-        public OblelorXYD[,] RevsAlignCenter = new OblelorXYD[150, 150];
-        public OblelorXYD[,][,] RevsMarkData = new OblelorXYD[150, 150][,];
-        public OblelorXYD[,][,] RevsMarkResult = new OblelorXYD[150, 150][,];
+        public int[,] NumMarkRow = new int[MaxAlignRow, MaxAlignCol];
+        public int[,] NumMarkCol = new int[MaxAlignRow, MaxAlignCol];
+        public OblelorXYD[,] RevsAlignOffset = new OblelorXYD[MaxAlignRow, MaxAlignCol];
+        public OblelorXYD[,] RevsAlignScale = new OblelorXYD[MaxAlignRow, MaxAlignCol];
+        public OblelorXYD[,] RevsAlignRotate = new OblelorXYD[MaxAlignRow, MaxAlignCol];
+        public OblelorRegionD[,] RevsAlignRegion = new OblelorRegionD[MaxAlignRow, MaxAlignCol];
+        public OblelorXYD[,] RevsAlignCenter = new OblelorXYD[MaxAlignRow, MaxAlignCol];
+        public OblelorXYD[,][,] RevsMarkData = new OblelorXYD[MaxAlignRow, MaxAlignCol][,];
+        public OblelorXYD[,][,] RevsMarkResult = new OblelorXYD[MaxAlignRow, MaxAlignCol][,];
         public OblelorRegionD[] OutsideRevsAlignRegion = new OblelorRegionD[48];
         public OblelorXYD[][,] OutsideRevsMarkData = new OblelorXYD[48][,];
         public OblelorXYD[][,] OutsideRevsMarkResult = new OblelorXYD[48][,];
@@ -91,9 +91,9 @@ namespace Oblelor.RecipeFile
             // NumAlignRow and NumAlignCol are set to 1 here before base.Init is called.
             base.Init();
             AlignType = AlignType.MultiOverlap;
-            for (int iAreaRow = 0; iAreaRow < 150; iAreaRow++)
+            for (int iAreaRow = 0; iAreaRow < MaxAlignRow; iAreaRow++)
             {
-                for (int iAreaCol = 0; iAreaCol < 150; iAreaCol++)
+                for (int iAreaCol = 0; iAreaCol < MaxAlignCol; iAreaCol++)
                 {
                     NumMarkRow[iAreaRow, iAreaCol] = 0;
                     NumMarkCol[iAreaRow, iAreaCol] = 0;
@@ -105,11 +105,11 @@ namespace Oblelor.RecipeFile
                     RevsAlignCenter[iAreaRow, iAreaCol] = new OblelorXYD(0.0, 0.0);
                     // Each area's mark arrays are 7x7 (MaxMarkRow by MaxMarkCol). A mark count
                     // above 7 for any area makes the writers index past the array.
-                    RevsMarkData[iAreaRow, iAreaCol] = new OblelorXYD[7, 7];
-                    RevsMarkResult[iAreaRow, iAreaCol] = new OblelorXYD[7, 7];
-                    for (int iMarkRow = 0; iMarkRow < 7; iMarkRow++)
+                    RevsMarkData[iAreaRow, iAreaCol] = new OblelorXYD[MaxMarkRow, MaxMarkCol];
+                    RevsMarkResult[iAreaRow, iAreaCol] = new OblelorXYD[MaxMarkRow, MaxMarkCol];
+                    for (int iMarkRow = 0; iMarkRow < MaxMarkRow; iMarkRow++)
                     {
-                        for (int iMarkCol = 0; iMarkCol < 7; iMarkCol++)
+                        for (int iMarkCol = 0; iMarkCol < MaxMarkCol; iMarkCol++)
                         {
                             RevsMarkData[iAreaRow, iAreaCol][iMarkRow, iMarkCol] = new OblelorXYD(0.0, 0.0);
                             RevsMarkResult[iAreaRow, iAreaCol][iMarkRow, iMarkCol] = new OblelorXYD(0.0, 0.0);
@@ -140,9 +140,9 @@ namespace Oblelor.RecipeFile
             NumAlignRow = 1;
             NumAlignCol = 1;
             AlignType = AlignType.MultiOverlap;
-            for (int iAreaRow = 0; iAreaRow < 150; iAreaRow++)
+            for (int iAreaRow = 0; iAreaRow < MaxAlignRow; iAreaRow++)
             {
-                for (int iAreaCol = 0; iAreaCol < 150; iAreaCol++)
+                for (int iAreaCol = 0; iAreaCol < MaxAlignCol; iAreaCol++)
                 {
                     AlignOffset[iAreaRow, iAreaCol].Zero();
                     AlignScale[iAreaRow, iAreaCol].SetXY(1.0, 1.0);
@@ -153,9 +153,9 @@ namespace Oblelor.RecipeFile
                     RevsAlignRegion[iAreaRow, iAreaCol].Min.SetXY(0.0, 0.0);
                     RevsAlignRegion[iAreaRow, iAreaCol].Max.SetXY(1000.0, 1000.0);
                     RevsAlignCenter[iAreaRow, iAreaCol].Zero();
-                    for (int iMarkRow = 0; iMarkRow < 7; iMarkRow++)
+                    for (int iMarkRow = 0; iMarkRow < MaxMarkRow; iMarkRow++)
                     {
-                        for (int iMarkCol = 0; iMarkCol < 7; iMarkCol++)
+                        for (int iMarkCol = 0; iMarkCol < MaxMarkCol; iMarkCol++)
                         {
                             RevsMarkData[iAreaRow, iAreaCol][iMarkRow, iMarkCol].Zero();
                             RevsMarkResult[iAreaRow, iAreaCol][iMarkRow, iMarkCol].Zero();

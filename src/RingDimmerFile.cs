@@ -17,15 +17,15 @@ namespace Oblelor.RecipeFile
 
 		List<RingDimmer> dimmer;//リングライトデータ
 		string fname = string.Empty;//自身のファイル名
-		int[] currentIndex = new int[4];//チャンネル毎のリングライトインデックス
+		int[] currentIndex = new int[RingDimmer.MaxChannel];//チャンネル毎のリングライトインデックス
 		public int RetryCount = 1;//チャンネル毎のリトライ回数
 		public string[] ColorLabel = new string[6];//各リングライト名称（赤、緑、青）
 		public bool CoaxialLightEnabled { get { return envParam.LedLightControllerCoaxialLightEnabled; } set { envParam.LedLightControllerCoaxialLightEnabled = value; } }//同軸ライトON
 		public bool TransLightEnabled { get { return envParam.AlignTransmittedLightEnabled; } set { envParam.AlignTransmittedLightEnabled = value; } }//透過ライトON
 		public bool PercentageMode = false;//％モード（外部LEDライト用）
 		private OblelorEnvParamEDi envParam = new OblelorEnvParamEDi();
-		private int[] startPos = new int[4];//リトライ開始時のインデックス
-		private int[] retryCnt = new int[4];//シーケンシャル処理においてのリトライ回数
+		private int[] startPos = new int[RingDimmer.MaxChannel];//リトライ開始時のインデックス
+		private int[] retryCnt = new int[RingDimmer.MaxChannel];//シーケンシャル処理においてのリトライ回数
 
 		public RingDimmerFile()
 		{
@@ -295,7 +295,7 @@ namespace Oblelor.RecipeFile
 		{
 			get
 			{
-				int[] indexes = new int[4];
+				int[] indexes = new int[RingDimmer.MaxChannel];
 				for (int i = 0; i < indexes.Length; i++) indexes[i] = currentIndex[i];
 				return indexes;
 			}
