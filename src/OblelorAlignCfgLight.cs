@@ -119,7 +119,7 @@ namespace Oblelor.RecipeFile
             if (token == null) return bResult;
 
             int param_count = token.Count;
-            if (param_count <= (int)0) return bResult;   // nothing setup!! (default)
+            if (param_count <= 0) return bResult;   // nothing setup!! (default)
             // Name lookup goes through the parameter table, so a name that InitParamTable did not
             // add falls through to the default case.
             int id = Ptbl.GetParam2ID(token[0]);
@@ -321,7 +321,7 @@ namespace Oblelor.RecipeFile
 		/// </summary>
 		public virtual string ParamToString()
         {   //For String Info
-            StringBuilder szCfg = new StringBuilder((int)128);
+            StringBuilder szCfg = new StringBuilder(128);
             for (int i = 0; i < Ptbl.Count; i++)
             {
                 string pm = string.Format("{0,-16} ", Ptbl[i].Param);

@@ -43,7 +43,7 @@ namespace Oblelor.RecipeFile
         /// </summary>
         public virtual string CorrectToString()
         {
-            StringBuilder szFile = new StringBuilder((int)256);
+            StringBuilder szFile = new StringBuilder(256);
             OblelorAlignCfgCorrect correct = ((OblelorAlignCfgFile)cfgInfo).Correct;
             OblelorParameters t = correct.Ptbl;
 
@@ -59,22 +59,21 @@ namespace Oblelor.RecipeFile
                         szFile.AppendLine();
                         break;
                     case (int)OblelorAlignParamDef.AlignCorrectOffset:
-                        // The cast to object makes ToString use the value type's own override.
                         // Offset and shrink get a "mm" suffix; scale and angle are written without
                         // units.
-                        szFile.AppendFormat("{0} {1} mm", strParam, ((object)correct.AlignOffset).ToString());
+                        szFile.AppendFormat("{0} {1} mm", strParam, correct.AlignOffset.ToString());
                         szFile.AppendLine();
                         break;
                     case (int)OblelorAlignParamDef.AlignCorrectScale:
-                        szFile.AppendFormat("{0} {1}", strParam, ((object)correct.AlignScale).ToString());
+                        szFile.AppendFormat("{0} {1}", strParam, correct.AlignScale.ToString());
                         szFile.AppendLine();
                         break;
                     case (int)OblelorAlignParamDef.AlignCorrectAngle:
-                        szFile.AppendFormat("{0} {1}", strParam, ((object)correct.AlignRotate).ToString());
+                        szFile.AppendFormat("{0} {1}", strParam, correct.AlignRotate.ToString());
                         szFile.AppendLine();
                         break;
                     case (int)OblelorAlignParamDef.AlignCorrectShrink:
-                        szFile.AppendFormat("{0} {1} mm", strParam, ((object)correct.AlignShrink).ToString());
+                        szFile.AppendFormat("{0} {1} mm", strParam, correct.AlignShrink.ToString());
                         szFile.AppendLine();
                         break;
                     case (int)OblelorAlignParamDef.AlignMeasIniFile:
@@ -99,7 +98,7 @@ namespace Oblelor.RecipeFile
         /// </summary>
         public virtual string ModeToString()
         {
-            StringBuilder szFile = new StringBuilder((int)256);
+            StringBuilder szFile = new StringBuilder(256);
 
             OblelorAlignCfgMode m = ((OblelorAlignCfgFile)cfgInfo).Mode;
             OblelorParameters t = m.Ptbl;
@@ -186,7 +185,7 @@ namespace Oblelor.RecipeFile
         /// </summary>
         public virtual string LightToString()
         {
-            StringBuilder szFile = new StringBuilder((int)256);
+            StringBuilder szFile = new StringBuilder(256);
             OblelorAlignCfgLight light = ((OblelorAlignCfgFile)cfgInfo).Light;
             OblelorParameters t = light.Ptbl;
 
@@ -237,7 +236,7 @@ namespace Oblelor.RecipeFile
         /// </summary>
         public virtual string LimitToString()
         {
-            StringBuilder szFile = new StringBuilder((int)256);
+            StringBuilder szFile = new StringBuilder(256);
             OblelorAlignCfgLimit limit = ((OblelorAlignCfgFile)cfgInfo).Limit;
             OblelorParameters t = limit.Ptbl;
 
@@ -297,7 +296,7 @@ namespace Oblelor.RecipeFile
         /// </summary>
         public virtual string MechaToString()
         {
-            StringBuilder szFile = new StringBuilder((int)256);
+            StringBuilder szFile = new StringBuilder(256);
             OblelorAlignCfgMecha mecha = ((OblelorAlignCfgFile)cfgInfo).Mecha;
             OblelorParameters t = mecha.Ptbl;
 
@@ -307,15 +306,15 @@ namespace Oblelor.RecipeFile
                 switch (t[i].ID)
                 {
                     case (int)OblelorAlignParamDef.MechaMarkOffset:
-                        szFile.AppendFormat("{0} {1} mm", strParam, ((object)mecha.StaticOffset).ToString());
+                        szFile.AppendFormat("{0} {1} mm", strParam, mecha.StaticOffset.ToString());
                         szFile.AppendLine();
                         break;
                     case (int)OblelorAlignParamDef.MechaMarkScale:
-                        szFile.AppendFormat("{0} {1}", strParam, ((object)mecha.StaticScale).ToString());
+                        szFile.AppendFormat("{0} {1}", strParam, mecha.StaticScale.ToString());
                         szFile.AppendLine();
                         break;
                     case (int)OblelorAlignParamDef.MechaMarkRotate:
-                        szFile.AppendFormat("{0} {1}", strParam, ((object)mecha.StaticRotate).ToString());
+                        szFile.AppendFormat("{0} {1}", strParam, mecha.StaticRotate.ToString());
                         szFile.AppendLine();
                         break;
                     case (int)OblelorAlignParamDef.MechaMarkLocation:

@@ -409,7 +409,7 @@ namespace Oblelor.RecipeFile
                 double rate0 = newCond.PlotPitch / (0.00002 * newCond.PlotSpeed + newCond.OnLength);
 
                 double val = newCond.OnLength * 10000.0 * rate0;
-                val = (double)((int)(val) / 10000.0);
+                val = (int)val / 10000.0;
                 newCond.PlotSpeed = val / newCond.OnLength * newCond.PlotSpeed;
                 newCond.OnLength = val;
 

@@ -103,7 +103,7 @@ namespace Oblelor.RecipeFile
                     }
                     else
                     {
-                        inData[i] = (double)0;
+                        inData[i] = 0;
                     }
                 }
                 else if((i>=1)&&(i<=(int)LightPosition.Max))
@@ -115,7 +115,7 @@ namespace Oblelor.RecipeFile
                     }
                     else
                     {
-                        inData[i] = (double)0;
+                        inData[i] = 0;
                     }
                 }
                 else
@@ -131,12 +131,12 @@ namespace Oblelor.RecipeFile
                         }
                         else
                         {
-                            inData[i] = (double)0;
+                            inData[i] = 0;
                         }
                     }
                     else
                     {
-                        inData[i] = (double)0;
+                        inData[i] = 0;
                     }
                 }
 			}

@@ -243,8 +243,8 @@ namespace Oblelor.RecipeFile
 					else if (envParam.LedLightControllerCoaxialLightEnabled && envParam.AlignTransmittedLightEnabled)
 						sb.Append(dimmer[i].Ring1[j] + ", " + dimmer[i].Ring2[j] + ", " + dimmer[i].Ring3[j] + ", " + dimmer[i].CoaxialLight[j] + ", " + dimmer[i].TransLight[j] + ", ");
 				}
-				// Position 0 is written as "high" and any other value as "low".
-				sb.Append(((int)dimmer[i].LightPosition == 0 ? "high" : "low"));
+				// High is written as "high" and any other position as "low".
+				sb.Append(dimmer[i].LightPosition == V.LightPosition.High ? "high" : "low");
 				writer.WriteLine(sb.ToString());
 			}
 		}

@@ -201,8 +201,8 @@ namespace Oblelor.RecipeFile
                 dr[this._camVert + side[coax]] = param.CamVert[coax].ToString("");
                 dr[this._camRing + side[coax]] = param.CamRing[coax].ToString("");
                 dr[this._camRing2 + side[coax]] = param.CamRing2[coax].ToString("");
-                // A light position of 0 is stored as "High" and any other value as "Low".
-                dr[this._lightPosition + side[coax]] = ((int)param.LightPosition[coax] == 0) ? "High" : "Low";
+                // High is stored as "High" and any other light position as "Low".
+                dr[this._lightPosition + side[coax]] = (param.LightPosition[coax] == Oblelor.McLibs.Values.LightPosition.High) ? "High" : "Low";
                 dr[this._fixScaleAverage + side[coax]] = param.FixScaleAverage[coax].ToString(8);
                 // Both tolerance limits for the side are joined as "first, second", with a comma
                 // and a space between them.
