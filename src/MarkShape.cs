@@ -30,7 +30,7 @@ namespace Oblelor.RecipeFile
                 return MarkShapeConstant.RingMark;
             else if (this is BoxMarkShape)
                 return MarkShapeConstant.BoxMark;
-            else if (this.GetType().ToString().EndsWith("ArcMarkShape"))
+            else if (this is ArcMarkShape)
                 return MarkShapeConstant.ArcMark;
             else if (this is CrossMarkShape)
                 return MarkShapeConstant.CrossMark;

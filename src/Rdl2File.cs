@@ -30,7 +30,7 @@ namespace Oblelor.RecipeFile
 		private int _offTime = 15;
 
         /// <summary>現在検索で使ってるインデックス</summary>
-        private int _currrentIdx = 0;
+        private int _currentIdx = 0;
 
         /// <summary>
         /// RDL2のデフォルト値
@@ -301,7 +301,7 @@ namespace Oblelor.RecipeFile
             if (object.ReferenceEquals(src, this)) return;
             // The list is replaced as a whole, so the copy keeps the source's order and has no
             // entries of its own left over.
-            _currrentIdx = src._currrentIdx;
+            _currentIdx = src._currentIdx;
             _lengMag = src._lengMag;
             _mode256x3 = src._mode256x3;
             _xgaDmdMag = src._xgaDmdMag;
@@ -322,7 +322,7 @@ namespace Oblelor.RecipeFile
         /// </summary>
         public int SearchRDL2(int rdl1)
         {
-                _currrentIdx = -1;
+                _currentIdx = -1;
                 // Assumes descending order. The input maps to the next smaller or equal entry:
                 // with 472, 444, 420, an input of 430 gives 420. Inputs above the first entry give
                 // the last entry, inputs below the last give 0 (no pattern), and an empty list
@@ -331,12 +331,12 @@ namespace Oblelor.RecipeFile
                 {
                     if (rdl1 == _rdl2List[i])
                     {
-                        _currrentIdx = i;
+                        _currentIdx = i;
                         return (_rdl2List[i]);
                     }
                     else if (rdl1 < _rdl2List[i] && rdl1 >= _rdl2List[i + 1])
                     {
-                        _currrentIdx = i + 1;
+                        _currentIdx = i + 1;
                         return _rdl2List[i + 1];
                     }
                 }
@@ -348,17 +348,17 @@ namespace Oblelor.RecipeFile
         /// </summary>
         public int SearchRDL2ForEDi(int rdl1)
         {
-            _currrentIdx = -1;
+            _currentIdx = -1;
             for (int i = 0; i < _rdl2List.Count - 1; i++)
             {
                 if (rdl1 == _rdl2List[i])
                 {
-                    _currrentIdx = i;
+                    _currentIdx = i;
                     return (_rdl2List[i]);
                 }
                 else if (rdl1 < _rdl2List[i] && rdl1 >= _rdl2List[i + 1])
                 {
-                    _currrentIdx = i + 1;
+                    _currentIdx = i + 1;
                     return _rdl2List[i + 1];
                 }
             }
