@@ -908,9 +908,7 @@ namespace Oblelor.RecipeFile
         {
             // The search is case-insensitive and returns -1 when "jobs" is absent. It throws if
             // the path is null.
-            string cp = path.ToLower();
-            int idx = cp.IndexOf("jobs");
-            return idx;
+            return path.ToLower().IndexOf("jobs");
         }
         /// <summary>プロットデータをstringに変換　cfg保存用</summary>
         /// <remarks></remarks>

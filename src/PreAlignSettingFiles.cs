@@ -250,8 +250,7 @@ namespace Oblelor.RecipeFile
 		{
             // Returns a copy of the preset at the first current index, so changes to the result do
             // not reach the list; with an empty list this throws.
-            PreAlignSettings pl = new PreAlignSettings(preSettings[currentIndex[0]]);
-			return pl;
+            return new PreAlignSettings(preSettings[currentIndex[0]]);
 		}
 
 		#endregion

@@ -207,8 +207,7 @@ namespace Oblelor.RecipeFile
 
         public StockTableItem CurrentStockTable()
         {
-            StockTableItem stock = _stock2List[_currentIdx];
-            return stock;
+            return _stock2List[_currentIdx];
         }
 
         public bool ValueExists(StockTableItem v)
