@@ -32,25 +32,6 @@ namespace Oblelor.RecipeFile
         public double AreaJeLimit = 0.1;
         public OblelorParameters Ptbl = new OblelorParameters();
 
-        /// <summary>
-        /// Setting IDs used in the switch statements. ID 57 is not assigned.
-        /// </summary>
-        private static class ParamIDs
-        {
-            public const int ScaleLimit = 52;
-            public const int MarkScoreLimit = 53;
-            public const int MarkScaleLimit = 54;
-            public const int MarkPositionLimit = 55;
-            public const int PitchErrorLimit = 56;
-            public const int ScaleXLimit = 58;
-            public const int ScaleYLimit = 59;
-            public const int ThickMeasLimit = 60;
-            public const int SameCaptureWidthLength = 61;
-            public const int SameCaptureHeightLength = 62;
-            public const int JeLimit = 63;
-            public const int AreaJeLimit = 64;
-        }
-
         public OblelorAlignCfgLimit()
         {
             for (int i = 0; i < 4; i++)
@@ -80,18 +61,18 @@ namespace Oblelor.RecipeFile
         /// </summary>
         public override void InitParamTable()
         {
-            Ptbl.Add("ScaleLimit", ParamIDs.ScaleLimit);
-            Ptbl.Add("MarkScoreLimit", ParamIDs.MarkScoreLimit);
-            Ptbl.Add("MarkScaleLimit", ParamIDs.MarkScaleLimit);
-            Ptbl.Add("MarkPositionLimit", ParamIDs.MarkPositionLimit);
-            Ptbl.Add("PitchErrorLimit", ParamIDs.PitchErrorLimit);
-            Ptbl.Add("ScaleXLimit", ParamIDs.ScaleXLimit);
-            Ptbl.Add("ScaleYLimit", ParamIDs.ScaleYLimit);
-            Ptbl.Add("ThickMeasLimit", ParamIDs.ThickMeasLimit);
-            Ptbl.Add("SameCaptureWidthLength", ParamIDs.SameCaptureWidthLength);
-            Ptbl.Add("SameCaptureHeightLength", ParamIDs.SameCaptureHeightLength);
-            Ptbl.Add("JeLimit", ParamIDs.JeLimit);
-            Ptbl.Add("AreaJeLimit", ParamIDs.AreaJeLimit);
+            Ptbl.Add("ScaleLimit", (int)AlignCfgParamID.ScaleLimit);
+            Ptbl.Add("MarkScoreLimit", (int)AlignCfgParamID.MarkScoreLimit);
+            Ptbl.Add("MarkScaleLimit", (int)AlignCfgParamID.MarkScaleLimit);
+            Ptbl.Add("MarkPositionLimit", (int)AlignCfgParamID.MarkPositionLimit);
+            Ptbl.Add("PitchErrorLimit", (int)AlignCfgParamID.PitchErrorLimit);
+            Ptbl.Add("ScaleXLimit", (int)AlignCfgParamID.ScaleXLimit);
+            Ptbl.Add("ScaleYLimit", (int)AlignCfgParamID.ScaleYLimit);
+            Ptbl.Add("ThickMeasLimit", (int)AlignCfgParamID.ThickMeasLimit);
+            Ptbl.Add("SameCaptureWidthLength", (int)AlignCfgParamID.SameCaptureWidthLength);
+            Ptbl.Add("SameCaptureHeightLength", (int)AlignCfgParamID.SameCaptureHeightLength);
+            Ptbl.Add("JeLimit", (int)AlignCfgParamID.JeLimit);
+            Ptbl.Add("AreaJeLimit", (int)AlignCfgParamID.AreaJeLimit);
         }
 
         /// <summary>
@@ -142,7 +123,7 @@ namespace Oblelor.RecipeFile
                 double v, minV, maxV;
                 switch (paramID)
                 {
-                    case ParamIDs.ScaleLimit:
+                    case (int)AlignCfgParamID.ScaleLimit:
                         // Only the upper bound is read from the file. The lower bound stays at
                         // whatever Initialize or the constructor set, 0 by default.
                         if (count >= 2)
@@ -154,7 +135,7 @@ namespace Oblelor.RecipeFile
                         break;
                     // "Name idx value" sets the minimum score of one mark. "Name value" sets the
                     // minimum score of all four marks. Only Min is stored.
-                    case ParamIDs.MarkScoreLimit:
+                    case (int)AlignCfgParamID.MarkScoreLimit:
                         if (count >= 3)
                         {
                             OblelorParameterParser.ParseValueWithIndex(token, MarkScoreLimit.Length - 1, out i, out v);
@@ -171,7 +152,7 @@ namespace Oblelor.RecipeFile
                             bSet = true;
                         }
                         break;
-                    case ParamIDs.MarkScaleLimit:
+                    case (int)AlignCfgParamID.MarkScaleLimit:
                         // "Name idx min max" sets one mark and "Name min max" sets all four. The
                         // index is not range-checked here, so an index outside 0..3 throws and is
                         // swallowed by the catch.
@@ -194,7 +175,7 @@ namespace Oblelor.RecipeFile
                             bSet = true;
                         }
                         break;
-                    case ParamIDs.MarkPositionLimit:
+                    case (int)AlignCfgParamID.MarkPositionLimit:
                         // Takes a single value v and stores it as the symmetric range -v..v. For
                         // example, 2.5 gives -2.5..2.5.
                         if (count >= 3)
@@ -215,7 +196,7 @@ namespace Oblelor.RecipeFile
                             bSet = true;
                         }
                         break;
-                    case ParamIDs.PitchErrorLimit:
+                    case (int)AlignCfgParamID.PitchErrorLimit:
                         // "Name row col v" stores the symmetric range -|v|..|v|. "Name row col min
                         // max" stores the range as given. "Name min max" fills the whole grid with
                         // that range.
@@ -253,7 +234,7 @@ namespace Oblelor.RecipeFile
                             bSet = true;
                         }
                         break;
-                    case ParamIDs.ScaleXLimit:
+                    case (int)AlignCfgParamID.ScaleXLimit:
                         if (count >= 3)
                         {
                             ScaleXLimit.Min = OblelorParameterParser.GetDouble(token, 1);
@@ -261,7 +242,7 @@ namespace Oblelor.RecipeFile
                             bSet = true;
                         }
                         break;
-                    case ParamIDs.ScaleYLimit:
+                    case (int)AlignCfgParamID.ScaleYLimit:
                         if (count >= 3)
                         {
                             ScaleYLimit.Min = OblelorParameterParser.GetDouble(token, 1);
@@ -270,7 +251,7 @@ namespace Oblelor.RecipeFile
                         }
                         break;
                     // A negative value falls back to 50.
-                    case ParamIDs.ThickMeasLimit:
+                    case (int)AlignCfgParamID.ThickMeasLimit:
                         if (count >= 2)
                         {
                             ThickMeasLimit = OblelorParameterParser.GetDouble(token, 1);
@@ -284,28 +265,28 @@ namespace Oblelor.RecipeFile
                     // The Width setting is stored in Y and the Height setting in X. ParamToString
                     // writes them back the same way round, so the file text survives a reload
                     // unchanged.
-                    case ParamIDs.SameCaptureWidthLength:
+                    case (int)AlignCfgParamID.SameCaptureWidthLength:
                         if (count >= 2)
                         {
                             SameCaptureLength.Y = OblelorParameterParser.GetDouble(token, 1);
                             bSet = true;
                         }
                         break;
-                    case ParamIDs.SameCaptureHeightLength:
+                    case (int)AlignCfgParamID.SameCaptureHeightLength:
                         if (count >= 2)
                         {
                             SameCaptureLength.X = OblelorParameterParser.GetDouble(token, 1);
                             bSet = true;
                         }
                         break;
-                    case ParamIDs.JeLimit:
+                    case (int)AlignCfgParamID.JeLimit:
                         if (count >= 2)
                         {
                             JeLimit = OblelorParameterParser.GetDouble(token, 1);
                             bSet = true;
                         }
                         break;
-                    case ParamIDs.AreaJeLimit:
+                    case (int)AlignCfgParamID.AreaJeLimit:
                         if (count >= 2)
                         {
                             AreaJeLimit = OblelorParameterParser.GetDouble(token, 1);
@@ -339,32 +320,32 @@ namespace Oblelor.RecipeFile
                 bufProject = string.Format("{0,-16} = ", Ptbl[i].Param);
                 switch (Ptbl[i].ID)
                 {
-                    case ParamIDs.ScaleLimit:
+                    case (int)AlignCfgParamID.ScaleLimit:
                         sb.AppendFormat("{0} {1}", bufProject, ScaleLimit.Max.ToString());
                         sb.AppendLine();
                         break;
-                    case ParamIDs.MarkScoreLimit:
+                    case (int)AlignCfgParamID.MarkScoreLimit:
                         for (j = 0; j < MarkScoreLimit.Length; j++)
                         {
                             sb.AppendFormat("{0} {1}, {2}", bufProject, j, DataToString.DoubleToString(MarkScoreLimit[j].Min, 2));
                             sb.AppendLine();
                         }
                         break;
-                    case ParamIDs.MarkScaleLimit:
+                    case (int)AlignCfgParamID.MarkScaleLimit:
                         for (j = 0; j < MarkScaleLimit.Length; j++)
                         {
                             sb.AppendFormat("{0} {1}, {2}, {3}", bufProject, j, MarkScaleLimit[j].Min.ToString(), MarkScaleLimit[j].Max.ToString());
                             sb.AppendLine();
                         }
                         break;
-                    case ParamIDs.MarkPositionLimit:
+                    case (int)AlignCfgParamID.MarkPositionLimit:
                         for (j = 0; j < MarkPositionLimit.Length; j++)
                         {
                             sb.AppendFormat("{0} {1}, {2}", bufProject, j, MarkPositionLimit[j].Max.ToString());
                             sb.AppendLine();
                         }
                         break;
-                    case ParamIDs.PitchErrorLimit:
+                    case (int)AlignCfgParamID.PitchErrorLimit:
                         sb.AppendFormat("{0} {1}, {2}", bufProject, PitchErrorLimit[0, 0].Min.ToString(), PitchErrorLimit[0, 0].Max.ToString());
                         sb.AppendLine();
                         // Cells that differ from [0, 0] follow, one a line, so they survive a reload.
@@ -376,31 +357,31 @@ namespace Oblelor.RecipeFile
                             sb.AppendLine();
                         }
                         break;
-                    case ParamIDs.ScaleXLimit:
+                    case (int)AlignCfgParamID.ScaleXLimit:
                         sb.AppendFormat("{0} {1}, {2}", bufProject, ScaleXLimit.Min.ToString(), ScaleXLimit.Max.ToString());
                         sb.AppendLine();
                         break;
-                    case ParamIDs.ScaleYLimit:
+                    case (int)AlignCfgParamID.ScaleYLimit:
                         sb.AppendFormat("{0} {1}, {2}", bufProject, ScaleYLimit.Min.ToString(), ScaleYLimit.Max.ToString());
                         sb.AppendLine();
                         break;
-                    case ParamIDs.ThickMeasLimit:
+                    case (int)AlignCfgParamID.ThickMeasLimit:
                         sb.AppendFormat("{0} {1}", bufProject, ThickMeasLimit.ToString("0.000"));
                         sb.AppendLine();
                         break;
-                    case ParamIDs.SameCaptureWidthLength:
+                    case (int)AlignCfgParamID.SameCaptureWidthLength:
                         sb.AppendFormat("{0} {1}", bufProject, SameCaptureLength.Y.ToString());
                         sb.AppendLine();
                         break;
-                    case ParamIDs.SameCaptureHeightLength:
+                    case (int)AlignCfgParamID.SameCaptureHeightLength:
                         sb.AppendFormat("{0} {1}", bufProject, SameCaptureLength.X.ToString());
                         sb.AppendLine();
                         break;
-                    case ParamIDs.JeLimit:
+                    case (int)AlignCfgParamID.JeLimit:
                         sb.AppendFormat("{0} {1}", bufProject, JeLimit.ToString());
                         sb.AppendLine();
                         break;
-                    case ParamIDs.AreaJeLimit:
+                    case (int)AlignCfgParamID.AreaJeLimit:
                         sb.AppendFormat("{0} {1}", bufProject, AreaJeLimit.ToString());
                         sb.AppendLine();
                         break;

@@ -43,20 +43,20 @@ namespace Oblelor.RecipeFile
 		/// </summary>
 		public override void InitParamTable()
 		{
-			Ptbl.Add( "ManualAlign",  32 ) ;
-			Ptbl.Add( "ReverseCheck", 33 ) ;
-			Ptbl.Add( "AlignEnable",  34 ) ;
-			Ptbl.Add( "AlignType",    35 ) ;
-			Ptbl.Add( "AutoScale",    36 ) ;
-			Ptbl.Add( "ScaleType",    37 ) ;
-			Ptbl.Add( "KeepRectAlign",38 ) ;
-			Ptbl.Add( "SaveHoleImage",5  ) ;
-			Ptbl.Add( "P3AlignEnable",39 ) ;
-			Ptbl.Add( "LinearAlign",  40 ) ;
-			Ptbl.Add( "UvMarkingActive",41 ) ;
-			Ptbl.Add( "AlignMeasureMode",42 ) ;
-			Ptbl.Add( "StrobeMode",43 ) ;
-			Ptbl.Add( "PeJeMode",44 ) ;
+			Ptbl.Add( "ManualAlign",  (int)AlignCfgParamID.ManualAlign ) ;
+			Ptbl.Add( "ReverseCheck", (int)AlignCfgParamID.ReverseCheck ) ;
+			Ptbl.Add( "AlignEnable",  (int)AlignCfgParamID.AlignEnable ) ;
+			Ptbl.Add( "AlignType",    (int)AlignCfgParamID.AlignType ) ;
+			Ptbl.Add( "AutoScale",    (int)AlignCfgParamID.AutoScale ) ;
+			Ptbl.Add( "ScaleType",    (int)AlignCfgParamID.ScaleType ) ;
+			Ptbl.Add( "KeepRectAlign",(int)AlignCfgParamID.KeepRectAlign ) ;
+			Ptbl.Add( "SaveHoleImage",(int)AlignCfgParamID.SaveHoleImage ) ;
+			Ptbl.Add( "P3AlignEnable",(int)AlignCfgParamID.P3AlignEnable ) ;
+			Ptbl.Add( "LinearAlign",  (int)AlignCfgParamID.LinearAlign ) ;
+			Ptbl.Add( "UvMarkingActive",(int)AlignCfgParamID.UvMarkingActive ) ;
+			Ptbl.Add( "AlignMeasureMode",(int)AlignCfgParamID.AlignMeasureMode ) ;
+			Ptbl.Add( "StrobeMode",(int)AlignCfgParamID.StrobeMode ) ;
+			Ptbl.Add( "PeJeMode",(int)AlignCfgParamID.PeJeMode ) ;
 		}
 
 		public override void Initialize()
@@ -92,7 +92,7 @@ namespace Oblelor.RecipeFile
 			try
 			{
 				switch( id ){
-				case  32 :
+				case (int)AlignCfgParamID.ManualAlign :
 					if( tCount >= 2 ){
 						bool booleanTmp = false ;
 						OblelorParameterParser.ParseValue( token[0], token[1], ref booleanTmp ) ;
@@ -100,7 +100,7 @@ namespace Oblelor.RecipeFile
 						ret = true ;
 					}
 					break ;
-				case  33 :
+				case (int)AlignCfgParamID.ReverseCheck :
 					if( tCount >= 2 ){
 						bool booleanTmp = false ;
 						OblelorParameterParser.ParseValue( token[0], token[1], ref booleanTmp ) ;
@@ -108,7 +108,7 @@ namespace Oblelor.RecipeFile
 						ret = true ;
 					}
 					break ;
-				case  35 :
+				case (int)AlignCfgParamID.AlignType :
 					if( tCount >= 2 ){
 						OblelorAlignType enumTmp = default(OblelorAlignType) ;
 						OblelorParameterParser.ParseValue( token, ref enumTmp ) ;
@@ -120,7 +120,7 @@ namespace Oblelor.RecipeFile
 						ret = true ;
 					}
 					break ;
-				case  37 :
+				case (int)AlignCfgParamID.ScaleType :
 					if( tCount >= 2 ){
 						OblelorScaleType enumTmp = default(OblelorScaleType) ;
 						OblelorParameterParser.ParseValue( token, ref enumTmp ) ;
@@ -131,7 +131,7 @@ namespace Oblelor.RecipeFile
 						ret = true ;
 					}
 					break ;
-				case    5 :
+				case (int)AlignCfgParamID.SaveHoleImage :
 					if( tCount >= 2 ){
 						bool booleanTmp = false ;
 						OblelorParameterParser.ParseValue( token[0], token[1], ref booleanTmp ) ;
@@ -139,7 +139,7 @@ namespace Oblelor.RecipeFile
 						ret = true ;
 					}
 					break ;
-				case  39 :
+				case (int)AlignCfgParamID.P3AlignEnable :
 					if( tCount >= 2 ){
 						bool booleanTmp = false ;
 						OblelorParameterParser.ParseValue( token[0], token[1], ref booleanTmp ) ;
@@ -147,7 +147,7 @@ namespace Oblelor.RecipeFile
 						ret = true ;
 					}
 					break ;
-				case  41 :
+				case (int)AlignCfgParamID.UvMarkingActive :
 					if( tCount >= 2 ){
 						bool booleanTmp = false ;
 						OblelorParameterParser.ParseValue( token[0], token[1], ref booleanTmp ) ;
@@ -155,7 +155,7 @@ namespace Oblelor.RecipeFile
 						ret = true ;
 					}
 					break ;
-				case  42 :
+				case (int)AlignCfgParamID.AlignMeasureMode :
 					if( tCount >= 2 ){
 						// int.Parse throws on non-numeric text; the catch turns that into a false
 						// return and leaves the old value.
@@ -163,13 +163,13 @@ namespace Oblelor.RecipeFile
 						ret = true ;
 					}
 					break ;
-				case  43 :
+				case (int)AlignCfgParamID.StrobeMode :
 					if( tCount >= 2 ){
 						StrobeMode = int.Parse(token[1]) ;
 						ret = true ;
 					}
 					break ;
-				case  44 :
+				case (int)AlignCfgParamID.PeJeMode :
 					if( tCount >= 2 ){
 						PeJeMode = CompareString.Lower(token[1], "PE") ? 0 : CompareString.Lower(token[1], "JE") ? 1 : int.Parse(token[1]) ;
 						ret = true ;
@@ -177,10 +177,10 @@ namespace Oblelor.RecipeFile
 					break ;
 
 				// These keys are recognized but deliberately ignored on input.
-				case  34 :    // depend on AlignType.
-				case  36 :
-				case  38 :
-				case  40 :
+				case (int)AlignCfgParamID.AlignEnable :    // depend on AlignType.
+				case (int)AlignCfgParamID.AutoScale :
+				case (int)AlignCfgParamID.KeepRectAlign :
+				case (int)AlignCfgParamID.LinearAlign :
 					break;
 				}
 			}
@@ -196,15 +196,15 @@ namespace Oblelor.RecipeFile
 			{
 				string tmp = string.Format("{0,-16} = ", Ptbl[i].Param) ;
 				switch( Ptbl[i].ID ) {
-				case  32 :
+				case (int)AlignCfgParamID.ManualAlign :
 					st.AppendFormat( "{0} {1}", tmp, ManualAlign.ToString().ToLower());
 					st.AppendLine();
 					break ;
-				case  33 :
+				case (int)AlignCfgParamID.ReverseCheck :
 					st.AppendFormat( "{0} {1}", tmp, ReverseCheck.ToString().ToLower() );
 					st.AppendLine();
 					break ;
-				case  34 :
+				case (int)AlignCfgParamID.AlignEnable :
 					st.AppendFormat( "{0} ", tmp ) ;
 					// The printed AlignEnable is recomputed from AlignType, not taken from the
 					// field, so printed output matches what SetParameter would derive.
@@ -212,39 +212,39 @@ namespace Oblelor.RecipeFile
 					else                                 st.AppendFormat("True".ToLower());
 					st.AppendLine();
 					break ;
-				case  35 :
+				case (int)AlignCfgParamID.AlignType :
 					st.AppendFormat( "{0} {1}", tmp, AlignType.ToString().ToLower());
 					st.AppendLine();
 					break ;
-				case  36 :
+				case (int)AlignCfgParamID.AutoScale :
 					st.AppendFormat( "{0} {1}", tmp, AutoScale.ToString().ToLower() );
 					st.AppendLine();
 					break ;
-				case  37 :
+				case (int)AlignCfgParamID.ScaleType :
 					st.AppendFormat( "{0} {1}", tmp, ScaleType.ToString().ToLower());
 					st.AppendLine();
 					break ;
-				case    5 :
+				case (int)AlignCfgParamID.SaveHoleImage :
 					st.AppendFormat( "{0} {1}", tmp, SaveHoleImage.ToString().ToLower());
 					st.AppendLine();
 					break ;
-				case  39 :
+				case (int)AlignCfgParamID.P3AlignEnable :
 					st.AppendFormat( "{0} {1}", tmp, P3AlignEnable.ToString().ToLower());
 					st.AppendLine();
 					break ;
-				case  41 :
+				case (int)AlignCfgParamID.UvMarkingActive :
 					st.AppendFormat( "{0} {1}", tmp, UvMarkingActive.ToString().ToLower());
 					st.AppendLine();
 					break ;
-				case  42 :
+				case (int)AlignCfgParamID.AlignMeasureMode :
 					st.AppendFormat( "{0} {1}", tmp, AlignMeasureMode.ToString());
 					st.AppendLine();
 					break ;
-				case  43 :
+				case (int)AlignCfgParamID.StrobeMode :
 					st.AppendFormat( "{0} {1}", tmp, StrobeMode.ToString());
 					st.AppendLine();
 					break ;
-				case  44 :
+				case (int)AlignCfgParamID.PeJeMode :
 					// Printed as PE for 0 and JE for anything else.
 					string pestr = string.Empty;
 					if( PeJeMode == 0 )
@@ -255,8 +255,8 @@ namespace Oblelor.RecipeFile
 					st.AppendLine();
 					break ;
 			
-				case  38 :
-				case  40 :
+				case (int)AlignCfgParamID.KeepRectAlign :
+				case (int)AlignCfgParamID.LinearAlign :
 					break ;
 				}
 			}
@@ -317,13 +317,13 @@ namespace Oblelor.RecipeFile
 
 		public override void InitParamTable()
 		{
-			Ptbl.Add( "FixScaleFile", 45 ) ;
-			Ptbl.Add( "AlignOffset",  46 ) ;
-			Ptbl.Add( "AlignScale",   47 ) ;
-			Ptbl.Add( "AlignRotate",  48 ) ;
-			Ptbl.Add( "PosAlignOffset",49 ) ;
-			Ptbl.Add( "AlignShrink",  50 ) ;
-			Ptbl.Add( "MeasIniFile",  51 ) ;
+			Ptbl.Add( "FixScaleFile", (int)AlignCfgParamID.FixScaleFile ) ;
+			Ptbl.Add( "AlignOffset",  (int)AlignCfgParamID.AlignOffset ) ;
+			Ptbl.Add( "AlignScale",   (int)AlignCfgParamID.AlignScale ) ;
+			Ptbl.Add( "AlignRotate",  (int)AlignCfgParamID.AlignRotate ) ;
+			Ptbl.Add( "PosAlignOffset",(int)AlignCfgParamID.PosAlignOffset ) ;
+			Ptbl.Add( "AlignShrink",  (int)AlignCfgParamID.AlignShrink ) ;
+			Ptbl.Add( "MeasIniFile",  (int)AlignCfgParamID.MeasIniFile ) ;
 		}
 		public override void Initialize()
 		{
@@ -347,13 +347,13 @@ namespace Oblelor.RecipeFile
 			try
 			{
 				switch( id ){
-				case  45 :
+				case (int)AlignCfgParamID.FixScaleFile :
 					if( tCount >= 2 ){
 						FixScaleFile = OblelorParameterParser.GetString( token, 1 );
 						ret = true ;
 					}
 					break ;
-				case  46 :
+				case (int)AlignCfgParamID.AlignOffset :
 					// Pair values need a key plus two numbers; shorter lines leave the current
 					// value.
 					if( tCount >= 3 ){
@@ -363,7 +363,7 @@ namespace Oblelor.RecipeFile
 						ret = true ;
 					}
 					break ;
-				case  47 :
+				case (int)AlignCfgParamID.AlignScale :
 					if( tCount >= 3 ){
 						OblelorXYD scale = new OblelorXYD() ;
 						OblelorParameterParser.ParseValue( token, 1, ref scale ) ;
@@ -371,7 +371,7 @@ namespace Oblelor.RecipeFile
 						ret = true ;
 					}
 					break ;
-				case  48 :
+				case (int)AlignCfgParamID.AlignRotate :
 					if( tCount >= 3 ){
 						OblelorXYD rotate = new OblelorXYD() ;
 						OblelorParameterParser.ParseValue( token, 1, ref rotate ) ;
@@ -379,7 +379,7 @@ namespace Oblelor.RecipeFile
 						ret = true ;
 					}
 					break ;
-				case  50 :
+				case (int)AlignCfgParamID.AlignShrink :
 					if( tCount >= 3 ){
 						OblelorXYD shrink = new OblelorXYD() ;
 						OblelorParameterParser.ParseValue( token, 1, ref shrink ) ;
@@ -387,7 +387,7 @@ namespace Oblelor.RecipeFile
 						ret = true ;
 					}
 					break ;
-				case  51 :
+				case (int)AlignCfgParamID.MeasIniFile :
 					if( tCount >= 2 ){
 						string tmpstr = OblelorParameterParser.GetString( token, 1 ) ;
 						if( FileUtil.IsNameNone(tmpstr)){
@@ -415,27 +415,27 @@ namespace Oblelor.RecipeFile
 			{
 				string tmp = string.Format("{0,-16} = ", Ptbl[i].Param) ;
 				switch( Ptbl[i].ID ) {
-				case  45 :
+				case (int)AlignCfgParamID.FixScaleFile :
 					st.AppendFormat( "{0} {1}", tmp, FixScaleFile );
 					st.AppendLine();
 					break ;
-				case  46 :
+				case (int)AlignCfgParamID.AlignOffset :
 					st.AppendFormat( "{0} {1}", tmp, AlignOffset.ToString());
 					st.AppendLine();
 					break ;
-				case  47 :
+				case (int)AlignCfgParamID.AlignScale :
 					st.AppendFormat( "{0} {1}", tmp, AlignScale.ToString() );
 					st.AppendLine();
 					break ;
-				case  48 :
+				case (int)AlignCfgParamID.AlignRotate :
 					st.AppendFormat( "{0} {1}", tmp, AlignRotate.ToString() );
 					st.AppendLine();
 					break ;
-				case  50 :
+				case (int)AlignCfgParamID.AlignShrink :
 					st.AppendFormat( "{0} {1}", tmp, AlignShrink.ToString() );
 					st.AppendLine();
 					break ;
-				case  51 :
+				case (int)AlignCfgParamID.MeasIniFile :
 					st.AppendFormat( "{0} {1}", tmp, Path.GetFileName(MeasIniFile) );
 					st.AppendLine();
 					break ;
