@@ -95,7 +95,7 @@ namespace Oblelor.RecipeFile
             {
                 // The file holds the diameter, so the radius is doubled, e.g. radius 1.5 is
                 // written as 3.0000.
-                sb.AppendLine("CircleMark = " + (Circles[i].Center.X).ToString("F4") + ", " + ((Circles[i].Center.Y)).ToString("F4") + ", " + (Circles[i].Radius * 2).ToString("F4") + ", " + Circles[i].Polarity + ", " + mno);
+                sb.AppendLine("CircleMark = " + (Circles[i].Center.X).ToString("F4") + ", " + (Circles[i].Center.Y).ToString("F4") + ", " + (Circles[i].Radius * 2).ToString("F4") + ", " + Circles[i].Polarity + ", " + mno);
             }
 
             // polygon
@@ -116,15 +116,15 @@ namespace Oblelor.RecipeFile
                     // single-vertex polygon gets only S, and an empty one writes nothing.
                     if (j == 0)
                     {
-                        sb.AppendLine("PolyMark = S, " + (Polygons[i].Vertices[j].X).ToString("F4") + ", " + ((Polygons[i].Vertices[j].Y)).ToString("F4") + ", " + Polygons[i].Polarity + ", " + mno);
+                        sb.AppendLine("PolyMark = S, " + (Polygons[i].Vertices[j].X).ToString("F4") + ", " + (Polygons[i].Vertices[j].Y).ToString("F4") + ", " + Polygons[i].Polarity + ", " + mno);
                     }
                     else if (j == (Polygons[i].Vertices.Count - 1))
                     {
-                        sb.AppendLine("PolyMark = E, " + (Polygons[i].Vertices[j].X).ToString("F4") + ", " + ((Polygons[i].Vertices[j].Y)).ToString("F4") + ", " + Polygons[i].Polarity + ", " + mno);
+                        sb.AppendLine("PolyMark = E, " + (Polygons[i].Vertices[j].X).ToString("F4") + ", " + (Polygons[i].Vertices[j].Y).ToString("F4") + ", " + Polygons[i].Polarity + ", " + mno);
                     }
                     else
                     {
-                        sb.AppendLine("PolyMark = C, " + (Polygons[i].Vertices[j].X).ToString("F4") + ", " + ((Polygons[i].Vertices[j].Y)).ToString("F4") + ", " + Polygons[i].Polarity + ", " + mno);
+                        sb.AppendLine("PolyMark = C, " + (Polygons[i].Vertices[j].X).ToString("F4") + ", " + (Polygons[i].Vertices[j].Y).ToString("F4") + ", " + Polygons[i].Polarity + ", " + mno);
                     }
                 }
             }
